@@ -1,0 +1,16 @@
+using LanraRen.Common.UI;
+using LanraRen.Dialogue;
+using LanraRen.Dialogue.UI;
+using LanraRen.TimeManipulation;
+
+using UnityEngine;
+
+namespace LanraRen.BloodlessGame
+{
+	/// <summary>
+	/// Pauses the scene for either of the two popups.
+	/// </summary>
+	public class BloodlessScenePauser : ScenePauseMulti<PausePopup, LoadoutPopup>
+	{
+	}
+}

@@ -1,0 +1,42 @@
+using NPBehave;
+using LanraRen.Common.Xnode;
+using System.Collections.Generic;
+using XNode;
+using System.Linq;
+using LanraRen.Common.Utils;
+using UnityEngine;
+
+namespace LanraRen.BloodlessGame.EnemyLogic {
+    public abstract class ConcreteStepNodeBase : HitActionStepNodeBase {
+        public AttackNodeConnections.StepComponentConnection stepComponents;
+
+        public AttackHitStepParameters basicParameters;
+
+        public override IEnumerable<NPBehave.Node> BuildStepTreeNodes(HitActionNodeBase parent, EnemyImpl user, IEnumerable<(int step, IEnumerable<HitActionStepComponentBase> behaviours)> extraBehaviours, int startIndex) {
+            var defaultComponents = BuildDefaultComponents();
+            // Union drops duplicate component instances, so a component that is both default and
+            // connected runs once.
+            var basicComponents = defaultComponents.Union(GetExtraComponents());
+            // Only extra behaviours aimed at this step's index are added.
+            var nodeAddedBehaviours = extraBehaviours.Where(b => b.step == startIndex).SelectMany(b => b.behaviours);
+            basicComponents = basicComponents.Union(nodeAddedBehaviours);
+
+            return new[]{ 
+                new HitActionStepBTNode(name, 
+                    user, basicParameters, 
+                    basicComponents.ToArray()) 
+            };
+        }
+
+        protected abstract HitActionStepComponentBase[] BuildDefaultComponents();
+
+        private HitActionStepComponentBase[] GetExtraComponents() {
+            return GetPort("stepComponents").GetConnections().SelectMany(c => {
+                Debug.Log(c.node);
+                // Every node connected to "stepComponents" is taken to be an
+                // ActionStepComponentNodeBase. Any other node type throws an invalid cast.
+                return ((ActionStepComponentNodeBase)c.node).BuildComponents();
+            }).ToArray();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanraRen.BloodlessGame.EnemyLogic
+{
+    public class EmptyHitActionStempComponent : HitActionStepComponentBase
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using NPBehave;
+using LanraRen.BloodlessGame.EnemyLogic.ScoreNodes;
+using LanraRen.Common.Xnode;
+
+namespace LanraRen.BloodlessGame.EnemyLogic
+{
+    [System.Serializable]
+    public class ShoveActionNode : ActionNodeBase
+    {
+        protected override Node BuildIndividualNode(EnemyImpl user, bool isFirst, bool isLast)
+        {
+            // Only the last action in a chain passes lastInSequence as true.
+            return EnemyAttackBTNodes.ShoveAttack(user, lastInSequence: isLast);
+        }
+    }
+}

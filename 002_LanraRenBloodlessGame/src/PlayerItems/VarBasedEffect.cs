@@ -1,0 +1,100 @@
+using LanraRen.Blackboards;
+using LanraRen.Common.Xnode;
+
+namespace LanraRen.BloodlessGame.PlayerItems
+{
+    /// <summary>
+    /// Applies the effects linked to the result output while the flag is up, and removes them when
+    /// it drops.
+    /// </summary>
+    public class VarBasedEffect : EffectNode
+    {
+        public FlagVariable trackedVariable;
+
+        [System.NonSerialized] private PlayerCharacter player;
+
+        [System.NonSerialized] private bool trackedValue;
+
+        public EffectAsset.GraphConnection.Effect result;
+
+        protected override void Init()
+        {
+            
+        }
+
+        public override void ApplyToWorld()
+        {
+            
+        }
+
+        public override void RemoveFromWorld()
+        {
+            
+        }
+
+        public override void ApplyToPlayer(PlayerCharacter player)
+        {
+
+            if (!trackedVariable)
+            {
+                UnityEngine.Debug.LogWarning("VarBasedEffect node without variable!");
+                return;
+            }
+
+            this.player = player;
+            // Records the state at apply time, so only a later change fires; a flag already up
+            // here does not apply the outputs.
+            this.trackedValue = trackedVariable.IsUp;
+            BlackboardManager.Instance.AddListener(trackedVariable, OnVariableChanged);
+        }
+
+        public override void RemoveFromPlayer(PlayerCharacter player)
+        {
+            if (!trackedVariable)
+            {
+                return;
+            }
+
+            this.player = null;
+            BlackboardManager.Instance.RemoveListener(trackedVariable, OnVariableChanged);
+        }
+
+        private void OnVariableChanged(object obj)
+        {
+            // A listener call without a real change is ignored, so outputs are never applied or
+            // removed twice in a row.
+            if (trackedValue != trackedVariable.IsUp)
+            {
+                trackedValue = trackedVariable.IsUp;
+                if (trackedValue)
+                {
+                    OnVariableTrue();
+                    return;
+                }
+                OnVariableFalse();
+            }
+        }
+
+        private void OnVariableTrue()
+        {
+            foreach (EffectNode outEffect in this.GetOutputsEnumerable<EffectNode>(nameof(result)))
+            {
+                // World is applied before the player here. OnVariableFalse undoes it in reverse
+                // order.
+                outEffect.ApplyToWorld();
+                outEffect.ApplyToPlayer(player);
+            }
+        }
+        
+        private void OnVariableFalse()
+        {
+            foreach (EffectNode outEffect in this.GetOutputsEnumerable<EffectNode>(nameof(result)))
+            {
+                // Reverse of OnVariableTrue: the player is removed first, then the world.
+                outEffect.RemoveFromPlayer(player);
+                outEffect.RemoveFromWorld();
+            }
+        }
+    }
+
+}

@@ -1,0 +1,16 @@
+using LanraRen.Common.Xnode;
+using XNode;
+
+namespace LanraRen.BloodlessGame.PlayerLogic
+{
+    public class CustomTriggerActionNode : ConcreteActionNodeBase
+    {
+        public PlayerActionSetGraph.Connections.Trigger trigger;
+
+        protected override IActionTrigger BuildTrigger()
+        {
+            // Null when no trigger node is connected.
+            return this.GetOutput<ActionTriggerNodeBase>(nameof(trigger))?.BuildTrigger();
+        }
+    }
+}

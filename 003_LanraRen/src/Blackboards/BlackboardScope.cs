@@ -1,0 +1,13 @@
+namespace LanraRen.Blackboards
+{
+    /// <summary>
+    /// Lifetime or reach of values stored on a blackboard.
+    /// </summary>
+    public enum BlackboardScope
+    {
+        Scene,
+        Ephemeral,
+        Game,
+        System,
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace LanraRen.Common.Dialogue
+{
+    public interface ISpeaker
+    {
+        /// <summary>
+        /// The point where speech originates from.
+        /// </summary>
+        Transform Mouth { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanraRen.Common.ItemSystem
+{
+    /// <summary>
+    /// Handler signature for inventory change events.
+    /// </summary>
+    public delegate void InventoryAction(InventoryEventArgs args);
+}

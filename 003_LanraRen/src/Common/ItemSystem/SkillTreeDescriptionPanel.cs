@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace LanraRen.Common.ItemSystem
+{
+    /// <summary>
+    /// Skill tree specialisation of the shared description panel.
+    /// </summary>
+    public class SkillTreeDescriptionPanel : ItemDescriptionPanelBase<SkillTreeUIElement, SkillTreeEntryNode>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace LanraRen.Common.Requirements
+{
+    /// <summary>
+    /// How a requirement obtains its provider.
+    /// </summary>
+    public enum ProviderType
+    {
+        FromHierarchy,
+        ByScript,
+        ByInspector,
+    }
+}

@@ -1,0 +1,13 @@
+namespace LanraRen.Common.Utils
+{
+    /// <summary>
+    /// Which color channels an override replaces.
+    /// </summary>
+    public enum ColorOverrideMode
+    {
+        Auto,
+        Everything,
+        AlphaOnly,
+        ColorOnly,
+    }
+}
