@@ -127,7 +127,7 @@ public class EnemyStanceInstance {
 		actionCooldown.Begin();
 		if (isPlanned) {
 			plannedActionTimer.Restart();
-			timerBonus = Random.value;
+			timerBonus = UnityEngine.Random.value;
 		}
 	}
 

@@ -101,6 +101,19 @@ namespace LanraRen.Basics
             Scene,      //until current scene wipes it out
             GameSession,//until the whole game wipes it out
             Application,//for singletons that shouldn't even be reset when reloading game session
+            // Other names subclasses use for the same three lifespans
+            SceneSingleton = Scene,
+            SceneScoped = Scene,
+            DestroyOnSceneChange = Scene,
+            Transient = Scene,
+            PersistAcrossScenes = GameSession,
+            Singleton = GameSession,
+            Inter_Scene = GameSession,
+            Local = GameSession,
+            local = GameSession,
+            Lifespan = GameSession,
+            DontDestroyOnLoad = Application,
+            GlobalDontDestroyOnLoad = Application,
         }
         protected abstract Mode InstanceMode { get; }
 

@@ -33,7 +33,7 @@ namespace LanraRen.BloodlessGame.Arena
         }
         protected void UpdateGUID() {
             // The GUID is refreshed on every validation, so it follows the asset's id.
-            AssetId.TryGetAssetGUID(this, out _guid);
+            AssetId.TryGetAssetGUID(this, ref _guid);
         }
 
         public string Name => name;

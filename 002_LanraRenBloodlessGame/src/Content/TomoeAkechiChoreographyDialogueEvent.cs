@@ -110,7 +110,7 @@ namespace LanraRen.BloodlessGame.Content
 			blocked = true;
 			akechi.LookAt(tomoe, false);
 			tomoe.Animate(grabbedAnimation, true, false);
-			akechi.Animate(grabAnimation, callback: () => blocked = false);
+			akechi.Animate(grabAnimation, onComplete: () => blocked = false);
 			yield return new WaitUntil(() => !blocked);
 
 			yield return new WaitForSeconds(grabStayTime);
@@ -123,7 +123,7 @@ namespace LanraRen.BloodlessGame.Content
 			// The offset is mirrored when Akechi faces left so Tomoe appears on the throwing side.
 			var throwingOffset = akechi.transform.position + (facingLeft ? throwOffset.FlipX() : throwOffset);
 			tomoe.mover.WarpTo(throwingOffset, false);
-			akechi.Animate(throwAnimation, callback: null);
+			akechi.Animate(throwAnimation, onComplete: null);
 			blocked = true;
 			var throwLeft = (throwPos - tomoe.transform.position).x > 0;
 			tomoe.mover.MoveTo(throwPos,

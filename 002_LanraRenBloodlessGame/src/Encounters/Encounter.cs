@@ -365,7 +365,7 @@ namespace LanraRen.BloodlessGame.Encounters
                 endingToggle.gameObject.SetActive(true);
 
                 player.AddDisableControlCondition();
-                player.body.dialogueAnimator.Play("encounter-ending", wasCancelled: false, onComplete: () => wait = false);
+                player.body.dialogueAnimator.Play("encounter-ending", looped: false, onComplete: () => wait = false);
                 yield return new WaitUntil(() => !wait || !player.IsAlive);
                 endingToggle.gameObject.SetActive(false);
 
@@ -452,8 +452,8 @@ namespace LanraRen.BloodlessGame.Encounters
         }
 
         void OnStateUpdated() {
-            // Not serialized, so saved progress lasts only as long as the blackboard scope does.
-            blackboardManager.SetValue(this.guidObject.objID, state, BlackboardScope.Local, isSerialized: false);
+            // Saved progress lasts only as long as the blackboard scope does.
+            blackboardManager.SetValue(this.guidObject.objID, state, BlackboardScope.Local);
         }
 
         public void CleanupState()

@@ -301,7 +301,7 @@ public class AttackPrepBTNode : Task
             if (attack.prepDashAway)
                 toTarget = -toTarget;
             var curve = attack.prepDashUseCurve ? attack.prepDashCurve : null;
-            me.Body.seeker.PerformDash(toTarget, attack.prepDashMovement, attack.prepDashSpeed, curve: curve);
+            me.Body.seeker.PerformDash(toTarget, attack.prepDashMovement, attack.prepDashSpeed, positionCurve: curve);
         } else {
             // Without a prep dash, the enemy is held facing the target for the whole prep.
             me.Body.seeker.StopFor(duration, toTarget);

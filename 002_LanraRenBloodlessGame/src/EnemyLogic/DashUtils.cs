@@ -2,6 +2,7 @@ using System;
 using NPBehave;
 using LanraRen.BloodlessGame.Combat;
 using UnityEngine;
+using Action = System.Action;
 
 namespace LanraRen.BloodlessGame.EnemyLogic {
 public static class DashUtils {

@@ -4,7 +4,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
     using LanraRen.Common.Animation;
     using LanraRen.Common.Xnode;
     using UnityEngine;
-    using XNode;
+    using global::XNode;
 
     /// <summary>
     /// Attack graph with one required starting node; it builds the behaviour tree for a single

@@ -4,8 +4,8 @@ namespace LanraRen.BloodlessGame.EnemyLogic
     using System.Linq;
     using NPBehave;
     using LanraRen.Common.Xnode;
-    using XNode;
-    using Node = XNode.Node;
+    using global::XNode;
+    using Node = global::XNode.Node;
 
     /// <summary>
     /// A named attack made of a chain of steps, with property nodes that add behaviours to chosen

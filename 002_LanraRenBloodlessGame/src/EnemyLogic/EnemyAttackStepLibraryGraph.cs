@@ -4,7 +4,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
     using LanraRen.Common.Animation;
     using LanraRen.Common.Xnode;
     using UnityEngine;
-    using XNode;
+    using global::XNode;
 
     /// <summary>
     /// Library of attack presets looked up by id, and the source of animation ids for id pickers.

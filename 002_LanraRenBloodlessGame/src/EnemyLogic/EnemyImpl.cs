@@ -15,6 +15,8 @@ using LanraRen.Basics.Utils;
 using FMODUnity;
 using LanraRen.Blackboards;
 using System.Linq;
+using Action = System.Action;
+using Blackboard = NPBehave.Blackboard;
 
 namespace LanraRen.BloodlessGame.EnemyLogic
 {
@@ -643,7 +645,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
 			this.owner = owner;
 			revengeBonusTimer = new(owner.Body.staggerArmorBonusDuration);
 			revengeBonusRefresh = new(false, OnRevengeBonusActiveChanged);
-			staggerStat = owner.Body.statsHolder.CreateStat("StaggerArmor");
+			staggerStat = owner.Body.statsHolder.CreateStat("StaggerArmor", 0f);
 			isArmorIncreased = new(false, OnStaggerChanged);
 		}
 		private void OnStaggerChanged(bool previousValue, bool newValue)

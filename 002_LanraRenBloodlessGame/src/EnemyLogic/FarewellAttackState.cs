@@ -51,7 +51,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
         void FireDefeatParticles()
         {
             // Particles spawn after the flee particle delay, not at the moment of the hit.
-            Wait.ForSecondsThenDo(Body.fleeParameters.particleDelay, () => Context.SpawnDisarmParticles(isCritical));
+            JammerTools.Common.Wait.ForSecondsThenDo(Body.fleeParameters.particleDelay, () => Context.SpawnDisarmParticles(isCritical));
         }
         
         /// <summary>

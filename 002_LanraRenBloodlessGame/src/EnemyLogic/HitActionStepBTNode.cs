@@ -50,7 +50,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
             if (User.LastValidTarget != null)
                 targetPos = User.LastValidTarget.transform.position;
             else
-                targetPos = User.Body.transform.position + (Vector3) Random.insideUnitCircle.normalized;
+                targetPos = User.Body.transform.position + (Vector3) UnityEngine.Random.insideUnitCircle.normalized;
 
             direction = targetPos - User.Body.transform.position;
             if (normalizeDirection)

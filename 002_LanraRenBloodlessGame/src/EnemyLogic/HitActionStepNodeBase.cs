@@ -5,7 +5,7 @@ using UnityEngine;
 using XNode;
 
 namespace LanraRen.BloodlessGame.EnemyLogic {
-public abstract class HitActionStepNodeBase : XNode.Node {
+public abstract class HitActionStepNodeBase : global::XNode.Node {
 
     [Input(connectionType = ConnectionType.Override)]
     public AttackNodeConnections.AttackStepConnection attack;

@@ -40,7 +40,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
         public override void Begin() {
             // The setup waits until the agent moves horizontally, so the starting facing comes
             // from real velocity.
-            Wait.UntilThenDo(() => IsMoving, () => {
+            JammerTools.Common.Wait.UntilThenDo(() => IsMoving, () => {
                 agent = step.User.Body.agent;
                 facingRight = CheckFacingRight();
                 if (parameters.playTurnAtStart)

@@ -31,7 +31,7 @@ public class PlayerActionSetGraph : NodeGraph
 	private void OnValidate()
 	{
 		// The id follows the asset GUID, refreshed whenever the asset is validated.
-		AssetId.TryGetAssetGUID(this, out _id);
+		AssetId.TryGetAssetGUID(this, ref _id);
 	}
 
 	/// <summary>

@@ -102,7 +102,7 @@ namespace LanraRen.Blackboards
             }
         }
 
-        public T GetValueOrCreateDefault<T>(string id, BlackboardScope scope, T defaultValue, bool getBiggerScopeOnly = true, bool disableCloning = false)
+        public T GetValueOrCreateDefault<T>(string id, BlackboardScope scope, T defaultValue = default, bool getBiggerScopeOnly = true, bool disableCloning = false)
         {
             T value;
             

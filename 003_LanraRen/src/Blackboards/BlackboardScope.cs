@@ -9,5 +9,9 @@ namespace LanraRen.Blackboards
         Ephemeral,
         Game,
         System,
+        // Other names the game code uses
+        Global = Game,
+        Local = Ephemeral,
+        Current = Ephemeral,
     }
 }

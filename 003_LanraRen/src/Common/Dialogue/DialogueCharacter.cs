@@ -87,7 +87,7 @@ namespace LanraRen.Common.Dialogue {
 			mover.MoveTo(target.transform.position,  _ => onComplete?.Invoke() , speed, flip, animation);
 		}
 
-		public void Animate(string id, bool looped, bool stay, Action onComplete) {
+		public void Animate(string id, bool looped = false, bool stay = false, Action onComplete = null) {
 			IsAnimating = true;
 			// The callback only acts for one-shot animations, so a looped animation never raises
 			// AnimationFinished or onComplete, and IsAnimating stays true until ResetToIdle or

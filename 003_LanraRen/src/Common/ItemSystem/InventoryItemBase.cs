@@ -18,7 +18,21 @@ namespace LanraRen.Common.ItemSystem
 			FullAnimation,
 			Regular,
 			Notification,
-			None
+			None,
+			// Other names the game code uses for the same four modes; serialized values are
+			// unchanged.
+			PlayAnimation = FullAnimation,
+			PlayAnimationIfNotCollected = Regular,
+			ShowPickupNotification = Notification,
+			DoNotShow = None,
+			OnlyIfNew = Regular,
+			Always = Notification,
+			Default = Regular,
+			Automatically = Regular,
+			Instant = Notification,
+			PickUp = Notification,
+			JustSprite = Notification,
+			NoSprite = None
 		}
 
 		public string localizationId;

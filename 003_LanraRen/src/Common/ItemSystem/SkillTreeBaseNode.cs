@@ -2,7 +2,7 @@ using LanraRen.Blackboards;
 using LanraRen.Common.Debugging;
 using LanraRen.Common.Ids;
 using LanraRen.Common.Xnode;
-using LanraRen.Common.Xnode.GenericConnection;
+using static LanraRen.Common.Xnode.GenericConnection;
 using UnityEngine;
 using XNode;
 

@@ -1166,7 +1166,7 @@ namespace LanraRen.Common.Movement {
 			RefreshMovementStyle();
 		}
 
-		public void SetToApproachMode(float range) {
+		public void SetToApproachMode(float range = 0) {
 			_approachModeOn = true;
 			_approachRange = range;
 			RefreshMovementStyle();

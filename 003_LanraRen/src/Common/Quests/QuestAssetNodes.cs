@@ -105,7 +105,7 @@ namespace LanraRen.Common.Quests
         {
             // Only steps reachable along the next chain from the base node become instances;
             // unconnected step nodes are left out.
-            QuestStepInstance[] steps = baseNode.GetPath<QuestStepNode>().Select(s => s.GenerateInstance()).ToArray();
+            QuestStepInstance[] steps = baseNode.GetPath<QuestStepNode>("next").Select(s => s.GenerateInstance()).ToArray();
             
             return new QuestInstance(this, steps, questRunner);
         }
@@ -135,7 +135,7 @@ namespace LanraRen.Common.Quests
                 flag.Raise();
         }
 
-        public int StepCount() => baseNode.GetPath<QuestStepNode>().Length;
+        public int StepCount() => baseNode.GetPath<QuestStepNode>("next").Length;
 
         /// <summary>
         /// Covers every step node in the graph, including ones off the main path, unlike StepCount.

@@ -36,7 +36,7 @@ namespace LanraRen.Common.Quests
             // First throws if no loaded achievement is marked final.
             finalAchievement = graphs.SelectMany(g => g.GetAchievements()).First(a => a.isFinal);
             
-            RegisterAsFinalAchievement(finalAchievement);
+            finalAchievement.RegisterAsFinalAchievement();
         }
 
         public void OnQuestTriggered(QuestAsset quest)
@@ -294,7 +294,7 @@ namespace LanraRen.Common.Quests
                 instance.Refreshed -= callback;
         }
 
-        public void UnlockAchievement(AchievementNode achievementNode) => MarkComplete(achievementNode);
+        public void UnlockAchievement(AchievementNode achievementNode) => achievementNode.MarkComplete();
 
         public void _DebugClearAchievements() => ClearAll();
 

@@ -8,5 +8,6 @@ namespace LanraRen.Common.Requirements
         FromHierarchy,
         ByScript,
         ByInspector,
+        FromParent = FromHierarchy,
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 
-namespace LanraRen.Common.UI.LanraRen.Common.UI
+namespace LanraRen.Common.UI
 {
 	/// <summary>
 	/// Fills UI elements from any object by matching dictionary keys to its public property or

@@ -1,0 +1,37 @@
+// Plain stand-in of the TextMeshPro library (TMPro): text components keep their text and style; nothing is drawn.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    [Flags]
+    public enum FontStyles
+    {
+        Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16,
+        SmallCaps = 32, Strikethrough = 64, Superscript = 128, Subscript = 256, Highlight = 512
+    }
+
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+        [SerializeField] protected TMP_FontAsset m_fontAsset;
+        [SerializeField] protected float m_fontSize = 36f;
+        [SerializeField] protected FontStyles m_fontStyle = FontStyles.Normal;
+
+        public virtual string text { get => m_text; set => m_text = value; }
+        public TMP_FontAsset font { get => m_fontAsset; set => m_fontAsset = value; }
+        public float fontSize { get => m_fontSize; set => m_fontSize = value; }
+        public FontStyles fontStyle { get => m_fontStyle; set => m_fontStyle = value; }
+
+        public float alpha
+        {
+            get => color.a;
+            set { var c = color; c.a = value; color = c; }
+        }
+
+        public void SetText(string sourceText) => text = sourceText;
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+}

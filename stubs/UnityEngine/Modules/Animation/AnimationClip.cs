@@ -1,0 +1,103 @@
+// Plain stand-in of the Unity engine API (animation): AnimationClip, RuntimeAnimatorController and AnimatorOverrideController keep their clips and names; no curves.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+
+    public class Motion : Object
+    {
+        public bool isLooping { get { return IsLoopingCore(); } }
+        internal virtual bool IsLoopingCore() { return false; }
+    }
+
+    public sealed class AnimationClip : Motion
+    {
+        [SerializeField] private float m_Length = 1f;
+        [SerializeField] private float m_FrameRate = 60f;
+        [SerializeField] private WrapMode m_WrapMode;
+        [SerializeField] private bool m_Loop;
+        [SerializeField] private bool m_Legacy;
+
+        public AnimationClip() { }
+
+        // Settable in the stand-in, so a host or test gives a clip its length.
+        public float length { get { return m_Length; } set { m_Length = value; } }
+        public float frameRate { get { return m_FrameRate; } set { m_FrameRate = value; } }
+        public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
+        public bool legacy { get { return m_Legacy; } set { m_Legacy = value; } }
+        public bool empty { get { return false; } }
+        public Bounds localBounds { get; set; }
+
+        // Stand-in only: whether the clip loops (set in the clip's import settings in Unity).
+        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+
+        internal override bool IsLoopingCore() { return m_Loop || m_WrapMode == WrapMode.Loop || m_WrapMode == WrapMode.PingPong; }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        [SerializeField] private AnimationClip[] m_AnimationClips = new AnimationClip[0];
+
+        public RuntimeAnimatorController() { }
+
+        // Settable in the stand-in, so a host or test gives the controller its clips (one state per clip name).
+        public virtual AnimationClip[] animationClips { get { return m_AnimationClips; } set { m_AnimationClips = value ?? new AnimationClip[0]; } }
+    }
+
+    public class AnimatorOverrideController : RuntimeAnimatorController
+    {
+        [SerializeField] private RuntimeAnimatorController m_Controller;
+        private readonly Dictionary<AnimationClip, AnimationClip> overrides = new Dictionary<AnimationClip, AnimationClip>();
+
+        public AnimatorOverrideController() { }
+        public AnimatorOverrideController(RuntimeAnimatorController controller) { m_Controller = controller; }
+
+        public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; overrides.Clear(); } }
+        public int overridesCount { get { return m_Controller != null ? m_Controller.animationClips.Length : 0; } }
+
+        private AnimationClip Original(string name)
+        {
+            if (m_Controller != null) foreach (var c in m_Controller.animationClips) if (c != null && c.name == name) return c;
+            return null;
+        }
+
+        public AnimationClip this[string name]
+        {
+            get { var o = Original(name); return o == null ? null : this[o]; }
+            set { var o = Original(name); if (o != null) this[o] = value; }
+        }
+
+        public AnimationClip this[AnimationClip clip]
+        {
+            get { return clip != null && overrides.TryGetValue(clip, out var r) && r != null ? r : clip; }
+            set { if (clip != null) overrides[clip] = value; }
+        }
+
+        public void GetOverrides(List<KeyValuePair<AnimationClip, AnimationClip>> overrides)
+        {
+            overrides.Clear();
+            if (m_Controller != null)
+                foreach (var c in m_Controller.animationClips)
+                    overrides.Add(new KeyValuePair<AnimationClip, AnimationClip>(c, this.overrides.TryGetValue(c, out var r) ? r : null));
+        }
+
+        public void ApplyOverrides(IList<KeyValuePair<AnimationClip, AnimationClip>> overrides)
+        {
+            foreach (var kv in overrides) if (kv.Key != null) this.overrides[kv.Key] = kv.Value;
+        }
+
+        // The base controller's clips with the overrides applied (states keep the original clip names).
+        public override AnimationClip[] animationClips
+        {
+            get
+            {
+                if (m_Controller == null) return new AnimationClip[0];
+                var src = m_Controller.animationClips;
+                var result = new AnimationClip[src.Length];
+                for (int i = 0; i < src.Length; i++) result[i] = this[src[i]];
+                return result;
+            }
+            set { }
+        }
+    }
+}
