@@ -1,6 +1,4 @@
-using Cysharp.Threading.Tasks;
 using LanraRen.BloodlessGame.Arena;
-using LanraRen.Common.Dialogue.GraphCommands;
 using LanraRen.Common.Dialogue;
 using LanraRen.Basics;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Cysharp.Threading.Tasks;
 using JetBrains.Annotations;
 using LanraRen.Basics;
 using LanraRen.Common.Interactables;

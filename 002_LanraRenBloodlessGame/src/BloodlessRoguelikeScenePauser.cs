@@ -1,5 +1,4 @@
 using LanraRen.Common.UI;
-using JammerTools.Common.Pooling;
 using LanraRen.Common.Utils;
 using LanraRen.TimeManipulation;
 using UnityEngine;

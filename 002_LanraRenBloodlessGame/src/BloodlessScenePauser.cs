@@ -1,6 +1,5 @@
 using LanraRen.Common.UI;
 using LanraRen.Dialogue;
-using LanraRen.Dialogue.UI;
 using LanraRen.TimeManipulation;
 
 using UnityEngine;

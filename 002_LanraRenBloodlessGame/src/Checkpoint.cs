@@ -6,7 +6,6 @@ using LanraRen.Common.Floors2D;
 using LanraRen.Common.Ids;
 using LanraRen.Common.Interactables;
 using LanraRen.GameStructure;
-using LanraRen.ScriptableObjects;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Serialization;

@@ -1,5 +1,4 @@
 using System.Threading;
-using Cysharp.Threading.Tasks;
 using UnityEngine;
 using Cinemachine;
 using LanraRen.BloodlessGame.Input;

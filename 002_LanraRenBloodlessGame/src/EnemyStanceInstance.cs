@@ -1,6 +1,5 @@
 using System.Linq;
 using NPBehave;
-using LanraRen.Basics.Timers;
 using LanraRen.BloodlessGame.EnemyLogic;
 using LanraRen.Common.Timers;
 using UnityEngine;

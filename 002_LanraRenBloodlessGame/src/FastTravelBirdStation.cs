@@ -1,4 +1,4 @@
-using JammerTools.Common.Interactables;
+using LanraRen.Common.Interactables;
 using UnityEngine;
 
 namespace LanraRen.BloodlessGame

@@ -1,9 +1,7 @@
 using System.Collections;
 using LanraRen.Blackboards;
 using LanraRen.Common.UI;
-using LanraRen.Common.UI.ItemList;
 using LanraRen.Basics.Utils;
-using JammerTools.Common.UI.ScrollRectExtensions;
 using LanraRen.BloodlessGame.UI.Map;
 using LanraRen.BloodlessGame.UI.Map.Nodes;
 using LanraRen.BloodlessGame.UI.Map.PinBoard;

@@ -10,7 +10,6 @@ using LanraRen.Common.Ids;
 using LanraRen.Common.ObjectInspection;
 using LanraRen.BloodlessGame.Encounters;
 using LanraRen.GameStructure;
-using LanraRen.Statistics;
 using System;
 using System.Linq;
 using UnityEngine;

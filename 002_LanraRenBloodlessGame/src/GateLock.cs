@@ -6,7 +6,6 @@ using LanraRen.Common.Ids;
 using System;
 using UnityEngine;
 using LanraRen.Common.UI;
-using LanraRen.Statistics;
 using LanraRen.BloodlessGame.PlayerItems;
 using UnityEngine.Events;
 using DG.Tweening;

@@ -1,5 +1,4 @@
 using System;
-using LanraRen.BloodlessGame.Dialogue;
 using LanraRen.Common.Dialogue;
 using LanraRen.Common.Interactables;
 using LanraRen.Basics;

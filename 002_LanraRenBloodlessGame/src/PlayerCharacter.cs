@@ -2,10 +2,8 @@ using System;
 using JetBrains.Annotations;
 using LanraRen.BloodlessGame.Combat;
 using LanraRen.BloodlessGame.Encounters;
-using LanraRen.BloodlessGame.Enemy;
 using LanraRen.BloodlessGame.Input;
 using LanraRen.BloodlessGame.EnemyLogic;
-using LanraRen.BloodlessGame.Extensions;
 using LanraRen.BloodlessGame.PlayerLogic;
 using LanraRen.Basics;
 using LanraRen.Common;
@@ -18,7 +16,6 @@ using UnityEngine;
 using LanraRen.GameStructure;
 using UnityEngine.InputSystem;
 using DG.Tweening;
-using JammerTools.Fx;
 
 namespace LanraRen.BloodlessGame
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using JammerTools.Common;
-using JammerTools.Common.Utils;
 using UnityEngine;
 using UnityEngine.Events;
 

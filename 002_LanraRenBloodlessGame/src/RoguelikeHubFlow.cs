@@ -2,7 +2,6 @@ using DG.Tweening;
 using JammerTools.Common;
 using LanraRen.Basics;
 using LanraRen.Common;
-using LanraRen.Common.Constants;
 using LanraRen.Common.Debugging;
 using LanraRen.Common.Dialogue;
 using LanraRen.Common.Interactables;
@@ -11,7 +10,6 @@ using LanraRen.Common.Quests;
 using LanraRen.Common.UI;
 using LanraRen.Common.Utils;
 using LanraRen.GameStructure;
-using LanraRen.Statistics;
 using UnityEngine;
 using UnityEngine.Playables;
 

@@ -1,5 +1,4 @@
 using JammerTools.Common;
-using JammerTools.Common.Utils;
 using LanraRen.Basics;
 using LanraRen.Common.Audio;
 using LanraRen.Common.UI;

@@ -1,6 +1,5 @@
 using FMODUnity;
 using JammerTools.Common;
-using JammerTools.Common.Utils;
 using LanraRen.Basics;
 using LanraRen.Common.Audio;
 using LanraRen.Common.UI;

@@ -1,8 +1,6 @@
 using JammerTools.Common;
-using LanraRen.Common.Data;
 using LanraRen.Common.Timers;
 using LanraRen.Common.Utils;
-using LanraRen.Script.Extensions;
 using System;
 using UnityEngine;
 

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 namespace LanraRen.BloodlessGame.Combat
 {
-    using Common.Interactables;
+    using LanraRen.Common.Interactables;
     using UnityEngine;
 
     /// <summary>

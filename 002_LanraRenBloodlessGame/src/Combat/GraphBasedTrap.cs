@@ -2,7 +2,6 @@ using JammerTools.Commands;
 using LanraRen.Common;
 using LanraRen.Common.CommandGraphs;
 using LanraRen.BloodlessGame.EnemyLogic;
-using LanraRen.BloodlessGame.Misc;
 using UnityEngine;
 
 namespace LanraRen.BloodlessGame.Combat

@@ -134,9 +134,8 @@ namespace LanraRen.BloodlessGame.Combat
             {
                 currentHealthVariable.Value = Current;
             }
-            // The second argument is the value before the change, e.g. 3 to 1 gives delta -2 and
-            // passes 3.
-            Changed?.Invoke(this, Current - delta);
+            // The second argument is the change, e.g. 3 to 1 passes -2.
+            Changed?.Invoke(this, delta);
 
             if (isCriticalVariable)
             {

@@ -25,6 +25,11 @@ namespace LanraRen.BloodlessGame.Combat
 
         public virtual float displayRange => 0f;
 
+        public virtual Vector3 GetDirectionTo(Vector3 target)
+        {
+            return target - transform.position;
+        }
+
         /// <summary>
         /// Subclasses that declare their own private Awake hide this one, so OnAwake never runs for
         /// them and they must fetch col themselves.

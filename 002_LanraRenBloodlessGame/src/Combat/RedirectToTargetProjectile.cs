@@ -4,7 +4,6 @@ using LanraRen.BloodlessGame.PlayerLogic;
 using LanraRen.Common.Timers;
 using LanraRen.Common.Utils;
 using LanraRen.GameStructure;
-using LanraRen.Script.Extensions;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,7 +1,6 @@
 using JammerTools;
 using JammerTools.Commands;
 using LanraRen.Common.Utils;
-using LanraRen.BloodlessGame.Enemies;
 using LanraRen.BloodlessGame.EnemyLogic;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,6 +1,5 @@
 using LanraRen.BloodlessGame.Combat;
 using LanraRen.Common.Utils;
-using LanraRen.Script.Extensions;
 using UnityEngine;
 using JammerTools.Common;
 

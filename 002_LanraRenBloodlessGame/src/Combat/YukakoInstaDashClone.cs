@@ -5,7 +5,6 @@ using LanraRen.BloodlessGame.PlayerLogic;
 using LanraRen.Common.Timers;
 using LanraRen.Common.Utils;
 using LanraRen.GameStructure;
-using LanraRen.Script.Extensions;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

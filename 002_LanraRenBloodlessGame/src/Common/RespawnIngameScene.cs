@@ -1,6 +1,5 @@
 using JammerTools.Common;
 using LanraRen.Common.UI;
-using LanraRen.Crashdive;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

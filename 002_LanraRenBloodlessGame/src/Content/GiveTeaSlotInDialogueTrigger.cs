@@ -3,7 +3,6 @@ using LanraRen.Common.Dialogue;
 using LanraRen.Basics;
 using LanraRen.GameStructure;
 using UnityEngine;
-using UnityEngine.Localization.PropertyVariants.TrackedProperties;
 using UnityEngine.Localization;
 
 namespace LanraRen.BloodlessGame.Content

@@ -48,6 +48,8 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
 		public enum ColorPreset {
 			Red,
 			White,
+			Counterable = White,
+			Avoid = Red,
 			
 		}
 

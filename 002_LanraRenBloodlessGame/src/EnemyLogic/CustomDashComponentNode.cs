@@ -1,4 +1,3 @@
-using LanraRen.BloodlessGame.Player;
 using LanraRen.BloodlessGame.XNode;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using LanraRen.BloodlessGame;
-using LanraRen.BloodlessGame.Player;
 using UnityEngine;
 
 namespace LanraRen.BloodlessGame.EnemyLogic

@@ -1,5 +1,4 @@
 using NPBehave;
-using LanraRen.BloodlessGame.EnemyLogic.ScoreNodes;
 using System.Linq;
 using XNode;
 using Node = NPBehave.Node;

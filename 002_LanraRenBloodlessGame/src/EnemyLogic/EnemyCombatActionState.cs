@@ -1,12 +1,7 @@
-using JammerTools.Extensions;
-using JammerTools.Singletons;
 using NPBehave;
-using LanraRen.Basics.Audio;
 using LanraRen.BloodlessGame.Combat;
-using LanraRen.BloodlessGame.SpritesPreCache;
 using LanraRen.Common.Animation;
 using LanraRen.Common.Audio;
-using LanraRen.Common.AudioSystem;
 using LanraRen.Common.Utils;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,4 +1,3 @@
-using LanraRen.BloodlessGame.Bosses;
 using LanraRen.Common.Timers;
 using System;
 using UnityEngine;

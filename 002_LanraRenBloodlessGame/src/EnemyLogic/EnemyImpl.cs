@@ -1,6 +1,5 @@
 using DG.Tweening;
 using NPBehave;
-using LanraRen.BloodlessGame.Collidables;
 using LanraRen.BloodlessGame.Combat;
 using LanraRen.BloodlessGame.Encounters;
 using LanraRen.Common.AI;

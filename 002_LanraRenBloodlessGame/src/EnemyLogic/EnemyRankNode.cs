@@ -1,7 +1,6 @@
 namespace LanraRen.BloodlessGame.EnemyLogic
 {
     using System;
-    using JammerTools.Core;
     using LanraRen.Common.Xnode;
     using UnityEngine;
 

@@ -1,5 +1,4 @@
 using LanraRen.BloodlessGame.Combat;
-using LanraRen.BloodlessGame.SpritesPreCache;
 using LanraRen.Common.Animation;
 using LanraRen.Common.Movement;
 using LanraRen.Common.Timers;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LanraRen.BloodlessGame.Combat;
-using LanraRen.BloodlessGame.Enemies;
 using UnityEngine.UI;
 using UnityEngine.Serialization;
 using UnityEngine.Events;

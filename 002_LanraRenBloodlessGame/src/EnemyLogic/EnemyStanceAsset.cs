@@ -5,7 +5,6 @@ using FMODUnity;
 using JammerTools.Common;
 using NPBehave;
 using LanraRen.BloodlessGame.StanceNodes;
-using LanraRen.Common.Behaviours;
 using LanraRen.Common.Movement;
 using LanraRen.Common.Utils;
 using LanraRen.Common.Xnode;

@@ -1,8 +1,5 @@
 using System;
 using LanraRen.BloodlessGame.Combat;
-using LanraRen.BloodlessGame.Configs;
-using LanraRen.BloodlessGame.Narrative;
-using LanraRen.BloodlessGame.UI.DialogueUi;
 using LanraRen.Common.StateMachines;
 using LanraRen.Common.Utils;
 using LanraRen.GameStructure;

@@ -1,5 +1,4 @@
 using LanraRen.BloodlessGame.Combat;
-using LanraRen.BloodlessGame.SpritesPreCache;
 using LanraRen.Common.Utils;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using NPBehave;
 using LanraRen.Common;
 using LanraRen.BloodlessGame.Combat;
-using LanraRen.BloodlessGame.Enemies;
 using JammerTools.Common;
 
 namespace LanraRen.BloodlessGame.EnemyLogic

@@ -1,5 +1,4 @@
 using NPBehave;
-using LanraRen.BloodlessGame.EnemyLogic.ScoreNodes;
 using LanraRen.Common.Xnode;
 using System.Collections.Generic;
 using System.Linq;

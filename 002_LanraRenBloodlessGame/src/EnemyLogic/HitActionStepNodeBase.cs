@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using NPBehave;
-using LanraRen.Basics.Extensions;
 using UnityEngine;
 using XNode;
 

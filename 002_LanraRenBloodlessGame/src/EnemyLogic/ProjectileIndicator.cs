@@ -49,6 +49,11 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
 		public enum ColorPreset {
 			Red,
 			White,
+			Counter = White,
+			Counterable = White,
+			Block = Red,
+			Danger = Red,
+			Avoid = Red,
 			
 		}
 

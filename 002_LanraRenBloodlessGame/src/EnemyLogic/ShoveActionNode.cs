@@ -1,5 +1,4 @@
 using NPBehave;
-using LanraRen.BloodlessGame.EnemyLogic.ScoreNodes;
 using LanraRen.Common.Xnode;
 
 namespace LanraRen.BloodlessGame.EnemyLogic

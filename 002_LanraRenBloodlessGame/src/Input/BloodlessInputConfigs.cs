@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using LanraRen.Blackboards;
-using LanraRen.BloodlessGame.Logging;
 using LanraRen.Common.Utils;
 using LanraRen.External;
 using LanraRen.SteamIntegration;

@@ -200,7 +200,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
     
     public class AddBuffEffect : EffectNode
     {
-        public Common.Utils.BuffAsset buff;
+        public LanraRen.Common.Utils.BuffAsset buff;
 
         public override void ApplyToWorld() { }
         public override void RemoveFromWorld() { }
@@ -246,7 +246,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
     public class ModifyGlobalStat : EffectNode
     {
         public string id;
-        public Common.Utils.StatModifier modifier;
+        public LanraRen.Common.Utils.StatModifier modifier;
         
         public override void ApplyToWorld()
         {
@@ -266,7 +266,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
     public class ModifyStat : EffectNode
     {
         public string id;
-        public Common.Utils.StatModifier modifier;
+        public LanraRen.Common.Utils.StatModifier modifier;
         public bool refreshBaseStats;
 
         public override void ApplyToWorld() { }
@@ -355,7 +355,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
 
             if (followPlayer)
             {
-                Common.Utils.FollowTransform follow = spawned.AddComponent<Common.Utils.FollowTransform>();
+                LanraRen.Common.Utils.FollowTransform follow = spawned.AddComponent<LanraRen.Common.Utils.FollowTransform>();
                 follow.target = pivot;
             }
         }

@@ -25,6 +25,8 @@ using LanraRen.Common.ItemSystem;
 
 using LanraRen.Common.Utils;
 
+using LanraRen.GameStructure;
+
 using UnityEngine;
 
 using UnityEngine.Events;

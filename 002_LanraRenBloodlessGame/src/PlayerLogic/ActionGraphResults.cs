@@ -1,8 +1,5 @@
 using System.Linq;
-using Map.Emitters;
 using LanraRen.BloodlessGame.EnemyLogic;
-using LanraRen.BloodlessGame.Logging;
-using LanraRen.BloodlessGame.MapLogic;
 using LanraRen.Common.Ids;
 using LanraRen.Common.Xnode;
 using UnityEngine;

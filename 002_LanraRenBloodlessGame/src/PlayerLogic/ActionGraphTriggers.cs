@@ -1,5 +1,4 @@
 using LanraRen.BloodlessGame.EnemyLogic;
-using LanraRen.BloodlessGame.Logging;
 using LanraRen.BloodlessGame.PlayerItems;
 using UnityEngine;
 using XNode;

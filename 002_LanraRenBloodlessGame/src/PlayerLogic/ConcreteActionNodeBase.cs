@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using JammerTools.Common.Attributes.ReadOnly;
 using LanraRen.Common.Xnode;
 using XNode;
 using UnityEngine;

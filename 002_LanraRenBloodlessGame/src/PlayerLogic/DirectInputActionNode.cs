@@ -1,6 +1,5 @@
 using System;
 using LanraRen.BloodlessGame.PlayerLogic;
-using JammerTools.Common.Attributes.ReadOnly;
 using LanraRen.Common.Xnode;
 using UnityEngine;
 using UnityEngine.InputSystem;

@@ -23,7 +23,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 
 		bool IActionCondition.Check(ActionContext context)
 		{
-			return this.GetOutput<BooleanNode>("nodes").GetValue();
+			return GenerateCondition().Check(context);
 		}
 
 		void IActionCondition.OnActionTriggered(ActionContext context)

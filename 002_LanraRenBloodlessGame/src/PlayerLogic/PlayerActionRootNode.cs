@@ -1,11 +1,9 @@
-using LanraRen.BloodlessGame.Logging;
 using LanraRen.Common.Xnode;
 using UnityEngine;
 using XNode;
 
 namespace LanraRen.BloodlessGame.PlayerLogic
 {
-using MapLogic;
 /// <summary>
 /// Entry node of an action graph; its outputs on next are the actions that can start a path.
 /// </summary>

@@ -170,7 +170,7 @@ public class PlayerActionsController
 			// check.
 			foreach (var nextAction in CurrentAction.NextOptions)
 			{
-				if (nextAction.Check(context, ignoreBlackboard: false))
+				if (nextAction.Check(context, isLink: false))
 				{
 					return (nextAction, false);
 				}
@@ -179,7 +179,7 @@ public class PlayerActionsController
 
 		foreach (PlayerActionNodeBase start in startingOptions)
 		{
-			if (start.Check(context, ignoreBlackboard: false) && 
+			if (start.Check(context, isLink: false) && 
 			    actionStateMachine.CurrentState.IsActionAllowed(start, context) )
 			{
 				if (CurrentAction != null)

@@ -1,4 +1,3 @@
-using Combat;
 using DG.Tweening;
 using FMODUnity;
 using LanraRen.BloodlessGame.Combat;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using JammerTools.Common;
-using JammerTools.Logic;
 using LanraRen.Basics;
 using LanraRen.Blackboards;
 using LanraRen.BloodlessGame.Combat;

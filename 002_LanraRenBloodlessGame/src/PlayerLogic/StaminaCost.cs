@@ -1,4 +1,3 @@
-using LanraRen.BloodlessGame.EnemyLogic.Abilities;
 
 namespace LanraRen.BloodlessGame.PlayerLogic
 {

@@ -1,7 +1,6 @@
 using LanraRen.Common.Dialogue;
 using LanraRen.Common.Utils;
 using XNode;
-using XNode.DialogueSystem;
 
 namespace LanraRen.BloodlessGame.Roguelike
 {

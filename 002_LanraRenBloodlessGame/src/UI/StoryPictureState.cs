@@ -1,4 +1,4 @@
-using JammerTools.StateMachines;
+using LanraRen.Common.StateMachines;
 
 namespace LanraRen.BloodlessGame.UI
 {

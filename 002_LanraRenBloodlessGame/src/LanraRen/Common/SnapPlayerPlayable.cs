@@ -1,4 +1,3 @@
-using LanraRen.Basics.PlayableSystem;
 using UnityEngine;
 using UnityEngine.Playables;
 

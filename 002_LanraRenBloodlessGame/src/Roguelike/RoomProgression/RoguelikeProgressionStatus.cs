@@ -4,7 +4,6 @@ using System.Linq;
 using LanraRen.Basics;
 using LanraRen.BloodlessGame.Roguelike.Encounters;
 using LanraRen.BloodlessGame.Utils;
-using LanraRen.BloodlessGame.Utils.Component;
 using LanraRen.Common.Utils;
 using LanraRen.GameStructure;
 using UnityEngine;

@@ -8,7 +8,6 @@ using LanraRen.Common.Dialogue;
 using LanraRen.Common.ItemSystem;
 using LanraRen.Common.Quests;
 using LanraRen.GameStructure;
-using XNode.DialogueSystem;
 using UnityEngine;
 
 namespace LanraRen.BloodlessGame.Roguelike.Tutorial

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using LanraRen.BloodlessGame.UI.Map.PinBoard;
 using LanraRen.BloodlessGame.UI.Map.Nodes;
 using LanraRen.Common.UI;
-using LanraRen.Utils;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Serialization;

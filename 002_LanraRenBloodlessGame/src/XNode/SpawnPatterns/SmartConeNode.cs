@@ -92,7 +92,7 @@ namespace LanraRen.BloodlessGame.XNode.SpawnPatterns
       ref Vector2 toTarget,
       out float foundRange)
     {
-      bool flag = start.TryFindNavmesh2DRangeInDirection(toTarget, this.maxRange, out foundRange, new float?(this.RangeAcceptThreshold));
+      bool flag = start.TryFindNavmesh2DRangeInDirection(toTarget, this.maxRange, out foundRange, this.RangeAcceptThreshold);
       // Editor debug line: green when the full range is free within 0.1, otherwise yellow.
       Debug.DrawLine(start, start + toTarget.To3D().normalized * foundRange, Math.Abs(foundRange - this.maxRange) < 0.10000000149011612 ? Color.green : Color.yellow, 1.5f);
       if (flag)
@@ -102,7 +102,7 @@ namespace LanraRen.BloodlessGame.XNode.SpawnPatterns
         case SmartConeNode.FailBehaviour.ReflectFromTarget:
           // Probes back from the target point toward self; on success the pattern starts at the
           // target and points back.
-          flag = (toTarget + (Vector2) start).TryFindNavmesh2DRangeInDirection(-toTarget, this.maxRange, ref foundRange, new float?(this.RangeAcceptThreshold));
+          flag = (toTarget + (Vector2) start).TryFindNavmesh2DRangeInDirection(-toTarget, this.maxRange, out foundRange, this.RangeAcceptThreshold);
           if (flag)
           {
             start += toTarget.To3D();
@@ -110,7 +110,7 @@ namespace LanraRen.BloodlessGame.XNode.SpawnPatterns
           }
           break;
         case SmartConeNode.FailBehaviour.ReflectFromSelf:
-          flag = start.TryFindNavmesh2DRangeInDirection(-toTarget, this.maxRange, out foundRange, new float?(this.RangeAcceptThreshold));
+          flag = start.TryFindNavmesh2DRangeInDirection(-toTarget, this.maxRange, out foundRange, this.RangeAcceptThreshold);
           if (flag)
             toTarget = -toTarget;
           break;

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanraRen.Blackboards;
-using LanraRen.Common.General;
 using LanraRen.Common.Timers;
 using LanraRen.Common.Xnode;
-using SolidUtilities;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using LanraRen.Common.Xnode;
-using SolidUtilities;
 using UnityEngine;
 using XNode;
 

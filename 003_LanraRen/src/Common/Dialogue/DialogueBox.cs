@@ -15,7 +15,6 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Yarn;
 using Yarn.Unity;
-using LineProviders;
 using JammerTools.Common;
 using Febucci.UI.Core;
 using UnityEngine.Serialization;

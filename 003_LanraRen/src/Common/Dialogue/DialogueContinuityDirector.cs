@@ -3,7 +3,6 @@ using JammerTools.Common;
 using LanraRen.Basics;
 using LanraRen.Common.Dialogue;
 using LanraRen.Common.Quests;
-using LanraRen.Common.TalkingToSims;
 using LanraRen.Common.Utils;
 using LanraRen.Common.Xnode;
 using UnityEngine;

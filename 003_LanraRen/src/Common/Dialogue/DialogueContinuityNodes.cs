@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using JammerTools.Common;
-using JammerTools.SaveAndLoad;
 using LanraRen.Basics;
 using LanraRen.Common.Debugging;
 using LanraRen.Common.Localization;

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using JammerTools.Common;
-using JammerTools.Common.Entities;
 using LanraRen.Common.Movement.Markers;
 using LanraRen.Common.StateMachines;
 using LanraRen.Common.Timers;
 using LanraRen.Common.Utils;
 using System.Linq;
 using LanraRen.Basics.Utils;
-using LanraRen.Common.Pokeables;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Serialization;

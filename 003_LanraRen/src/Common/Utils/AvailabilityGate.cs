@@ -1,5 +1,4 @@
 using System;
-using LanraRen.Basics.Interactions;
 using UnityEngine;
 
 namespace LanraRen.Common.Utils {

@@ -1,5 +1,4 @@
 using System;
-using LanraRen.Common.Events;
 using FMODUnity;
 using UnityEngine;
 

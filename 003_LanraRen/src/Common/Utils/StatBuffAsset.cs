@@ -1,5 +1,4 @@
 using System;
-using LanraRen.CameraRig;
 using LanraRen.Common.Interactables;
 using JammerTools.Common;
 using UnityEngine;

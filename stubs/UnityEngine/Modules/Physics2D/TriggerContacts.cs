@@ -62,13 +62,15 @@ namespace UnityEngine
         }
 
         // The message goes to the collider's object, and to its rigidbody's object when that is another one.
+        // A destroyed side gets nothing; the surviving side still hears of it (Unity's callbacksOnDisable).
         private static void Deliver(Collider2D to, Collider2D other, string message)
         {
-            if (to == null || other == null) return;
+            if (to == null || to.gameObject == null || ReferenceEquals(other, null)) return;
             var go = to.gameObject;
             go.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            if (to == null) return;
             var rb = to.attachedRigidbody;
-            if (rb != null && rb.gameObject != go && to != null && other != null)
+            if (rb != null && rb.gameObject != go)
                 rb.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
         }
     }

@@ -169,6 +169,13 @@ namespace UnityEngine
 
         public bool HasProperty(string name) { return props.Has(Shader.PropertyToID(name)); }
         public bool HasProperty(int nameID) { return props.Has(nameID); }
+        public bool HasFloat(string name) { return HasFloat(Shader.PropertyToID(name)); }
+        public bool HasFloat(int nameID) { return props.floats.ContainsKey(nameID) || props.ints.ContainsKey(nameID); }
+        public bool HasInt(string name) { return HasFloat(name); }
+        public bool HasInteger(string name) { return props.ints.ContainsKey(Shader.PropertyToID(name)); }
+        public bool HasColor(string name) { int id = Shader.PropertyToID(name); return props.colors.ContainsKey(id) || props.vectors.ContainsKey(id); }
+        public bool HasVector(string name) { return HasColor(name); }
+        public bool HasTexture(string name) { return props.textures.ContainsKey(Shader.PropertyToID(name)); }
 
         public void SetFloat(string name, float value) { props.floats[Shader.PropertyToID(name)] = value; }
         public void SetFloat(int nameID, float value) { props.floats[nameID] = value; }

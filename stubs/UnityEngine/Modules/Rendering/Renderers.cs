@@ -96,6 +96,9 @@ namespace UnityEngine
 
     public sealed class SpriteRenderer : Renderer
     {
+        // A new sprite renderer has a default sprite material, as in Unity (one per renderer in the stand-in).
+        public SpriteRenderer() { sharedMaterial = new Material(Shader.Find("Sprites/Default")) { name = "Sprites-Default" }; }
+
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_FlipX;

@@ -1,5 +1,4 @@
 using System;
-using JammerTools.AttributeExtensions;
 using LanraRen.Basics;
 using LanraRen.BloodlessGame.Input;
 using UnityEngine;

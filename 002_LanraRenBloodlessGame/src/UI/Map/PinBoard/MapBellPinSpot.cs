@@ -1,5 +1,4 @@
 using UnityEngine;
-using LanraRen.Audio;
 using LanraRen.Basics;
 using LanraRen.BloodlessGame.UI.Map.Nodes;
 using LanraRen.Tweens;

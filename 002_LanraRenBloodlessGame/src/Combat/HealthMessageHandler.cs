@@ -1,0 +1,4 @@
+namespace LanraRen.BloodlessGame.Combat
+{
+    public delegate void HealthMessageHandler(Health health);
+}

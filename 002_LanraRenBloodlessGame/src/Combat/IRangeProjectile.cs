@@ -1,0 +1,7 @@
+namespace LanraRen.BloodlessGame.Combat
+{
+    public interface IRangeProjectile
+    {
+        float Range { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanraRen.BloodlessGame.Combat
+{
+    public interface ISpeedProjectile
+    {
+        float Speed { get; set; }
+    }
+}
