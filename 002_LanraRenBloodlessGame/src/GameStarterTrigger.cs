@@ -101,7 +101,7 @@ namespace LanraRen.BloodlessGame
 
         private void LoadCurrentSlot()
         {
-            if (!persistenceManager.GetSaveSlotInfo(slotIndex).hasSave)
+            if (!persistenceManager.GetSaveSlotInfo(persistenceManager.activeSaveSlotIndex).hasSave)
             {
                 // An empty slot starts a fresh game: a roguelike run, the intro skip for the demo
                 // flow, a debug prompt, or the normal start.

@@ -199,6 +199,24 @@ namespace LanraRen.BloodlessGame
 
         #region Tools
         /// <summary>
+        /// The point of a room's flow that a room scene started from the editor is in.
+        /// </summary>
+        public enum State
+        {
+            BeforeEncounter,
+            Encounter,
+        }
+
+        /// <summary>
+        /// A room whose encounter has not started yet is set up as the first room of the run; one
+        /// whose encounter is already running is set up one room further, as the default skip does.
+        /// </summary>
+        public void SetupForRoomFromEditor(State state)
+        {
+            SetupForRoomFromEditor(state == State.BeforeEncounter ? 0 : 1);
+        }
+
+        /// <summary>
         /// Prepares a run and advances one room, then advances skips more rooms, so with skips = 1
         /// it moves two rooms.
         /// </summary>

@@ -31,6 +31,16 @@ namespace TMPro
         }
 
         public void SetText(string sourceText) => text = sourceText;
+
+        // Nothing is laid out, so the whole text stands on one page.
+        public int pageToDisplay { get; set; } = 1;
+        public TMP_TextInfo textInfo { get; } = new TMP_TextInfo();
+        public void ForceMeshUpdate() => textInfo.pageCount = 1;
+    }
+
+    public class TMP_TextInfo
+    {
+        public int pageCount;
     }
 
     public class TextMeshProUGUI : TMP_Text { }

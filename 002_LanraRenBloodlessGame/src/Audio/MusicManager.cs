@@ -41,7 +41,7 @@ namespace LanraRen.BloodlessGame.Audio
                    (_playedMusic == eventId || path == eventId);
         }
 
-        public void PlayMusic(string eventId, bool ignoreIfSameMusic)
+        public void PlayMusic(string eventId, bool ignoreIfSameMusic = true)
         {
             if (ignoreIfSameMusic && IsPlayedMusic(eventId))
             {

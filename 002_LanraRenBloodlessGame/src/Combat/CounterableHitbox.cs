@@ -18,6 +18,7 @@ namespace LanraRen.BloodlessGame.Combat
         [Flags]
         public enum Action
         {
+            NoAction = 0,
             Hit = 1,
             TakeCounter = 2,
         }

@@ -297,8 +297,8 @@ namespace LanraRen.BloodlessGame.Content
         [YarnCommand("fast_travel_popup_open")]
         public static IEnumerator FastTravelOpenPopup()
         {
-            // The popup is spawned with await: true.
-            var popup = Popup.Spawn<FastTravelSelectionPopup>(await: true);
+            // The popup is spawned enabled, without the one-frame hidden start.
+            var popup = Popup.Spawn<FastTravelSelectionPopup>(true);
 
             var popupOpen = true;
             var chosenScene = default(FastTravelSceneInfo);

@@ -54,7 +54,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
 
         private Node WrapWithBehavioursDecorator(EnemyImpl user, Node result)
         {
-            var behaviours = this.GetOutputsArray<ActionBehaviourNodeBase>(nameof(behaviours));
+            var behaviours = this.GetOutputsArray<ActionBehaviourNodeBase>("behaviours");
 
             var behaviourDecorator = new ActionNodeDecorator(this, user, behaviours, result);
             return behaviourDecorator;

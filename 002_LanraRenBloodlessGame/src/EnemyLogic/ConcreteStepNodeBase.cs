@@ -12,13 +12,13 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
 
         public AttackHitStepParameters basicParameters;
 
-        public override IEnumerable<NPBehave.Node> BuildStepTreeNodes(HitActionNodeBase parent, EnemyImpl user, IEnumerable<(int step, IEnumerable<HitActionStepComponentBase> behaviours)> extraBehaviours, int startIndex) {
+        public override IEnumerable<NPBehave.Node> BuildStepTreeNodes(HitActionNodeBase parent, EnemyImpl user, IEnumerable<(int startIndex, IEnumerable<HitActionStepComponentBase> components)> extraBehaviours, int startIndex) {
             var defaultComponents = BuildDefaultComponents();
             // Union drops duplicate component instances, so a component that is both default and
             // connected runs once.
             var basicComponents = defaultComponents.Union(GetExtraComponents());
             // Only extra behaviours aimed at this step's index are added.
-            var nodeAddedBehaviours = extraBehaviours.Where(b => b.step == startIndex).SelectMany(b => b.behaviours);
+            var nodeAddedBehaviours = extraBehaviours.Where(b => b.startIndex == startIndex).SelectMany(b => b.components);
             basicComponents = basicComponents.Union(nodeAddedBehaviours);
 
             return new[]{ 

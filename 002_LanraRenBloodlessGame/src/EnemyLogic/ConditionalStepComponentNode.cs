@@ -13,8 +13,8 @@ namespace LanraRen.BloodlessGame.EnemyLogic
 
         public override HitActionStepComponentBase[] BuildComponents()
         {
-            var cond = GetOutput<BooleanNode>("condition");
-            var subNode = GetOutput<ActionStepComponentNodeBase>("target");
+            var cond = this.GetOutput<BooleanNode>("condition");
+            var subNode = this.GetOutput<ActionStepComponentNodeBase>("target");
 
             // The condition is evaluated once, at build time, so a false result yields an empty
             // array and the target builds nothing for this step.

@@ -47,7 +47,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
         {
             // Returns the connected spawn pattern, used when positionMode is Pattern; this is null
             // if nothing is connected.
-            return GetOutput<SpawnPatternNode>("pattern");
+            return this.GetOutput<SpawnPatternNode>("pattern");
         }
 
         protected override HitActionStepComponentBase BuildComponent()

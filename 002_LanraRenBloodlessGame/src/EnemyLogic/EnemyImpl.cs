@@ -417,8 +417,8 @@ namespace LanraRen.BloodlessGame.EnemyLogic
 
 		/// <summary>
 		/// Example: with prepDuration 1.0 and normalized start 0.3, the countdown is 0.3 and
-		/// critEnd is 0.7. critEnd is compared against stopwatch time, so the window closes at 0.7,
-		/// not at the end of the prep.
+		/// critEnd is 0.7. The stopwatch reads 0 when the countdown ends, so the window stays open
+		/// for critEnd more seconds and closes at the end of the prep.
 		/// </summary>
 		public void StartCriticalTimer(float prepDuration, float? normalizedCritStart)
 		{

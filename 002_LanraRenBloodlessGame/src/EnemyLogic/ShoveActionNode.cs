@@ -8,8 +8,8 @@ namespace LanraRen.BloodlessGame.EnemyLogic
     {
         protected override Node BuildIndividualNode(EnemyImpl user, bool isFirst, bool isLast)
         {
-            // Only the last action in a chain passes lastInSequence as true.
-            return EnemyAttackBTNodes.ShoveAttack(user, lastInSequence: isLast);
+            // Only the last action in a chain passes finishAction as true.
+            return EnemyAttackBTNodes.ShoveAttack(user, finishAction: isLast);
         }
     }
 }

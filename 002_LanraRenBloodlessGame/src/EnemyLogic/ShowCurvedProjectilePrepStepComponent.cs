@@ -1,4 +1,5 @@
 using NPBehave;
+using LanraRen.Common.Xnode;
 using UnityEngine;
 
 namespace LanraRen.BloodlessGame.EnemyLogic {
@@ -36,7 +37,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
             instance.Run(parameters);
             // The target is set before the first Update, so the first frame already points at the
             // live target.
-            instance.SetTarget(step.CalculateInstantTargets().pos);
+            instance.SetTarget(step.CalculateInstantTargets().targetPos);
 
             step.Blackboard.Set("projectile-prep-instance", instance);
         }
@@ -50,7 +51,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
 
             // Until the aim locks, the indicator follows the live target. After that it stays on
             // the stored "attack-pos".
-            var pos = gotAim ? aimTarget : step.CalculateInstantTargets().pos;
+            var pos = gotAim ? aimTarget : step.CalculateInstantTargets().targetPos;
             instance.SetTarget(pos);
         }
 

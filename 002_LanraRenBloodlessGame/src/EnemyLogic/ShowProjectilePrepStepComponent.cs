@@ -1,4 +1,5 @@
 using NPBehave;
+using LanraRen.Common.Xnode;
 using System;
 using UnityEngine;
 
@@ -66,7 +67,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
             instance.Run(parameters);
             // The direction is set straight after Run, so the indicator never shows a frame
             // without one.
-            instance.SetDirection((Vector2)step.CalculateInstantTargets().dir);
+            instance.SetDirection((Vector2)step.CalculateInstantTargets().direction);
 
             step.Blackboard.Set("projectile-prep-instance", instance);
         }
@@ -93,7 +94,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
                     aimDir = step.Blackboard.Get<Vector2>("attack-dir");
                 }
 
-                var dir = gotAim ? aimDir : step.CalculateInstantTargets().dir;
+                var dir = gotAim ? aimDir : step.CalculateInstantTargets().direction;
                 instance.SetDirection(dir);
             }
         }

@@ -31,7 +31,7 @@ namespace LanraRen.BloodlessGame.Options
                 config.TryGetValue(value, out var locale);
                 if (!locale)
                 {
-                    Common.Debugging.TalsaVikDebugging.LogWarning($"Trying to select unavailable language {value}, ignoring", this);
+                    LanraRen.Common.Debugging.TalsaVikDebugging.LogWarning($"Trying to select unavailable language {value}, ignoring", this);
                     UnityEngine.Localization.Settings.LocalizationSettings.SelectedLocale = locale;
                     return;
                 }

@@ -100,6 +100,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
     [Node.NodeWidth(350)]
     public class EffectBaseNode : Node
     {
+        [Output]
         [SerializeField] EffectAsset.GraphConnection.Effect effects;
         public EffectNode[] TrinketEffects { get; private set; }
 
@@ -121,6 +122,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
         /// <summary>
         /// FormerlySerializedAs keeps the links in assets saved under the old field name.
         /// </summary>
+        [Input]
         [FormerlySerializedAs("effects")] public EffectAsset.GraphConnection.Effect parent;
 
         public abstract void ApplyToWorld();
@@ -367,6 +369,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
     /// </summary>
     public class TriggerBasedEffect : EffectNode
     {
+        [Output]
         public EffectAsset.GraphConnection.Effect result;
         
         public string activeTrigger;

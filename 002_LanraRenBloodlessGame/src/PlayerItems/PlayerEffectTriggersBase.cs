@@ -31,6 +31,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
     
     public abstract class PlayerEffectTriggerResultNodeBase : Node
     {
+        [Input]
         public Connection triggerOrigin;
         
         [System.Serializable] public class Connection {}

@@ -15,6 +15,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
 
         [System.NonSerialized] private bool trackedValue;
 
+        [Output]
         public EffectAsset.GraphConnection.Effect result;
 
         protected override void Init()

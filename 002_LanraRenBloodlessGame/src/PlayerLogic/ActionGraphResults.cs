@@ -15,6 +15,7 @@ public class AttackResultNode : PlayerStateResultBase
 {
     public KiAttack attack;
     public bool aimAssistEnabled = true;
+    [Output]
     public PlayerActionSetGraph.Connections.AttackBehaviour attackBehaviours;
 	public override PlayerActionStateBase GenerateState(ActionContext context)
 	{
@@ -49,6 +50,7 @@ public class ShootingAttackResultNode : PlayerStateResultBase
     public KiAttack attack;
     public bool aimAssistEnabled = true;
     public ShootingAttackConfigs shootingParameters;
+    [Output]
     public PlayerActionSetGraph.Connections.AttackBehaviour attackBehaviours;
     public override PlayerActionStateBase GenerateState(ActionContext context)
     {

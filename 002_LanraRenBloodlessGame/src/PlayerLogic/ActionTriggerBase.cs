@@ -4,6 +4,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 {
     public abstract class ActionTriggerNodeBase : Node
     {
+        [Input]
         public PlayerActionSetGraph.Connections.Trigger trigger;
 
         public abstract IActionTrigger BuildTrigger();

@@ -11,6 +11,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
     /// </summary>
     public abstract class AttackBehaviourNode : Node
     {
+        [Input]
         public PlayerActionSetGraph.Connections.AttackBehaviour result;
 
         public virtual bool IsBlocking => false;

@@ -16,11 +16,13 @@ namespace LanraRen.BloodlessGame.PlayerLogic
     {
         [SerializeField] private ActionType actionType = ActionType.Dash;
 
+        [Output]
         public PlayerActionSetGraph.Connections.Action next;
 
         [Output(connectionType = ConnectionType.Override, backingValue = ShowBackingValue.Never)]
         public PlayerActionSetGraph.Connections.Result result;
 
+        [Output]
         public PlayerActionSetGraph.Connections.Cost costs;
 
         /// <summary>

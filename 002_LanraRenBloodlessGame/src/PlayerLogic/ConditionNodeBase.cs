@@ -8,6 +8,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
     /// </summary>
     public abstract class ConditionNodeBase : Node
     {
+        [Input]
         public PlayerActionSetGraph.Connections.Condition parent;
 
         public abstract IActionCondition GenerateCondition();

@@ -7,6 +7,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
     /// </summary>
     public abstract class CostNodeBase : Node
     {
+        [Input]
         public PlayerActionSetGraph.Connections.Cost parent;
 
         public abstract IActionCost GenerateCost();

@@ -5,6 +5,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 {
     public class CustomTriggerActionNode : ConcreteActionNodeBase
     {
+        [Output]
         public PlayerActionSetGraph.Connections.Trigger trigger;
 
         protected override IActionTrigger BuildTrigger()

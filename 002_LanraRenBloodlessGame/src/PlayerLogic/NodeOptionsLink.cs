@@ -6,7 +6,9 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 {
 	public class NodeOptionsLink : PlayerLinkNodeBase
 	{
+		[Output]
 		public PlayerActionSetGraph.Connections.Action options;
+		[Output]
 		public PlayerActionSetGraph.Connections.Trigger trigger;
 
 		/// <summary>

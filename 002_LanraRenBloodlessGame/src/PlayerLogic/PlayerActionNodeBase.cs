@@ -17,8 +17,11 @@ namespace LanraRen.BloodlessGame.PlayerLogic
         [SerializeField] private int priority = 10;
         [SerializeField] private float comboValue = 0;
 
+        [Input]
         public PlayerActionSetGraph.Connections.Action previous;
+        [Output]
         public PlayerActionSetGraph.Connections.Property properties;
+        [Output]
         public PlayerActionSetGraph.Connections.Condition conditions;
         protected IActionCondition[] Conditions { get; set; }
         protected abstract IActionTrigger BuildTrigger();

@@ -9,6 +9,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 /// </summary>
 public class PlayerActionRootNode : Node
 {
+	[Output]
 	public PlayerActionSetGraph.Connections.Action next;
 
 	public PlayerActionNodeBase[] Options { get; private set; }

@@ -4,6 +4,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 {
 	public abstract class PropertyNodeBase : Node
 	{
+		[Input]
 		public PlayerActionSetGraph.Connections.Property parent;
 	}
 }

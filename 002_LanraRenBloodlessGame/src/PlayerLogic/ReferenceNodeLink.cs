@@ -7,6 +7,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 	public class ReferenceNodeLink : PlayerLinkNodeBase
 	{
 		public PlayerActionNodeBase target;
+		[Output]
 		public PlayerActionSetGraph.Connections.Trigger trigger;
 		/// <summary>
 		/// Always returns the fixed target; availability is gated by the innate enabled condition

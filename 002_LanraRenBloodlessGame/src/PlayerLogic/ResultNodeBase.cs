@@ -4,6 +4,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 {
     public abstract class ResultNodeBase : Node
     {
+        [Input]
         public PlayerActionSetGraph.Connections.Result result;
 
         public abstract bool IsInstant { get; }

@@ -7,6 +7,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 	{
 		public PlayerActionNodeVariable target;
 
+		[Output]
 		public PlayerActionSetGraph.Connections.Trigger trigger;
 
 		/// <summary>

@@ -35,7 +35,7 @@ namespace LanraRen.BloodlessGame.Wildlife
       private Tweener tween;
 
       public State(AnimateActionNode node)
-        : base((WildlifeActionNode) node)
+        : base(node)
       {
         this.node = node;
       }

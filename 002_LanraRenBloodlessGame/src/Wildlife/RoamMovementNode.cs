@@ -30,7 +30,7 @@ namespace LanraRen.BloodlessGame.Wildlife
       private Tweener tween;
 
       public State(RoamMovementNode node)
-        : base((WildlifeActionNode) node)
+        : base(node)
       {
         this.node = node;
       }

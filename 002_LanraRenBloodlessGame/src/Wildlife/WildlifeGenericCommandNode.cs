@@ -20,7 +20,7 @@ namespace LanraRen.BloodlessGame.Wildlife
     private class State : WildlifeAnimal.NodeActionState<WildlifeGenericCommandNode>
     {
       public State(WildlifeGenericCommandNode node)
-        : base((WildlifeActionNode) node)
+        : base(node)
       {
         this.node = node;
       }

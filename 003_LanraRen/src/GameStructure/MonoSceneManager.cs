@@ -18,7 +18,10 @@ namespace LanraRen.GameStructure
             None,
             Portal,
             Respawn,
-            Skip
+            Skip,
+            // A start from the menu or the editor, and a debug skip
+            StartFromMenu = None,
+            Developer = Skip
         }
 
         private string checkpointSceneName;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using LanraRen.BloodlessGame.Encounters;
-using LanraRen.BloodlessGame.Encounters.Spawn;
+using static LanraRen.BloodlessGame.Encounters.Spawn;
 using LanraRen.BloodlessGame.EnemyLogic;
 using LanraRen.Common.Utils;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using LanraRen.BloodlessGame.Encounters;
-using LanraRen.BloodlessGame.Encounters.Spawn;
+using static LanraRen.BloodlessGame.Encounters.Spawn;
 using LanraRen.BloodlessGame.EnemyLogic;
 using UnityEngine;
 

@@ -20,6 +20,9 @@ namespace UnityEngine
 
         public AnimationClip() { }
 
+        // Nothing is animated: sampling leaves the object as it is.
+        public void SampleAnimation(GameObject go, float time) { }
+
         // Settable in the stand-in, so a host or test gives a clip its length.
         public float length { get { return m_Length; } set { m_Length = value; } }
         public float frameRate { get { return m_FrameRate; } set { m_FrameRate = value; } }

@@ -10,7 +10,6 @@ namespace UnityEngine
     public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
     public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, Circle = 10, SingleSidedEdge = 12, Rectangle = 18, Sprite = 20 }
     public enum ParticleSystemStopAction { None = 0, Disable = 1, Destroy = 2, Callback = 3 }
-    public enum ParticleSystemRenderMode { Billboard = 0, Stretch = 1, HorizontalBillboard = 2, VerticalBillboard = 3, Mesh = 4, None = 5 }
 
     public sealed class ParticleSystem : Component
     {
@@ -151,25 +150,10 @@ namespace UnityEngine
             public bool enabled; public MinMaxGradient color = Color.white;
         }
 
-        [System.Serializable]
-        internal sealed class VelocityOverLifetimeData
-        {
-            public bool enabled; public MinMaxCurve x = 0f; public MinMaxCurve y = 0f; public MinMaxCurve z = 0f;
-            public MinMaxCurve speedModifier = 1f; public ParticleSystemSimulationSpace space;
-        }
-
-        [System.Serializable]
-        internal sealed class SizeOverLifetimeData
-        {
-            public bool enabled; public MinMaxCurve size = 1f;
-        }
-
         [SerializeField] internal MainData m_Main = new MainData();
         [SerializeField] internal EmissionData m_Emission = new EmissionData();
         [SerializeField] internal ShapeData m_Shape = new ShapeData();
         [SerializeField] internal ColorOverLifetimeData m_ColorOverLifetime = new ColorOverLifetimeData();
-        [SerializeField] internal VelocityOverLifetimeData m_VelocityOverLifetime = new VelocityOverLifetimeData();
-        [SerializeField] internal SizeOverLifetimeData m_SizeOverLifetime = new SizeOverLifetimeData();
         private bool m_Playing, m_Paused, m_Emitting;
         private float m_Time;
         private int m_ParticleCount;
@@ -245,27 +229,6 @@ namespace UnityEngine
             public MinMaxGradient color { get { return ps.m_ColorOverLifetime.color; } set { ps.m_ColorOverLifetime.color = value; } }
         }
 
-        public struct VelocityOverLifetimeModule
-        {
-            private readonly ParticleSystem ps;
-            internal VelocityOverLifetimeModule(ParticleSystem ps) { this.ps = ps; }
-            private VelocityOverLifetimeData d { get { return ps.m_VelocityOverLifetime; } }
-            public bool enabled { get { return d.enabled; } set { d.enabled = value; } }
-            public MinMaxCurve x { get { return d.x; } set { d.x = value; } }
-            public MinMaxCurve y { get { return d.y; } set { d.y = value; } }
-            public MinMaxCurve z { get { return d.z; } set { d.z = value; } }
-            public MinMaxCurve speedModifier { get { return d.speedModifier; } set { d.speedModifier = value; } }
-            public ParticleSystemSimulationSpace space { get { return d.space; } set { d.space = value; } }
-        }
-
-        public struct SizeOverLifetimeModule
-        {
-            private readonly ParticleSystem ps;
-            internal SizeOverLifetimeModule(ParticleSystem ps) { this.ps = ps; }
-            public bool enabled { get { return ps.m_SizeOverLifetime.enabled; } set { ps.m_SizeOverLifetime.enabled = value; } }
-            public MinMaxCurve size { get { return ps.m_SizeOverLifetime.size; } set { ps.m_SizeOverLifetime.size = value; } }
-        }
-
         public struct EmitParams
         {
             public Vector3 position { get; set; }
@@ -279,8 +242,6 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
         public ColorOverLifetimeModule colorOverLifetime { get { return new ColorOverLifetimeModule(this); } }
-        public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(this); } }
-        public SizeOverLifetimeModule sizeOverLifetime { get { return new SizeOverLifetimeModule(this); } }
 
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
         public bool isPaused { get { return m_Paused; } }
@@ -318,18 +279,5 @@ namespace UnityEngine
 
         // Systems set to play on awake start playing when their object starts, as in Unity.
         private void Awake() { if (m_Main.playOnAwake) { m_Playing = true; m_Emitting = true; } }
-    }
-
-    public sealed class ParticleSystemRenderer : Renderer
-    {
-        [SerializeField] private ParticleSystemRenderMode m_RenderMode;
-        [SerializeField] private float m_LengthScale = 2f;
-        [SerializeField] private Vector3 m_Pivot;
-        [SerializeField] private Vector3 m_Flip;
-
-        public ParticleSystemRenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
-        public float lengthScale { get { return m_LengthScale; } set { m_LengthScale = value; } }
-        public Vector3 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
-        public Vector3 flip { get { return m_Flip; } set { m_Flip = value; } }
     }
 }

@@ -63,11 +63,7 @@ namespace UnityEngine
 
         public bool isFiltering { get { return !useTriggers || useLayerMask || useDepth || useNormalAngle; } }
 
-        public ContactFilter2D NoFilter()
-        {
-            useTriggers = true; useLayerMask = false; useDepth = false; useNormalAngle = false; layerMask = -1;
-            return this;
-        }
+        public ContactFilter2D NoFilter() { return new ContactFilter2D { useTriggers = true, layerMask = -1, minDepth = float.NegativeInfinity, maxDepth = float.PositiveInfinity }; }
 
         public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
         public void ClearLayerMask() { useLayerMask = false; }

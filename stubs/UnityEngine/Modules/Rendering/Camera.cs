@@ -103,25 +103,7 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
 
-        public Ray ScreenPointToRay(Vector3 pos) { return ViewportPointToRay(ScreenToViewportPoint(pos)); }
-
-        public Ray ViewportPointToRay(Vector3 pos)
-        {
-            var origin = ViewportToWorldPoint(new Vector3(pos.x, pos.y, m_NearClipPlane));
-            var dir = m_Orthographic ? transform.forward : (origin - transform.position).normalized;
-            return new Ray(origin, dir);
-        }
-
         public void Render() { }
-    }
-
-    public struct Ray
-    {
-        private Vector3 m_Origin, m_Direction;
-        public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
     }
 
     public struct Resolution

@@ -1,0 +1,12 @@
+namespace LanraRen.BloodlessGame.Encounters
+{
+	/// <summary>
+	/// Where EncounterReward drops its items.
+	/// </summary>
+	public enum EncounterRewardDropMode
+	{
+		LastEnemyPosition,
+		PlayerPosition,
+		SpecificPosition
+	}
+}

@@ -1,0 +1,4 @@
+namespace LanraRen.BloodlessGame.EnemyLogic
+{
+    public delegate void EnemyCallback(Enemy enemy);
+}

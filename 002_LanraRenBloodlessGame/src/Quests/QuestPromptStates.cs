@@ -1,0 +1,9 @@
+namespace LanraRen.BloodlessGame.Quests
+{
+    public enum QuestPromptStates
+    {
+        Nothing,
+        Available,
+        InProgress,
+    }
+}
