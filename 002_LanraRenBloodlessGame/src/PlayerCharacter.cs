@@ -200,7 +200,7 @@ namespace LanraRen.BloodlessGame
 
 		T ICountererUnit.Get<T>() => GetComponent<T>();
 
-		public void MoveTo(Vector3 target, Action<bool> callback, float? speed, bool flip = false, string animation = null)
+		public void MoveTo(Vector3 target, Action<bool> callback, float? speed = null, bool flip = false, string animation = null)
 			=> impl.MoveTo(target, callback, speed, flip, animation);
 
 		/// <summary>

@@ -139,7 +139,7 @@ namespace LanraRen.BloodlessGame
 					
 					// An empty override becomes null so that MoveTo uses its default animation.
 					string animOverride = string.IsNullOrEmpty(arriveAnimationOverride) ? null : arriveAnimationOverride;
-					player.MoveTo(transform.position, _ => OnEntranceFinished(), animationOverride: animOverride);
+					player.MoveTo(transform.position, _ => OnEntranceFinished(), animation: animOverride);
 
 					break;
 				}

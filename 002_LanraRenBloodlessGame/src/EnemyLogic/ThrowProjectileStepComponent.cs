@@ -75,7 +75,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
                 spawnPos = step.User.Body.GetPivot(parameters.pivotOverride).position;
             }
 
-            ProjectileBase projectile = GameObject.Instantiate(parameters.projectile, spawnPos, Quaternion.identity);
+            var projectile = GameObject.Instantiate(parameters.projectile, spawnPos, Quaternion.identity);
 
             // Only the visual scale is mirrored. The shot direction comes from dir.
             if (parameters.inheritFlip && step.User.IsFlipped)

@@ -29,7 +29,9 @@ namespace LanraRen.Common.Dialogue
         [SerializeField] private bool destroyOnHide;
 
         private TMP_Text label;
-        private Tween scaleTween;
+        private Tween showTween;
+        private Tween hideTween;
+        private Action hiddenCallback;
         private bool typing;
 
         private void Awake()
@@ -59,13 +61,16 @@ namespace LanraRen.Common.Dialogue
         /// </summary>
         public void ShowTextIndefinetly(string text, bool instant)
         {
-            scaleTween?.Kill();
-            scaleTween = null;
+            hideTween?.Kill();
+            hideTween = null;
+            hiddenCallback = null;
+            showTween?.Kill();
+            showTween = null;
             onShowDialogueBox.Invoke();
             if (instant)
                 transform.localScale = Vector3.one;
             else
-                scaleTween = transform.DOScale(1, showTime).SetUpdate(true);
+                showTween = transform.DOScale(1, showTime).SetUpdate(true);
 
             typing = true;
             if (typewriter == null)
@@ -91,15 +96,30 @@ namespace LanraRen.Common.Dialogue
         /// </summary>
         public void Hide(float delay, Action onHidden)
         {
-            scaleTween?.Kill();
-            scaleTween = transform.DOScale(0, hideTime).SetDelay(delay).SetUpdate(true).OnComplete(() =>
-            {
-                scaleTween = null;
-                typing = false;
-                onHideDialogueBox.Invoke();
-                onHidden?.Invoke();
-                if (destroyOnHide) Destroy(gameObject);
-            });
+            hideTween?.Kill();
+            hiddenCallback = onHidden;
+            // The close starts from wherever the box is once the delay is over, stopping an
+            // opening still under way.
+            hideTween = DOTween.Sequence()
+                .AppendInterval(delay)
+                .AppendCallback(() =>
+                {
+                    showTween?.Kill();
+                    showTween = null;
+                    hideTween = transform.DOScale(0, hideTime).SetUpdate(true).OnComplete(OnHidden);
+                })
+                .SetUpdate(true);
+        }
+
+        private void OnHidden()
+        {
+            hideTween = null;
+            typing = false;
+            Action callback = hiddenCallback;
+            hiddenCallback = null;
+            onHideDialogueBox.Invoke();
+            callback?.Invoke();
+            if (destroyOnHide) Destroy(gameObject);
         }
 
         private void OnFinishedTyping()
@@ -112,7 +132,8 @@ namespace LanraRen.Common.Dialogue
 
         private void OnDestroy()
         {
-            scaleTween?.Kill();
+            showTween?.Kill();
+            hideTween?.Kill();
         }
     }
 }

@@ -82,8 +82,8 @@ namespace LanraRen.Common.Dialogue
             if (IsFinished) return;
             IsFinished = true;
             Release();
-            if (box == null) return;
-            box.OnTimelineOver(this);
+            if (box != null)
+                box.OnTimelineOver(this);
             manager.EndTimelineDialogue(this);
         }
 

@@ -25,6 +25,7 @@ namespace UnityEngine
 
         // Settable in the stand-in, so a host or test gives a clip its length.
         public float length { get { return m_Length; } set { m_Length = value; } }
+        public float averageDuration => m_Length;
         public float frameRate { get { return m_FrameRate; } set { m_FrameRate = value; } }
         public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
         public bool legacy { get { return m_Legacy; } set { m_Legacy = value; } }
