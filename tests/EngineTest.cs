@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -16,8 +17,11 @@ namespace LanraRen.Tests
         protected EngineTest()
         {
             Engine.Reset();
+            Resources.Root = ShippedResources();
             Application.persistentDataPath = SaveFolder;
         }
+
+        static string ShippedResources([CallerFilePath] string here = "") => Path.Combine(Path.GetDirectoryName(here), "..", "Resources");
 
         /// <summary>Runs frames until the given seconds of game time have passed.</summary>
         protected static void Run(float seconds) => Engine.Run(seconds);

@@ -124,6 +124,7 @@ namespace UnityEngine
         internal static ScriptableObject CreateSilently(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            UnitySerializer.InitializeDefaults(so);
             so.name = string.Empty;
             return so;
         }

@@ -84,6 +84,7 @@ namespace UnityEngine
                 foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (r != null && GetComponent(r) == null && !r.IsAbstract) AddComponent(r);
             var c = (Component)Activator.CreateInstance(type, true);
+            UnitySerializer.InitializeDefaults(c);
             Attach(c);
             if (!isAsset) Engine.OnAdded(c);
             return c;
@@ -91,6 +92,7 @@ namespace UnityEngine
         internal Component AddComponentSilently(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            UnitySerializer.InitializeDefaults(c);
             Attach(c);
             return c;
         }

@@ -112,6 +112,34 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Unity's serializer leaves no serialized field null: strings become "", lists and arrays empty, and
+        /// [Serializable] class fields get an instance ([SerializeReference] fields and Object references stay null).
+        /// </summary>
+        public static void InitializeDefaults(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            foreach (var fi in SerializedFields(target.GetType()))
+            {
+                if (fi.GetValue(target) != null || fi.IsDefined(typeof(SerializeReference), true)) continue;
+                var value = DefaultFor(fi.FieldType, depth);
+                if (value != null) fi.SetValue(target, value);
+            }
+        }
+
+        static object DefaultFor(Type t, int depth)
+        {
+            if (t == typeof(string)) return "";
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (t.IsValueType || t.IsAbstract || t.IsInterface || typeof(Object).IsAssignableFrom(t) || !t.IsDefined(typeof(SerializableAttribute), false) || t.IsGenericTypeDefinition) return null;
+            object value;
+            try { value = Activator.CreateInstance(t, true); }
+            catch (MissingMethodException) { value = RuntimeHelpers.GetUninitializedObject(t); }
+            InitializeDefaults(value, depth + 1);
+            return value;
+        }
+
         // ----- cloning (Instantiate) -----
 
         public static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)

@@ -17,12 +17,13 @@ namespace LanraRen.Common.Dialogue
         public HorizontalLayoutGroup layoutGroup;
         public RectTransform pin;
 
+        private DialogueBox box;
         private bool centered;
         private int? column;
 
         private void Awake()
         {
-            var box = GetComponent<DialogueBox>();
+            box = GetComponent<DialogueBox>();
             if (box == null) return;
             if (layoutGroup == null) layoutGroup = box.layoutGroup;
             if (pin == null) pin = box.pin;
@@ -44,7 +45,7 @@ namespace LanraRen.Common.Dialogue
         private void Refresh()
         {
             // Columns of TextAnchor: 0 left, 1 centre, 2 right; the row is kept as it is.
-            int target = centered ? 1 : transform.position.x > Screen.width * 0.5f ? 2 : 0;
+            int target = centered ? 1 : ScreenX() > Screen.width * 0.5f ? 2 : 0;
             if (column == target) return;
             column = target;
 
@@ -59,6 +60,19 @@ namespace LanraRen.Common.Dialogue
                 Vector3 pinScale = pin.localScale;
                 pin.localScale = new Vector3(target == 2 ? -Mathf.Abs(pinScale.x) : Mathf.Abs(pinScale.x), pinScale.y, pinScale.z);
             }
+        }
+
+        /// <summary>
+        /// A hidden box may not have caught up with a new speaker yet, so the followed target's
+        /// screen position is used when there is one.
+        /// </summary>
+        private float ScreenX()
+        {
+            Transform target = box != null && box.follow != null ? box.follow.target : null;
+            Camera cam = Camera.main;
+            if (target != null && cam != null)
+                return cam.WorldToScreenPoint(target.position).x;
+            return transform.position.x;
         }
     }
 }
