@@ -1,53 +1,55 @@
+using System.Linq;
 using LanraRen.Basics;
+using LanraRen.Common.UI;
 using LanraRen.SteamIntegration;
+using LanraRen.TimeManipulation;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace LanraRen.Tests.Common
 {
     public class SingletonTests : EngineTest
     {
-        public class SceneProbe : ConfigurableSingleton<SceneProbe, SteamIntegrationConfigs>
-        {
-            protected override Mode InstanceMode => Mode.Scene;
-            public SteamIntegrationConfigs Config => config;
-        }
-
-        public class ApplicationProbe : MonoSingleton<ApplicationProbe>
-        {
-            protected override Mode InstanceMode => Mode.Application;
-        }
-
         [Fact]
         public void C1_InstanceBuildsUnderScopeParentWithConfig_AndResetRebuildsIt()
         {
-            var first = SceneProbe.Instance;
+            var time = TimeManipulationController.Instance;
+            var steam = SteamIntegrationManager.Instance;
 
-            Assert.Equal("Singleton - SceneProbe", first.gameObject.name);
-            Assert.Equal("[SINGLETONS - SCENE]", first.transform.parent.name);
-            Assert.Equal("SteamIntegrationConfigs", first.Config.name);
-            Assert.Same(first, SceneProbe.Instance);
+            Assert.Equal("Singleton - TimeManipulationController", time.gameObject.name);
+            Assert.Equal("[SINGLETONS - GAME]", time.transform.parent.name);
+            Assert.Equal("[SINGLETONS - APPLICATION]", steam.transform.parent.name);
+            Assert.Same(time, TimeManipulationController.Instance);
+            // Its config came from Resources/SingletonConfigs: freezing writes the config's flag.
+            var frozenFlag = Resources.LoadAll<TimeManipulationConfigs>("SingletonConfigs").Single().IsFrozenVar;
+            time.AddFreeze();
+            Assert.True(frozenFlag.Value);
 
             MonoSingleton.ResetsSession();
             Engine.Step();
-            var rebuilt = SceneProbe.Instance;
+            var rebuilt = TimeManipulationController.Instance;
 
-            Assert.True(first == null);
+            Assert.True(time == null);
             Assert.False(rebuilt == null);
-            Assert.Equal("[SINGLETONS - SCENE]", rebuilt.transform.parent.name);
+            Assert.False(rebuilt.IsFrozen);
+            Assert.Equal("[SINGLETONS - GAME]", rebuilt.transform.parent.name);
+            Assert.Same(steam, SteamIntegrationManager.Instance);
         }
 
         [Fact]
-        public void ApplicationSingletonSurvivesSessionReset()
+        public void SceneSingletonDiesWithItsScene_GameSessionOneSurvives()
         {
-            var app = ApplicationProbe.Instance;
-            Assert.Equal("[SINGLETONS - APPLICATION]", app.transform.parent.name);
+            var focus = FocusManager.Instance;
+            var time = TimeManipulationController.Instance;
+            Assert.Equal("[SINGLETONS - SCENE]", focus.transform.parent.name);
 
-            MonoSingleton.ResetsSession();
+            SceneManager.LoadScene("Next");
             Engine.Step();
 
-            Assert.Same(app, ApplicationProbe.Instance);
-            Assert.False(app == null);
+            Assert.True(focus == null);
+            Assert.Same(time, TimeManipulationController.Instance);
+            Assert.Equal("[SINGLETONS - SCENE]", FocusManager.Instance.transform.parent.name);
         }
     }
 }

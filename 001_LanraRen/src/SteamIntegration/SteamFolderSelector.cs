@@ -1,6 +1,7 @@
 namespace LanraRen.SteamIntegration
 {
     using LanraRen.Basics;
+    using Steamworks;
 
     /// <summary>
     /// Keeps saves apart per Steam user. Without a connected Steam client there is no user, so
@@ -8,6 +9,7 @@ namespace LanraRen.SteamIntegration
     /// </summary>
     public class SteamFolderSelector : IFolderSelector
     {
-        public string FolderName => string.Empty;
+        public string FolderName =>
+            SteamIntegrationManager.HasInstance && SteamIntegrationManager.Instance.Connected ? SteamUser.GetSteamID().ToString() : string.Empty;
     }
 }

@@ -4,11 +4,12 @@ namespace LanraRen.SteamIntegration
     using System.Linq;
     using LanraRen.Basics;
     using LanraRen.Basics.Achievements;
+    using Steamworks;
     using UnityEngine;
 
     /// <summary>
-    /// Entry point to the Steam platform. The Steam client is not part of this build, so the
-    /// manager never connects: achievements are kept here, in memory, for the length of the run.
+    /// Entry point to the Steam platform. Awarded achievements are kept here for the length of the
+    /// run and, while the Steam client is connected, also stored on Steam.
     /// </summary>
     public class SteamIntegrationManager : ConfigurableSingleton<SteamIntegrationManager, SteamIntegrationConfigs>
     {
@@ -24,22 +25,23 @@ namespace LanraRen.SteamIntegration
         private readonly HashSet<string> knownAchievements = new HashSet<string>();
 
         /// <summary>
-        /// True once the Steam client is running and logged in; never the case without it.
+        /// True once the Steam client is running and logged in.
         /// </summary>
         public bool Connected { get; private set; }
 
-        public bool IsRunningOnSteamDeck => false;
+        public bool IsRunningOnSteamDeck => Connected && SteamUtils.IsSteamRunningOnSteamDeck();
 
         /// <summary>
-        /// Known achievements that are not awarded yet. Without Steam the full list is unknown, so
-        /// only achievements seen through this manager count.
+        /// Known achievements that are not awarded yet: only achievements seen through this manager
+        /// count.
         /// </summary>
         public int LockedAchievements => knownAchievements.Count(id => !awardedAchievements.Contains(id));
 
         protected override void OnAwake()
         {
-            Connected = false;
-            Debug.Log($"Steam integration not connected (game id {config.gameId}); achievements are kept locally");
+            Connected = SteamAPI.Init();
+            if (!Connected)
+                Debug.Log($"Steam integration not connected (game id {config.gameId}); achievements are kept locally");
         }
 
         /// <summary>
@@ -51,6 +53,8 @@ namespace LanraRen.SteamIntegration
             if (awardedAchievements.Add(achievement.idGeneral))
             {
                 Debug.Log($"Achievement awarded: {achievement.idGeneral}");
+                if (Connected && SteamUserStats.SetAchievement(achievement.idGeneral))
+                    SteamUserStats.StoreStats();
             }
         }
 
@@ -65,6 +69,12 @@ namespace LanraRen.SteamIntegration
 
         public void ClearAchievements()
         {
+            if (Connected)
+            {
+                foreach (var id in awardedAchievements)
+                    SteamUserStats.ClearAchievement(id);
+                SteamUserStats.StoreStats();
+            }
             awardedAchievements.Clear();
             Debug.Log("Achievements cleared");
         }

@@ -33,7 +33,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
         /// Keeps assets that were saved under the old "arc" field name loading into pattern.
         /// </summary>
         [FormerlySerializedAs("arc")]
-        public SpawnPatternNode.Connection pattern;
+        [Output] public SpawnPatternNode.Connection pattern;
         public float patternDuration = 0.5f;
 
         public enum PositionMode

@@ -51,8 +51,8 @@ namespace LanraRen.Blackboards
 
         public void OnProgressSaved()
         {
-            ephemeralBlackboard.Clear();
             ephemeralBlackboard.AddTo(gameBlackboard);
+            ephemeralBlackboard.Clear();
         }
 
         public void AddListener(BlackboardVariable var, Action<object> callback)

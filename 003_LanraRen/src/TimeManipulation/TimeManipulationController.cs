@@ -138,7 +138,8 @@ namespace LanraRen.TimeManipulation
         {
             foreach (var modifier in modifiers)
             {
-                modifier.timer.Resume();
+                // Only timed modifiers run; resuming an untimed one's stopped timer would expire it.
+                if (modifier.falloffTime.HasValue) modifier.timer.Resume();
             }
             RefreshScale();
             config.IsFrozenVar.Value = false;

@@ -36,7 +36,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        /// <summary>Stand-in only: true once Quit was called.</summary>
+        /// <summary>Stand-in only: true once Quit was called (the host then stops running frames and calls Engine.Shutdown).</summary>
         public static bool HasQuit { get; private set; }
 
         /// <summary>Settable by the host (stand-in only); defaults to $UNITY_PERSISTENT_DATA_PATH or ./PersistentData.</summary>
@@ -55,13 +55,9 @@ namespace UnityEngine
         public static string temporaryCachePath => Path.GetTempPath();
 
         public static void Quit() => Quit(0);
-        public static void Quit(int exitCode)
-        {
-            if (HasQuit) return;
-            HasQuit = true;
-            quitting?.Invoke();
-            Engine.SendToAll("OnApplicationQuit", null);
-        }
+        // The host ends the run when it sees HasQuit: Engine.Shutdown then sends OnApplicationQuit.
+        public static void Quit(int exitCode) => HasQuit = true;
+        internal static void RaiseQuitting() => quitting?.Invoke();
         /// <summary>Stand-in only: the window gains or loses focus.</summary>
         public static void SetFocus(bool focus)
         {

@@ -116,10 +116,19 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step(deltaTime);
         }
 
+        /// <summary>The application quits: quitting and OnApplicationQuit go out, as before the player exits.</summary>
+        public static void Shutdown()
+        {
+            Application.RaiseQuitting();
+            SendToAll("OnApplicationQuit", null);
+        }
+
         /// <summary>Destroys every object and clears time, scenes, Resources and the libraries' static state.</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToList()) if (go) DestroyNow(go);
+            // OnDestroy handlers may build new objects (a singleton's Instance): those go in the next pass.
+            for (int pass = 0; pass < 5 && objects.Any(o => !o.destroyed); pass++)
+                foreach (var go in objects.ToList()) if (go) DestroyNow(go);
             objects.Clear();
             behaviours.Clear();
             pendingDestroys.Clear();

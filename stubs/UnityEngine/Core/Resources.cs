@@ -1,7 +1,7 @@
 // Plain stand-in of the Unity engine API (core): Resources loads assets registered in code (Resources.Register, stand-in only)
 // and JSON files under the Resources folder (Resources.Root, or $UNITY_RESOURCES_PATH, or the nearest "Resources" folder upward
 // from the working directory). One asset a file, <Root>/<path>.json:
-//   a ScriptableObject:  { "$type": "Full.Type.Name", "field": value, ... }
+//   a ScriptableObject (or another asset, e.g. a Sprite):  { "$type": "Full.Type.Name", "field": value, ... }
 //   a prefab:            { "$gameObject": "Name", "active": true, "tag": "...", "layer": 0,
 //                          "components": [ { "$type": "Full.Type.Name", "field": value } ], "children": [ <prefab> ] }
 // Fields as Unity serializes them (public and [SerializeField]); a field that references another asset holds its Resources
@@ -122,11 +122,11 @@ namespace UnityEngine
                 return prefab;
             }
             var type = UnitySerializer.FindType((string)data["$type"]);
-            var asset = ScriptableObject.CreateSilently(type);
+            var asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateSilently(type) : (Object)Activator.CreateInstance(type, true);
             asset.name = Path.GetFileName(path);
             loaded[path] = asset;
             Populate(asset, data, serializer);
-            ScriptableObject.Awaken(asset);
+            if (asset is ScriptableObject so) ScriptableObject.Awaken(so);
             return asset;
         }
 
@@ -153,11 +153,11 @@ namespace UnityEngine
         static void PopulatePrefab(GameObject go, JObject node, JsonSerializer serializer)
         {
             var comps = (JArray)node["components"] ?? new JArray();
-            var targets = go.components.Where(c => !(c is Transform) || c is RectTransform).ToList();
+            var targets = go.components.Where(c => !(c is Transform)).ToList();
             foreach (JObject c in comps)
             {
                 var type = UnitySerializer.FindType((string)c["$type"]);
-                var target = type == typeof(RectTransform) ? go.transform : targets.First(x => x.GetType() == type);
+                var target = typeof(Transform).IsAssignableFrom(type) ? go.transform : targets.First(x => x.GetType() == type);
                 targets.Remove(target);
                 Populate(target, c, serializer);
             }

@@ -82,6 +82,10 @@ namespace UnityEngine
                 return props;
             }
 
+            // Engine objects are objects even where they are enumerable (Transform lists its children).
+            protected override JsonContract CreateContract(Type objectType) =>
+                typeof(Object).IsAssignableFrom(objectType) ? CreateObjectContract(objectType) : base.CreateContract(objectType);
+
             protected override JsonObjectContract CreateObjectContract(Type objectType)
             {
                 var c = base.CreateObjectContract(objectType);

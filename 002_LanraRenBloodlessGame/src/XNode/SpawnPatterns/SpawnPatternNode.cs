@@ -15,7 +15,7 @@ namespace LanraRen.BloodlessGame.XNode.SpawnPatterns
     /// <summary>
     /// Empty marker type used only as a graph connection point.
     /// </summary>
-    public SpawnPatternNode.Connection target;
+    [Input] public SpawnPatternNode.Connection target;
 
     public abstract IEnumerable<(Vector3 position, float delay)> GetSpawnPattern(
       Vector3 start,

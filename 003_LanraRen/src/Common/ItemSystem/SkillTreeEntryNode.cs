@@ -18,8 +18,8 @@ namespace LanraRen.Common.ItemSystem
         public int price = 1;
         public ShopCurrency currencyOverride;
         public InventoryItemBase requiredItem;
-        public Dependency prerequisites;
-        public Dependency unlocks;
+        [Input] public Dependency prerequisites;
+        [Output] public Dependency unlocks;
         
 		/// <summary>
 		/// Runtime-only link, so it is not serialised into the graph asset.

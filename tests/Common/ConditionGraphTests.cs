@@ -1,0 +1,65 @@
+using LanraRen.Blackboards;
+using LanraRen.Common.Xnode;
+using UnityEngine;
+using Xunit;
+
+namespace LanraRen.Tests.Common
+{
+    public class ConditionGraphTests : EngineTest
+    {
+        static FlagVariable Flag(string id)
+        {
+            var flag = ScriptableObject.CreateInstance<FlagVariable>();
+            JsonUtility.FromJsonOverwrite($"{{\"_id\":\"{id}\",\"scope\":{(int)BlackboardScope.Game}}}", flag);
+            return flag;
+        }
+
+        static (ConditionGraphAsset graph, LogicConditionNode logic) Graph(LogicConditionNode.Operation operation)
+        {
+            var graph = ScriptableObject.CreateInstance<ConditionGraphAsset>();
+            var start = graph.AddNode<ConditionGraphStartNode>();
+            var logic = graph.AddNode<LogicConditionNode>();
+            logic.operation = operation;
+            start.GetOutputPort("condition").Connect(logic.GetInputPort("value"));
+            return (graph, logic);
+        }
+
+        static void Add(ConditionGraphAsset graph, LogicConditionNode logic, FlagVariable flag, bool invert = false)
+        {
+            var node = graph.AddNode<FlagVariableNode>();
+            node.variable = flag;
+            node.invert = invert;
+            logic.GetOutputPort("targets").Connect(node.GetInputPort("value"));
+        }
+
+        [Fact]
+        public void C3_AndOfFlagsFlipsWhenTheFlagIsRaised()
+        {
+            var key = Flag("has-key");
+            var (graph, and) = Graph(LogicConditionNode.Operation.And);
+            Add(graph, and, key);
+            Add(graph, and, Flag("gate-broken"), invert: true);
+
+            Assert.False(graph.Evaluate());
+            key.Raise();
+            Assert.True(graph.Evaluate());
+        }
+
+        [Fact]
+        public void OrNeedsOneInput_EmptyAndIsTrue_EmptyOrIsFalse()
+        {
+            var a = Flag("a");
+            var (graph, or) = Graph(LogicConditionNode.Operation.OR);
+            Assert.False(graph.Evaluate());
+            Assert.True(Graph(LogicConditionNode.Operation.And).graph.Evaluate());
+
+            Add(graph, or, a);
+            Add(graph, or, Flag("b"));
+            Assert.False(graph.Evaluate());
+            a.Raise();
+            Assert.True(graph.Evaluate());
+            a.Lower();
+            Assert.False(graph.Evaluate());
+        }
+    }
+}

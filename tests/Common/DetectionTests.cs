@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using LanraRen.BakuEngine.Utils;
+using LanraRen.Blackboards;
+using LanraRen.BloodlessGame;
+using LanraRen.Common.IdTriggers;
+using LanraRen.Common.ObjectInspection;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+
+namespace LanraRen.Tests.Common
+{
+    public class DetectionTests : EngineTest
+    {
+        static ObjectInspector Inspector()
+        {
+            var player = new GameObject("Player");
+            player.AddComponent<CircleCollider2D>().isTrigger = true;
+            return player.AddComponent<ObjectInspector>();
+        }
+
+        // A scene object: its fields are set before it wakes, as a scene file holds them.
+        static GenericInteractionInspectable Inspectable(string name, float x, ContextCallbackTrigger trigger, string fields = "{}")
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            go.transform.position = new Vector3(x, 0, 0);
+            go.AddComponent<BoxCollider2D>();
+            var inspectable = go.AddComponent<GenericInteractionInspectable>();
+            JsonUtility.FromJsonOverwrite(fields, inspectable);
+            inspectable.trigger = trigger;
+            go.SetActive(true);
+            return inspectable;
+        }
+
+        static EventIdTrigger IdTrigger(Transform parent, string id, UnityAction fired)
+        {
+            var go = new GameObject("Trigger " + id);
+            go.SetActive(false);
+            go.transform.SetParent(parent);
+            var trigger = go.AddComponent<EventIdTrigger>();
+            trigger.id = id;
+            trigger.EventTrigger.AddListener(fired);
+            go.SetActive(true);
+            return trigger;
+        }
+
+        [Fact]
+        public void C12_InspectorTargetsInspectable_InspectFiresIdTriggerAndCompletes()
+        {
+            var inspector = Inspector();
+            var onInspect = new InstantUnityEventCallbackTrigger { onTrigger = new UnityEvent() };
+            var shrine = Inspectable("Shrine", 0.5f, onInspect, "{\"alwaysCompleteOnInspect\":true,\"disableOnCompleted\":true}");
+            var ids = shrine.gameObject.AddComponent<IdTriggerContext>();
+            var opened = 0;
+            IdTrigger(shrine.transform, "open", () => opened++);
+            onInspect.onTrigger.AddListener(() => ids.FireTrigger("open"));
+            var completed = 0;
+            shrine.Completed += () => completed++;
+
+            Engine.Step();
+            Engine.Step();
+            Assert.Same(shrine, inspector.Target);
+            Assert.True(shrine.IsBeingTargeted && inspector.CanInspect);
+
+            var finished = false;
+            inspector.Inspect(() => finished = true);
+
+            Assert.True(finished);
+            Assert.Equal((1, 1), (opened, completed));
+            Assert.False(shrine.gameObject.activeSelf);
+            Run(0.05f);
+            Assert.Null(inspector.Target);
+            Assert.False(shrine.IsBeingTargeted);
+        }
+
+        [Fact]
+        public void ClosestInspectableIsTargeted_AndStackedIgnoresHideIt()
+        {
+            var inspector = Inspector();
+            var near = Inspectable("Near", 0.2f, new ManualCallbackTrigger(() => { }));
+            var far = Inspectable("Far", 0.7f, new ManualCallbackTrigger(() => { }));
+            Engine.Step();
+            Engine.Step();
+            Assert.Same(near, inspector.Target);
+
+            inspector.AddGlobalIgnore(near);
+            inspector.AddGlobalIgnore(near);
+            Engine.Step();
+            Assert.Same(far, inspector.Target);
+            inspector.RemoveGlobalIgnore(near);
+            Engine.Step();
+            Assert.Same(far, inspector.Target);
+            inspector.RemoveGlobalIgnore(near);
+            Engine.Step();
+            Assert.Same(near, inspector.Target);
+            Assert.Throws<KeyNotFoundException>(() => inspector.RemoveGlobalIgnore(near));
+        }
+
+        [Fact]
+        public void CompletionNeedsCompletedOnTheBlackboardAndHappensOnce()
+        {
+            var inspector = Inspector();
+            var markDone = false;
+            var chest = Inspectable("Chest", 0f, null);
+            var board = chest.gameObject.AddComponent<BlackboardComponent>();
+            chest.trigger = new ManualCallbackTrigger(() => { if (markDone) board["completed"] = true; });
+            var completed = 0;
+            chest.Completed += () => completed++;
+            Engine.Step();
+            Engine.Step();
+
+            inspector.Inspect(() => { });
+            Assert.Equal(0, completed);
+            markDone = true;
+            inspector.Inspect(() => { });
+            inspector.Inspect(() => { });
+            Assert.Equal(1, completed);
+        }
+
+        [Fact]
+        public void IdContextRunsCallbacksThenTriggers_IgnoresEmptyIdsAndDisabledTriggers()
+        {
+            var root = new GameObject("Root");
+            var ids = root.AddComponent<IdTriggerContext>();
+            var log = new List<string>();
+            var trigger = IdTrigger(root.transform, "hit", () => log.Add("trigger"));
+            Action callback = () => log.Add("callback");
+            ids.Register("hit", callback);
+            ids.Register("hit", (Action<string>)(id => log.Add("id:" + id)));
+
+            ids.FireTrigger("hit");
+            ids.FireTrigger("");
+            Assert.Equal(new[] { "callback", "id:hit", "trigger" }, log);
+
+            log.Clear();
+            ids.Remove("hit", callback);
+            trigger.enabled = false;
+            ids.FireTrigger("hit");
+            Assert.Equal(new[] { "id:hit" }, log);
+        }
+    }
+}
