@@ -1,3 +1,4 @@
+using System.Linq;
 using LanraRen.Blackboards;
 using LanraRen.Common.Xnode;
 using UnityEngine;
@@ -32,6 +33,13 @@ namespace LanraRen.Tests.Common
             logic.GetOutputPort("targets").Connect(node.GetInputPort("value"));
         }
 
+        // The graph is an asset: built here, then loaded as the game loads it.
+        static bool Evaluate(ConditionGraphAsset graph)
+        {
+            Engine.LoadAsAssets(graph.nodes.Cast<ScriptableObject>().Append(graph).ToArray());
+            return graph.Evaluate();
+        }
+
         [Fact]
         public void C3_AndOfFlagsFlipsWhenTheFlagIsRaised()
         {
@@ -40,9 +48,9 @@ namespace LanraRen.Tests.Common
             Add(graph, and, key);
             Add(graph, and, Flag("gate-broken"), invert: true);
 
-            Assert.False(graph.Evaluate());
+            Assert.False(Evaluate(graph));
             key.Raise();
-            Assert.True(graph.Evaluate());
+            Assert.True(Evaluate(graph));
         }
 
         [Fact]
@@ -50,16 +58,16 @@ namespace LanraRen.Tests.Common
         {
             var a = Flag("a");
             var (graph, or) = Graph(LogicConditionNode.Operation.OR);
-            Assert.False(graph.Evaluate());
-            Assert.True(Graph(LogicConditionNode.Operation.And).graph.Evaluate());
+            Assert.False(Evaluate(graph));
+            Assert.True(Evaluate(Graph(LogicConditionNode.Operation.And).graph));
 
             Add(graph, or, a);
             Add(graph, or, Flag("b"));
-            Assert.False(graph.Evaluate());
+            Assert.False(Evaluate(graph));
             a.Raise();
-            Assert.True(graph.Evaluate());
+            Assert.True(Evaluate(graph));
             a.Lower();
-            Assert.False(graph.Evaluate());
+            Assert.False(Evaluate(graph));
         }
     }
 }

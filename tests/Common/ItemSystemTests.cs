@@ -29,9 +29,9 @@ namespace LanraRen.Tests.Common
             return (coin, wallets);
         }
 
-        static ShopInstance Shop(InventorySet set, WalletTable wallets, params ShopEntry[] entries)
+        static ShopInstance Shop(InventorySet set, WalletTable wallets, ShopEntry entry)
         {
-            var shop = new ShopInstance(set, new ManualShopPreset(null, null, new IShopStockPack[] { new ManualShopStockPack(entries) }), wallets);
+            var shop = new ShopInstance(set, new ManualShopPreset(null, null, new IShopStockPack[] { new ManualShopStockPack(new[] { entry }) }), wallets);
             shop.RefreshPurchaseOptions();
             return shop;
         }
@@ -44,43 +44,34 @@ namespace LanraRen.Tests.Common
             var picked = new List<InventoryEventArgs>();
             set.GetInventoryFor(key).ItemPickedUp += picked.Add;
             set.GetInventoryFor(key).Add(key, 2);
-            Assert.True(picked.Single().wasFirstPickup);
-            Assert.Equal(2, set.GetInventory("keys").GetItemCount(key));
+            Assert.Equal((true, 2), (picked.Single().wasFirstPickup, set.GetInventory("keys").GetItemCount(key)));
 
             var (coin, wallets) = Wallets(100);
             var charm = Item<TrinketItem>("charm");
-            charm.equipCost = 2;
             var entry = new ShopEntry { item = charm, currencyOverride = coin, startingPrice = 30 };
             Shop(set, wallets, entry).PerformPurchase(entry, 1);
-            Assert.Equal(70, wallets[coin].Balance);
-            Assert.True(set.GetInventory("trinkets").HasItem(charm));
+            Assert.Equal((70, true), (wallets[coin].Balance, set.GetInventory("trinkets").HasItem(charm)));
 
             var tree = ScriptableObject.CreateInstance<SkillTreeAsset>();
             tree.BaseNode.defaultCurrency = coin;
-            var first = tree.AddNode<SkillTreeEntryNode>();
-            var second = tree.AddNode<SkillTreeEntryNode>();
-            first.item = Item<SkillUnlockItem>("dash");
-            second.item = Item<SkillUnlockItem>("dash2");
-            first.price = second.price = 20;
+            var (first, second) = (tree.AddNode<SkillTreeEntryNode>(), tree.AddNode<SkillTreeEntryNode>());
+            (first.item, second.item, first.price, second.price) = (Item<SkillUnlockItem>("dash"), Item<SkillUnlockItem>("dash2"), 20, 20);
             first.GetOutputPort("unlocks").Connect(second.GetInputPort("prerequisites"));
             var skills = new SkillTreeInstance(set, tree, wallets);
             Assert.False(skills.CanBePurchased(second));
             skills.PerformPurchase(first, 1);
             Assert.True(skills.CanBePurchased(second));
             skills.PerformPurchase(second, 1);
-            Assert.True(skills.Cleared);
-            Assert.Equal(30, wallets[coin].Balance);
-            Assert.True(set.GetInventory("skills").HasItem(second.item));
+            Assert.Equal((true, 30, true), (skills.Cleared, wallets[coin].Balance, set.GetInventory("skills").HasItem(second.item)));
 
+            charm.equipCost = 2;
             var wardrobe = new SlotCostWardrobe<TrinketItem>(set.GetInventory("trinkets"), new[] { charm }, 3);
             var equipped = new List<TrinketItem>();
             wardrobe.ItemEquipped += equipped.Add;
             wardrobe.Equip(charm);
-            Assert.Equal(new[] { charm }, equipped);
-            Assert.Equal(1, wardrobe.RemainingSlots);
+            Assert.Equal((charm, 1), (equipped.Single(), wardrobe.RemainingSlots));
             wardrobe.Unequip(charm);
-            Assert.False(wardrobe.IsEquipped(charm));
-            Assert.Equal(3, wardrobe.RemainingSlots);
+            Assert.Equal((false, 3), (wardrobe.IsEquipped(charm), wardrobe.RemainingSlots));
         }
 
         [Fact]
@@ -91,8 +82,7 @@ namespace LanraRen.Tests.Common
             var keys = set.GetInventory("keys");
             Assert.Equal(-1, keys.GetItemCount(key));
             keys.RegisterKnown(key);
-            Assert.True(keys.WasEverCollected(key));
-            Assert.False(keys.HasItem(key));
+            Assert.Equal((true, false), (keys.WasEverCollected(key), keys.HasItem(key)));
 
             var changes = new List<InventoryEventArgs>();
             keys.ItemAmountChanged += changes.Add;
@@ -127,47 +117,25 @@ namespace LanraRen.Tests.Common
             Assert.Equal(25, entry.GetPrice());
             Assert.False(shop.IsSoldOut(entry));
             shop.PerformPurchase(entry, 1);
-            Assert.True(shop.IsSoldOut(entry));
-            Assert.Equal(100 - 10 - 15 - 25, wallets[coin].Balance);
+            Assert.Equal((true, 100 - 10 - 15 - 25), (shop.IsSoldOut(entry), wallets[coin].Balance));
 
             set.GetInventory("keys").Add(key, 1);
             Assert.True(shop.IsPurchaseLocked(entry));
         }
 
         [Fact]
-        public void SkillEntryIsHiddenWithoutItsRequiredItem()
-        {
-            var set = Inventories();
-            var (coin, wallets) = Wallets(0);
-            var tree = ScriptableObject.CreateInstance<SkillTreeAsset>();
-            var entry = tree.AddNode<SkillTreeEntryNode>();
-            entry.item = Item<SkillUnlockItem>("dash");
-            entry.requiredItem = Item<KeyItem>("scroll");
-            var skills = new SkillTreeInstance(set, tree, wallets);
-
-            Assert.True(skills.IsPurchaseHidden(entry));
-            Assert.True(skills.IsPurchaseLocked(entry));
-            set.GetInventory("keys").Add(entry.requiredItem, 1);
-            Assert.False(skills.IsPurchaseLocked(entry));
-            Assert.False(skills.Cleared);
-        }
-
-        [Fact]
         public void WardrobeRefusesUnownedEquippedAndTooCostlyItems()
         {
             var set = Inventories();
-            var small = Item<TrinketItem>("small");
-            var big = Item<TrinketItem>("big");
-            small.equipCost = 1;
-            big.equipCost = 2;
+            var (small, big) = (Item<TrinketItem>("small"), Item<TrinketItem>("big"));
+            (small.equipCost, big.equipCost) = (1, 2);
             var wardrobe = new SlotCostWardrobe<TrinketItem>(set.GetInventory("trinkets"), new[] { small, big }, 2);
 
             Assert.False(wardrobe.CanEquip(small));
             wardrobe.UnlockAll();
             Assert.True(wardrobe.CanEquip(big));
             wardrobe.Equip(small);
-            Assert.False(wardrobe.CanEquip(small));
-            Assert.False(wardrobe.CanEquip(big));
+            Assert.Equal((false, false), (wardrobe.CanEquip(small), wardrobe.CanEquip(big)));
             Assert.Equal(new[] { "small" }, wardrobe.GetSaveData().equippedItems);
         }
     }

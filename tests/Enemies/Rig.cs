@@ -10,7 +10,12 @@ using LanraRen.Common.Movement;
 using LanraRen.Common.ObjectInspection;
 using LanraRen.Common.Utils;
 using LanraRen.GameStructure;
+using LanraRen.BloodlessGame.StanceNodes;
+using LanraRen.Common.AI;
+using LanraRen.Common.Animation;
+using LanraRen.Common.Timers;
 using UnityEngine;
+using XNode;
 
 namespace LanraRen.Tests.Enemies
 {
@@ -41,16 +46,7 @@ namespace LanraRen.Tests.Enemies
             go.AddComponent<CircleCollider2D>().radius = 0.3f;
             var player = go.AddComponent<PlayerCharacter>();
             var body = go.GetComponent<PlayerBody>();
-            var configs = ScriptableObject.CreateInstance<PlayerConfigs>();
-            configs.DefaultMover = ScriptableObject.CreateInstance<CharMovementPresetAsset>();
-            configs.hasControlVariable = Flag("player-has-control");
-            configs.isFreeVariable = Flag("player-is-free");
-            configs.hasEncounterVariable = Flag("player-has-encounter");
-            configs.perfectDisarmEnabledVariable = Flag("perfect-disarm");
-            configs.projectileMaxStaminaRecoverVariable = Flag("projectile-stamina");
-            configs.stillDisarmEnabledVariable = Flag("still-disarm");
-            configs.isInCombatVariable = Flag("player-in-combat");
-            configs.startingActions = new PlayerActionSetGraph[0];
+            var configs = Resources.Load<PlayerConfigs>("Player/PlayerConfigs");
             var health = go.AddComponent<Health>();
             body.health = health;
             body.stamina = go.AddComponent<Stamina>();
@@ -67,13 +63,102 @@ namespace LanraRen.Tests.Enemies
             body.dialogueCharacter = go.AddComponent<DialogueCharacter>();
             body.idTrigger = go.AddComponent<IdTriggerContext>();
             body.dashAttackHitbox = Scene.Child("DashHitbox", go).AddComponent<KiAttackHitbox>();
-            body.stairsWalker = Scene.Child("Stairs", go).AddComponent<StairsWalker>();
             body.windCheck = Scene.Child("Wind", go).AddComponent<LanraRen.Common.Movement.WindAreaChecker>();
             body.inspect = Scene.Child("Inspect", go).AddComponent<ObjectInspector>();
             body.enemyChecker = Scene.Child("Enemies", go).AddComponent<EnemyChecker>();
             player.Set("configs", configs).Set("health", health);
             go.SetActive(true);
             return player;
+        }
+    
+        /// <summary>The graph as the program gets its asset: nodes and graph enabled with their connections in place.</summary>
+        public static T Loaded<T>(T graph) where T : NodeGraph
+        {
+            foreach (var node in graph.nodes) Enable(node);
+            Enable(graph);
+            return graph;
+        }
+
+        static void Enable(object o)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var m = t.GetMethod("OnEnable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (m != null) { m.Invoke(o, null); return; }
+            }
+        }
+
+        /// <summary>A stance asset: its graph (base node, wired by the caller), a ruleset with no rules, default styles.</summary>
+        public static EnemyStanceAsset Stance(int health = 1, float stamina = 2)
+        {
+            var rules = ScriptableObject.CreateInstance<EnemyAIRuleset>();
+            rules.AddNode<RulesTableBaseNode>();
+            var stance = ScriptableObject.CreateInstance<EnemyStanceAsset>();
+            stance.Health = health;
+            stance.enduranceStamina = stamina;
+            stance.aiRuleset = Loaded(rules);
+            stance.defaultActionStyle = ScriptableObject.CreateInstance<EnemyActionStyle>();
+            stance.defaultMovementStyle = ScriptableObject.CreateInstance<DirectToTarget>();
+            return stance;
+        }
+
+        public static EnemyConfig Config(params EnemyStanceAsset[] stances)
+        {
+            var config = ScriptableObject.CreateInstance<EnemyConfig>();
+            config.stance = stances[0];
+            config.extraStances = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(stances, 1));
+            return config;
+        }
+
+        /// <summary>An enemy as its prefab holds it (inactive until the caller activates it, or its encounter claims it).</summary>
+        public static Enemy Enemy(EnemyConfig config, Vector3 at, Transform parent = null)
+        {
+            var go = Scene.Inactive("Enemy");
+            if (parent != null) go.transform.SetParent(parent, false);
+            go.transform.position = at;
+            var rb = go.AddComponent<Rigidbody2D>();
+            var agent = go.AddComponent<NavMeshAgent2D>();
+            var collider = go.AddComponent<CircleCollider2D>();
+            collider.radius = 0.4f;
+            var enemy = go.AddComponent<Enemy>();
+            enemy.Configs = config;
+            var body = go.GetComponent<EnemyBody>();
+            body.rb = rb;
+            body.agent = agent;
+            body.bodyCollider = collider;
+            body.animationPlayer = go.AddComponent<CallbackAnimationPlayer>();
+            body.spriteRenderer = go.AddComponent<SpriteRenderer>();
+            var direct = ScriptableObject.CreateInstance<DirectToTarget>();
+            body.seeker = go.AddComponent<FlockingSeeker2D>().Set("approachStyle", direct).Set("defaultMovementStyle", direct);
+            body.playerChecker = Checker(go, "Sight", 5);
+            body.shoveArea = Checker(go, "Shove", 0.5f);
+            body.hitboxContainer = go.AddComponent<HitboxContainer>();
+            var stun = Scene.Child("StunHitbox", go);
+            stun.AddComponent<CircleCollider2D>().isTrigger = true;
+            body.stunHitbox = stun.AddComponent<CounterableHitbox>();
+            stun.SetActive(false);
+            go.AddComponent<Animator>();
+            body.freezeFrame = go.AddComponent<LocalFreezeFrame>();
+            body.IdTriggerContext = go.AddComponent<IdTriggerContext>();
+            body.statsHolder = go.AddComponent<StatsHolder>();
+            body.baseRotationPivot = Scene.Child("Pivot", go).AddComponent<HierarchyRotationPivot>();
+            body.enduranceStamina = go.AddComponent<Stamina>();
+            go.AddComponent<DialogueCallbackAnimator>();
+            body.dialogueCharacter = go.AddComponent<DialogueCharacter>();
+            body.impacts = Scene.Child("Impacts", go).transform;
+            body.hasTargetVariable = Flag("enemy-has-target");
+            body.kiCounterEnabledFlag = Resources.Load<FlagVariable>("Variables/Game/KiCounterEnabled");
+            body.tellParameters.ps = Scene.Child("Tell", go).AddComponent<ParticleSystem>();
+            body.tellParameters.critPS = Scene.Child("CritTell", go).AddComponent<ParticleSystem>();
+            return enemy;
+        }
+
+        static PlayerChecker Checker(GameObject owner, string name, float radius)
+        {
+            var go = Scene.Child(name, owner);
+            go.AddComponent<CircleCollider2D>().isTrigger = true;
+            go.GetComponent<CircleCollider2D>().radius = radius;
+            return go.AddComponent<PlayerChecker>();
         }
     }
 }

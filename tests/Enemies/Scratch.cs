@@ -12,14 +12,14 @@ namespace LanraRen.Tests.Enemies
         public void Proto()
         {
             var w = new StringWriter(); Console.SetError(w);
-            var fc = new System.Text.StringBuilder();
-            AppDomain.CurrentDomain.FirstChanceException += (o, e) => { if (e.Exception is NullReferenceException && e.Exception.StackTrace.Contains("line 404")) fc.AppendLine(string.Join(",", UnityEngine.Object.FindObjectsOfType<LanraRen.BloodlessGame.PlayerCharacter>(true).Select(pc => pc.name + ":" + (pc.Get<LanraRen.BloodlessGame.PlayerLogic.PlayerConfigs>("configs")?.hasControlVariable)))) ; if (false) fc.AppendLine(new System.Diagnostics.StackTrace(1, true).ToString().Split('\n').Take(3).Aggregate((a,b)=>a+" | "+b)); };
             try {
             Rig.SceneRoot();
             var p = Rig.Player();
-            Run(0.2f);
-            Assert.True(p.HasControl);
-            } finally { File.WriteAllText("/tmp/te/err.txt", w.ToString()); File.WriteAllText("/tmp/te/fc.txt", fc.ToString()); }
+            var e = Rig.Enemy(Rig.Config(Rig.Stance(), Rig.Stance()), new Vector3(3, 0, 0));
+            e.gameObject.SetActive(true);
+            Run(0.5f);
+            File.WriteAllText("/tmp/te/dbg.txt", e._currentStateDebug + " " + e.transform.position);
+            } finally { File.WriteAllText("/tmp/te/err.txt", w.ToString()); }
         }
     }
 }

@@ -40,6 +40,39 @@ namespace LanraRen.Tests.Player
             Assert.Equal("PlayerDashState", player.ActionState);
         }
 
+        [Fact]
+        public void APressOlderThanTheQueueTimeIsDropped()
+        {
+            var player = AttackAndDashPlayer();
+            var input = BloodlessInputManager.Instance.Input.Ingame;
+
+            Press(input.SimpleDash);
+            Press(input.Attack);
+            Engine.Step();
+            Assert.Equal("PlayerDashState", player.ActionState);
+
+            while (player.ActionState != "DashRecoverState") Engine.Step();
+            while (player.ActionState == "DashRecoverState") Engine.Step();
+            Assert.Equal("FreeMoveState", player.ActionState);
+        }
+
+        [Fact]
+        public void PatternsMatchModeModifiersAndFreshness()
+        {
+            var dir = Vector2.zero;
+            var press = new ComboInputDescription { command = InputCommand.Attack, mode = InputMode.Press, modifiers = new[] { InputCommand.Sprint } };
+            Assert.True(press.Matches(new ComboInput(InputCommand.Attack, InputMode.WaitAndPress, dir, new[] { InputCommand.Sprint })));
+            Assert.False(press.Matches(new ComboInput(InputCommand.Attack, InputMode.Press, dir)));
+            Assert.False(press.Matches(new ComboInput(InputCommand.Dash, InputMode.Press, dir, new[] { InputCommand.Sprint })));
+
+            var wait = new ComboInputDescription { command = InputCommand.Attack, mode = InputMode.WaitAndPress, ignoreBufferedInput = true, modifiers = new InputCommand[0] };
+            var waited = new ComboInput(InputCommand.Attack, InputMode.WaitAndPress, dir);
+            Assert.False(wait.Matches(new ComboInput(InputCommand.Attack, InputMode.Press, dir)));
+            Assert.True(wait.Matches(waited));
+            Engine.Step();
+            Assert.False(wait.Matches(waited));
+        }
+
         static void Press(UnityEngine.InputSystem.InputAction action)
         {
             action.Press();

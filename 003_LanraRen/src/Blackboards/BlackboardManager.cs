@@ -122,7 +122,8 @@ namespace LanraRen.Blackboards
             catch (KeyNotFoundException)
             {
                 value = defaultValue;
-                SetValue(id, value, scope, disableCloning);
+                // Stored without telling listeners: a first read changes nothing they could see.
+                blackboards[(int)scope][id] = value;
             }
 
             return value;

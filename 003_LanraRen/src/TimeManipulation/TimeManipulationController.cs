@@ -138,8 +138,7 @@ namespace LanraRen.TimeManipulation
         {
             foreach (var modifier in modifiers)
             {
-                // Only timed modifiers run; resuming an untimed one's stopped timer would expire it.
-                if (modifier.falloffTime.HasValue) modifier.timer.Resume();
+                modifier.timer.Resume();
             }
             RefreshScale();
             config.IsFrozenVar.Value = false;

@@ -116,6 +116,16 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step(deltaTime);
         }
 
+        /// <summary>
+        /// Stand-in only: assets built in code, then loaded as the player loads saved assets: each gets OnDisable,
+        /// then OnEnable, with its fields (and references to the other assets) already in place.
+        /// </summary>
+        public static void LoadAsAssets(params ScriptableObject[] assets)
+        {
+            foreach (var asset in assets) Send(asset, "OnDisable", null);
+            foreach (var asset in assets) Send(asset, "OnEnable", null);
+        }
+
         /// <summary>The application quits: quitting and OnApplicationQuit go out, as before the player exits.</summary>
         public static void Shutdown()
         {

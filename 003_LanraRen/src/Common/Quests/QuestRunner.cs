@@ -57,10 +57,10 @@ namespace LanraRen.Common.Quests
 
             instance = quest.GenerateInstance(this);
 
-            // Add throws if the Id already has an entry, including a null one left after
-            // completion; a quest without an Id can only be looked up by asset.
+            // Replaces the null entry a completed (repeatable) quest left; a quest without an Id
+            // can only be looked up by asset.
             if (!string.IsNullOrEmpty(quest.Id))
-                questsById.Add(quest.Id, instance);
+                questsById[quest.Id] = instance;
 
             questInstances[quest] = instance;
             

@@ -19,6 +19,10 @@ namespace LanraRen.Common.Timers
         /// </summary>
         private float stoppedElapsed;
         private bool running;
+        /// <summary>
+        /// Set by Pause only, so Resume continues a paused stopwatch and leaves a stopped one stopped.
+        /// </summary>
+        private bool paused;
 
         private Stopwatch(bool useUnscaledTime)
         {
@@ -79,12 +83,14 @@ namespace LanraRen.Common.Timers
         {
             origin = Now;
             running = true;
+            paused = false;
         }
 
         public void StartCountdown(float seconds)
         {
             origin = Now + seconds;
             running = true;
+            paused = false;
         }
 
         public void Pause()
@@ -94,24 +100,28 @@ namespace LanraRen.Common.Timers
 
             stoppedElapsed = Now - origin;
             running = false;
+            paused = true;
         }
 
         /// <summary>
-        /// Continues from the elapsed time kept by Pause (from 0 after ClearAndStop).
+        /// Continues from the elapsed time kept by Pause; a stopwatch stopped by ClearAndStop stays
+        /// stopped.
         /// </summary>
         public void Resume()
         {
-            if (running)
+            if (!paused)
                 return;
 
             origin = Now - stoppedElapsed;
             running = true;
+            paused = false;
         }
 
         public void ClearAndStop()
         {
             stoppedElapsed = 0f;
             running = false;
+            paused = false;
         }
     }
 }

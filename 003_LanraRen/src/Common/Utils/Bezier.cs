@@ -82,9 +82,7 @@ namespace LanraRen.Common.Utils {
 
             Vector2 dirToPointInSegment = (Vector2) (lookupPath[i] - lookupPath[i - 1]);
             
-            // Steps from the segment's end point rather than its start, so the point lands one
-            // segment ahead of the given distance.
-            return ((Vector2)lookupPath[i] + dirToPointInSegment.normalized * (distance - accum), dirToPointInSegment);
+            return ((Vector2)lookupPath[i - 1] + dirToPointInSegment.normalized * (distance - accum), dirToPointInSegment);
         }
 
         /// <summary>

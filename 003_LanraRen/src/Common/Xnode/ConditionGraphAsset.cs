@@ -13,14 +13,13 @@ namespace LanraRen.Common.Xnode
         public bool Evaluate()
         {
             // Passes no context, so nodes that need one cannot resolve it from this call.
-            if (startNode == null) startNode = nodes.OfType<ConditionGraphStartNode>().First();
             return startNode.Evaluate(null);
         }
 
         private void OnEnable()
         {
-            // Cached when the asset loads; a graph created empty finds it on its first Evaluate.
-            startNode = nodes.OfType<ConditionGraphStartNode>().FirstOrDefault();
+            // Cached when the asset loads.
+            startNode = nodes.OfType<ConditionGraphStartNode>().First();
         }
     }
 }

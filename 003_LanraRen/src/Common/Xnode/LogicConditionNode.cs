@@ -22,14 +22,14 @@ namespace LanraRen.Common.Xnode
 
         protected override void Init()
         {
+            // Connections are gathered once at Init; links made later are not seen until Init runs
+            // again.
             nodes=this.GetOutputsArray<BooleanNode>(nameof(targets), false);
         }
 
         public override bool GetValue()
         {
             var start = StartingValue(operation);
-            // Read again here, so links made after Init (a graph built at run time) count too.
-            nodes = this.GetOutputsArray<BooleanNode>(nameof(targets), false);
             
             // Every node is evaluated, with no short circuit.
             for (var i = 0; i < nodes.Length; ++i)
