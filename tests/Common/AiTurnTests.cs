@@ -27,7 +27,7 @@ namespace LanraRen.Tests.Common
             return node;
         }
 
-        // A graph asset is enabled with its nodes in place; a graph built in code gets there as a runtime copy.
+        // The graph is an asset: built here, then loaded as the game loads it.
         static ActionQueueSetup QueueSetup(int slots, FlagVariable block = null)
         {
             var graph = ScriptableObject.CreateInstance<ActionQueueSetup>();
@@ -36,7 +36,8 @@ namespace LanraRen.Tests.Common
             setup.GetOutputPort("contextGetter").Connect(graph.AddNode<BasicGameObjectContextNode>().GetInputPort("contextGetter"));
             setup.GetOutputPort("scoreFunction").Connect(graph.AddNode<FloatConstantNode>().GetInputPort("owner"));
             if (block != null) setup.GetOutputPort("blockCondition").Connect(FlagNode(graph, block).GetInputPort("value"));
-            return Object.Instantiate(graph);
+            Engine.LoadAsAssets(graph.nodes.Cast<ScriptableObject>().Append(graph).ToArray());
+            return graph;
         }
 
         static (ActionQueue, ActionQueueActor[]) Queue(int actors, ActionQueueSetup setup)
@@ -89,7 +90,8 @@ namespace LanraRen.Tests.Common
             (chaseResult.movementStyle, wanderResult.movementStyle, attackResult.actionStyle) = (chase, wander, aggressive);
             Rule(table, 0, FlagNode(table, alert), chaseResult, attackResult);
             Rule(table, 1, FlagNode(table, Flag("calm"), invert: true), wanderResult);
-            var selector = new EnemyAIStyleSelector(Object.Instantiate(table), new EnemyImpl(null, null, null), null, null);
+            Engine.LoadAsAssets(table.nodes.Cast<ScriptableObject>().Append(table).ToArray());
+            var selector = new EnemyAIStyleSelector(table, new EnemyImpl(null, null, null), null, null);
 
             Assert.True(selector.Refresh());
             Assert.Same(wander, selector.MovementStyle);

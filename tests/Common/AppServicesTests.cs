@@ -23,14 +23,15 @@ namespace LanraRen.Tests.Common
             return font;
         }
 
-        // A font set asset is enabled with its entries in place; one built in code gets there as a runtime copy.
+        // The font set is an asset: built here, then loaded as the game loads it.
         static LocalizedFontSet FontSet(TMP_FontAsset fallback, Locale locale, TMP_FontAsset font)
         {
             var set = ScriptableObject.CreateInstance<LocalizedFontSet>();
             set.defaultFont = fallback;
             set.defaultFontSizePresets = new[] { 30 };
             set.entries = new[] { new LocalizedFontSet.Entry { locale = locale, font = font, fontSizePresets = new[] { 24f } } };
-            return Object.Instantiate(set);
+            Engine.LoadAsAssets(set);
+            return set;
         }
 
         static TextMeshProUGUI Label(LocalizedFontSet fonts)

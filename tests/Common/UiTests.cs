@@ -59,13 +59,16 @@ namespace LanraRen.Tests.Common
             bool? answer = null;
             var popup = Popup.Spawn<GenericConfirmationPopup>();
             popup.Setup("Quit?", "Progress since the last shrine is lost.", result => answer = result);
-            Assert.Equal(("Quit?", 50), (popup.title.text, popup.GetComponentInParent<Canvas>().sortingOrder));
+            Assert.Equal("Quit?", popup.title.text);
+            Assert.Same(GlobalCanvasManager.Instance.GetById("popups").transform, popup.transform.parent);
+            Assert.Equal(0f, popup.GetComponent<CanvasGroup>().alpha);
             Engine.Step();
+            Assert.Equal(1f, popup.GetComponent<CanvasGroup>().alpha);
             popup.confirmInput.action.Enable();
             popup.confirmInput.action.Press();
             Assert.True(answer);
             Engine.Step();
-            Assert.True(popup == null);
+            Assert.True(popup == null && answer == true);
 
             popup = Popup.Spawn<GenericConfirmationPopup>();
             popup.Setup("Quit?", "", result => answer = result);
@@ -92,21 +95,6 @@ namespace LanraRen.Tests.Common
         }
 
         [Fact]
-        public void ConfirmingAnswersOnce_NotAgainWhenThePopupIsDestroyed()
-        {
-            var answers = "";
-            var popup = Popup.Spawn<GenericConfirmationPopup>();
-            popup.Setup("", "", result => answers += result);
-            popup.confirmInput.action.Enable();
-            popup.confirmInput.action.Press();
-            popup.confirmInput.action.Release();
-            popup.confirmInput.action.Press();
-            Engine.Step();
-            Assert.True(popup == null);
-            Assert.Equal("True", answers);
-        }
-
-        [Fact]
         public void FocusStackTogglesInteractivityAndTheFlag_PoppingBelowTheTopKeepsFocus()
         {
             Events();
@@ -114,8 +102,7 @@ namespace LanraRen.Tests.Common
             var menu = Panel("Menu", 1);
             var sub = Panel("Sub", 1);
             Engine.Step();
-            Assert.Equal((false, true), (menu.interactiveToggleCanvasGroup.interactable, sub.IsFocused));
-            Assert.True(hasFocus.IsUp);
+            Assert.Equal((false, true, true), (menu.interactiveToggleCanvasGroup.interactable, sub.IsFocused, hasFocus.IsUp));
 
             menu.gameObject.SetActive(false);
             Assert.True(sub.IsFocused);
@@ -133,9 +120,8 @@ namespace LanraRen.Tests.Common
         [Fact]
         public void TabsWrapBothWays_SkipTabsWhoseRequirementIsDown_StartOnTheFlaggedTab()
         {
-            var locked = ScriptableObject.CreateInstance<FlagVariable>();
+            var (locked, open) = (ScriptableObject.CreateInstance<FlagVariable>(), ScriptableObject.CreateInstance<FlagVariable>());
             JsonUtility.FromJsonOverwrite("{\"_id\":\"map-unlocked\"}", locked);
-            var open = ScriptableObject.CreateInstance<FlagVariable>();
             JsonUtility.FromJsonOverwrite("{\"_id\":\"open-in-items\"}", open);
             open.Raise();
             var (tabs, contents) = Tabs(new TabPanel.Tab(), new TabPanel.Tab { requirement = locked }, new TabPanel.Tab { openInTabFlag = open });

@@ -4,7 +4,6 @@ using LanraRen.BloodlessGame.Combat;
 using LanraRen.BloodlessGame.EnemyLogic;
 using LanraRen.BloodlessGame.PlayerLogic;
 using LanraRen.Common.Dialogue;
-using LanraRen.Common.Floors2D;
 using LanraRen.Common.IdTriggers;
 using LanraRen.Common.Movement;
 using LanraRen.Common.ObjectInspection;
@@ -19,7 +18,7 @@ using XNode;
 
 namespace LanraRen.Tests.Enemies
 {
-    /// <summary>The scene objects the enemy and world jobs stand in: the scene root and the player, built as their scene file holds them.</summary>
+    /// <summary>What the enemy and world jobs stand in, built from the project's classes as their scene and prefab files hold them: the scene root, the player, enemies, stance graphs.</summary>
     static class Rig
     {
         public static MonoScene SceneRoot()
@@ -28,13 +27,6 @@ namespace LanraRen.Tests.Enemies
             var scene = go.AddComponent<IngameScene>();
             go.SetActive(true);
             return scene;
-        }
-
-        public static FlagVariable Flag(string id, BlackboardScope scope = BlackboardScope.Ephemeral)
-        {
-            var flag = ScriptableObject.CreateInstance<FlagVariable>().Set("_id", id);
-            flag.scope = scope;
-            return flag;
         }
 
         public static PlayerCharacter Player(Vector3 at = default)
@@ -62,15 +54,20 @@ namespace LanraRen.Tests.Enemies
             body.animator = go.AddComponent<Animator>();
             body.dialogueCharacter = go.AddComponent<DialogueCharacter>();
             body.idTrigger = go.AddComponent<IdTriggerContext>();
-            body.dashAttackHitbox = Scene.Child("DashHitbox", go).AddComponent<KiAttackHitbox>();
+            var slash = Scene.Child("Slash", go);
+            slash.AddComponent<CircleCollider2D>().isTrigger = true;
+            body.dashAttackHitbox = slash.AddComponent<KiAttackHitbox>();
+            slash.SetActive(false);
             body.windCheck = Scene.Child("Wind", go).AddComponent<LanraRen.Common.Movement.WindAreaChecker>();
-            body.inspect = Scene.Child("Inspect", go).AddComponent<ObjectInspector>();
+            var inspect = Scene.Child("Inspect", go);
+            inspect.AddComponent<CircleCollider2D>().isTrigger = true;
+            body.inspect = inspect.AddComponent<ObjectInspector>();
             body.enemyChecker = Scene.Child("Enemies", go).AddComponent<EnemyChecker>();
             player.Set("configs", configs).Set("health", health);
             go.SetActive(true);
             return player;
         }
-    
+
         /// <summary>The graph as the program gets its asset: nodes and graph enabled with their connections in place.</summary>
         public static T Loaded<T>(T graph) where T : NodeGraph
         {
@@ -99,6 +96,7 @@ namespace LanraRen.Tests.Enemies
             stance.aiRuleset = Loaded(rules);
             stance.defaultActionStyle = ScriptableObject.CreateInstance<EnemyActionStyle>();
             stance.defaultMovementStyle = ScriptableObject.CreateInstance<DirectToTarget>();
+            stance.staminaBarPreset = ScriptableObject.CreateInstance<EnemyBarPreset>();
             return stance;
         }
 
@@ -111,10 +109,9 @@ namespace LanraRen.Tests.Enemies
         }
 
         /// <summary>An enemy as its prefab holds it (inactive until the caller activates it, or its encounter claims it).</summary>
-        public static Enemy Enemy(EnemyConfig config, Vector3 at, Transform parent = null)
+        public static Enemy Enemy(EnemyConfig config, Vector3 at)
         {
             var go = Scene.Inactive("Enemy");
-            if (parent != null) go.transform.SetParent(parent, false);
             go.transform.position = at;
             var rb = go.AddComponent<Rigidbody2D>();
             var agent = go.AddComponent<NavMeshAgent2D>();
@@ -130,7 +127,7 @@ namespace LanraRen.Tests.Enemies
             body.spriteRenderer = go.AddComponent<SpriteRenderer>();
             var direct = ScriptableObject.CreateInstance<DirectToTarget>();
             body.seeker = go.AddComponent<FlockingSeeker2D>().Set("approachStyle", direct).Set("defaultMovementStyle", direct);
-            body.playerChecker = Checker(go, "Sight", 5);
+            body.playerChecker = Checker(go, "Sight", 10);
             body.shoveArea = Checker(go, "Shove", 0.5f);
             body.hitboxContainer = go.AddComponent<HitboxContainer>();
             var stun = Scene.Child("StunHitbox", go);
@@ -146,18 +143,36 @@ namespace LanraRen.Tests.Enemies
             go.AddComponent<DialogueCallbackAnimator>();
             body.dialogueCharacter = go.AddComponent<DialogueCharacter>();
             body.impacts = Scene.Child("Impacts", go).transform;
-            body.hasTargetVariable = Flag("enemy-has-target");
+            body.Set("pivots", new GenericDictionary<string, Transform> { ["hand"] = Scene.Child("Hand", go).transform });
+            Scene.Child("BallState", go).AddComponent<EnemyHoldsBallTrigger>();
+            body.hasTargetVariable = Resources.Load<FlagVariable>("Variables/Enemies/HasTarget");
             body.kiCounterEnabledFlag = Resources.Load<FlagVariable>("Variables/Game/KiCounterEnabled");
             body.tellParameters.ps = Scene.Child("Tell", go).AddComponent<ParticleSystem>();
             body.tellParameters.critPS = Scene.Child("CritTell", go).AddComponent<ParticleSystem>();
+            var hurtbox = Scene.Child("Hurtbox", go);
+            hurtbox.AddComponent<CircleCollider2D>().isTrigger = true;
+            hurtbox.AddComponent<EnemyHurtbox>();
+            var hud = Scene.Child("Hud", go).AddComponent<EnemyStaminaBar>();
+            hud.regularBar = Scene.Child("Fill", hud.gameObject).AddComponent<UnityEngine.UI.Image>();
+            hud.depletionBar = Scene.Child("Depletion", hud.gameObject).AddComponent<UnityEngine.UI.Image>();
+            hud.animator = hud.gameObject.AddComponent<Animator>();
             return enemy;
+        }
+
+        /// <summary>Keeps a built object as a prefab: active itself, held under an inactive holder so it never runs; its copies start active.</summary>
+        public static T Prefab<T>(T component) where T : Component
+        {
+            var holder = new GameObject("Prefabs");
+            holder.SetActive(false);
+            component.transform.SetParent(holder.transform, false);
+            component.gameObject.SetActive(true);
+            return component;
         }
 
         static PlayerChecker Checker(GameObject owner, string name, float radius)
         {
             var go = Scene.Child(name, owner);
-            go.AddComponent<CircleCollider2D>().isTrigger = true;
-            go.GetComponent<CircleCollider2D>().radius = radius;
+            Scene.Trigger<CircleCollider2D>(go, new Vector2(radius, radius));
             return go.AddComponent<PlayerChecker>();
         }
     }

@@ -9,6 +9,7 @@ using LanraRen.GameStructure;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static LanraRen.Tests.Game.GameRig;
 
 namespace LanraRen.Tests.Game
 {
@@ -16,16 +17,10 @@ namespace LanraRen.Tests.Game
     {
         static DialogueManager Dialogue => MonoSingleton<DialogueManager>.Instance;
 
-        /// <summary>A gameplay scene as its file holds it: the scene root, the player prefab, and a gate reached by id "g1".</summary>
+        /// <summary>A gameplay scene with a gate reached by id "g1".</summary>
         static Gate BuildSceneWithGate()
         {
-            Engine.Boot(typeof(BloodlessGameStateManager).Assembly);
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            root.AddComponent<SceneStarter>();
-            root.AddComponent<IngameScene>();
-            root.SetActive(true);
-            Object.Instantiate(Resources.Load<GameObject>("Player/Player"));
+            IngameScene();
 
             var go = new GameObject("Gate");
             go.SetActive(false);

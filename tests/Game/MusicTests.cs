@@ -1,3 +1,5 @@
+using FMODUnity;
+using LanraRen.BloodlessGame;
 using LanraRen.BloodlessGame.Audio;
 using LanraRen.Blackboards;
 using UnityEngine;
@@ -38,6 +40,30 @@ namespace LanraRen.Tests.Game
             Engine.Step();
             Assert.True(music.IsPlayedMusic("event:/Music/Town"));
             Assert.True(MusicFlag.IsUp);
+        }
+    
+        [Fact]
+        public void MusicLayerFollowsTheVariableByThreshold()
+        {
+            var level = Resources.Load<IntegerVariable>("Variables/Roguelike/ActiveChallenge");
+            var layers = new GameObject("MusicLayers").AddComponent<MusicLayersByVariable>();
+            layers.parameterId = "ChallengeLayer";
+            layers.defaultValue = 0;
+            layers.targetVariable = level;
+            layers.entries = new[] { new MusicLayersByVariable.Entry { threshold = 0, value = 1 }, new MusicLayersByVariable.Entry { threshold = 2, value = 3 } };
+            Engine.Step();
+            Assert.Equal(0f, Layer());
+
+            level.Value = 1;
+            Assert.Equal(1f, Layer());
+            level.Value = 4;
+            Assert.Equal(3f, Layer());
+        }
+
+        static float Layer()
+        {
+            RuntimeManager.StudioSystem.getParameterByName("ChallengeLayer", out var value);
+            return value;
         }
     }
 }

@@ -1,12 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
 using LanraRen.BloodlessGame.Notifications;
+using LanraRen.BloodlessGame.PlayerItems;
+using LanraRen.Common.ItemSystem;
 using LanraRen.GameStructure;
 using LanraRen.TimeManipulation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
+using static LanraRen.Tests.Game.GameRig;
 
 namespace LanraRen.Tests.Game
 {
@@ -54,6 +57,28 @@ namespace LanraRen.Tests.Game
             Assert.Empty(ShownTexts());
             Assert.Equal(new[] { "first", "second" }, dismissed);
             Assert.False(Frozen);
+        }
+    
+        [Fact]
+        public void ItemNotificationFollowsTheItemsCollectMode()
+        {
+            EnterSlot(0, true);
+            BuildIngameScene();
+            var display = new GameObject("PickupDisplay");
+            display.AddComponent<SpriteRenderer>();
+            var pickups = 0;
+            display.AddComponent<ItemPickupDisplay>().onPickup.AddListener(() => pickups++);
+            Engine.Step();
+            Engine.Step();
+            var done = 0;
+
+            NotificationManager.Instance.RunItemNotification(Resources.Load<InventoryItemBase>("Items/Upgrades/HealthUp"), () => done++);
+            Assert.Equal(1, pickups);
+            Assert.True(display.GetComponent<SpriteRenderer>().enabled);
+
+            NotificationManager.Instance.RunItemNotification(Resources.Load<InventoryItemBase>("Items/Keys/Lantern"), () => done++);
+            Assert.Equal(1, pickups);
+            Assert.Equal(2, done);
         }
     }
 }

@@ -1,50 +1,27 @@
-using LanraRen.Basics;
 using LanraRen.BloodlessGame;
 using LanraRen.BloodlessGame.Persistence;
-using LanraRen.Common.Ids;
 using LanraRen.Common.ItemSystem;
+using LanraRen.Common.Quests;
 using LanraRen.GameStructure;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static LanraRen.Tests.Game.GameRig;
 
 namespace LanraRen.Tests.Game
 {
     public class SaveSlotTests : EngineTest
     {
-        static PersistenceManager Persistence => MonoSingleton<PersistenceManager>.Instance;
-        static BloodlessGameStateManager State => BloodlessGameStateManager.Instance;
         static InventoryItemBase HealthUp => Resources.Load<InventoryItemBase>("Items/Upgrades/HealthUp");
-
-        /// <summary>What the menu does once a slot is picked: mode, slot, then the game state comes up.</summary>
-        static void EnterSlot(int slot, bool create = false)
-        {
-            Persistence.SetGameMode(BloodlessGameMode.Regular);
-            if (create) Persistence.CreateNewSaveSlot(slot, BloodlessDifficultySetting.Normal);
-            Persistence.SetActiveSaveSlotIndex(slot);
-            _ = State;
-            Engine.Step();
-        }
-
-        static void TouchCheckpoint(string scene, string id)
-        {
-            SceneManager.LoadScene(scene);
-            Engine.Step();
-            var go = new GameObject("Checkpoint");
-            go.SetActive(false);
-            go.AddComponent<GuidObject>().objID = id;
-            var checkpoint = go.AddComponent<Checkpoint>();
-            go.SetActive(true);
-            checkpoint.Save();
-        }
 
         [Fact]
         public void G2_SaveSlotZero_RestartShowsSave_LoadRestoresState_DeleteEmptiesSlot()
         {
-            EnterSlot(0, create: true);
+            EnterSlot(0, true);
             State.Economy.MannenWallet.Gain(120);
             HealthUp.Pickup();
             State.MapProgress.OnSceneVisited("Forest");
+            State.QuestRunner.OnQuestTriggered(Resources.Load<QuestAsset>("Quests/LostLantern/LostLantern"));
             TouchCheckpoint("Forest", "forest-shrine");
 
             Engine.Reset();
@@ -54,11 +31,12 @@ namespace LanraRen.Tests.Game
             Assert.Equal(120, slot.mannen);
             Assert.Equal("Forest", slot.currentScene);
 
-            EnterSlot(0);
+            EnterSlot(0, false);
             State.PerformLoad();
             Assert.Equal(120, State.Economy.MannenWallet.Balance);
             Assert.Equal(1, HealthUp.GetCount());
             Assert.True(State.MapProgress.HasVisitedScene("Forest"));
+            Assert.True(State.QuestRunner.IsQuestStepActive("lost-lantern", "find"));
             Assert.Equal("Forest", MonoSceneManager.Instance.CheckpointSceneId);
             Assert.Equal("forest-shrine", MonoSceneManager.Instance.CheckpointId);
 
@@ -88,12 +66,12 @@ namespace LanraRen.Tests.Game
         [Fact]
         public void PlayedTimeAddsUpAcrossSessions()
         {
-            EnterSlot(0, create: true);
+            EnterSlot(0, true);
             Run(2f);
             State.PerformPersistenceSave();
             Engine.Reset();
 
-            EnterSlot(0);
+            EnterSlot(0, false);
             State.PerformLoad();
             Run(3f);
             State.PerformPersistenceSave();

@@ -1,32 +1,16 @@
-using LanraRen.Basics;
 using LanraRen.BloodlessGame;
-using LanraRen.BloodlessGame.Input;
-using LanraRen.BloodlessGame.Persistence;
 using LanraRen.BloodlessGame.Shops;
 using LanraRen.Common.ItemSystem;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
+using static LanraRen.Tests.Game.GameRig;
 
 namespace LanraRen.Tests.Game
 {
     public class ShopTests : EngineTest
     {
-        static BloodlessGameStateManager State => BloodlessGameStateManager.Instance;
         static InventoryItemBase Lantern => Resources.Load<InventoryItemBase>("Items/Keys/Lantern");
         static ShopInstance Store => State.Economy.GetShop("general-store");
-
-        static void EnterSlot(bool create)
-        {
-            var persistence = MonoSingleton<PersistenceManager>.Instance;
-            persistence.SetGameMode(BloodlessGameMode.Regular);
-            if (create) persistence.CreateNewSaveSlot(0, BloodlessDifficultySetting.Normal);
-            persistence.SetActiveSaveSlotIndex(0);
-            _ = State;
-            _ = BloodlessInputManager.Instance;
-            Engine.Step();
-            Engine.Step();
-        }
 
         /// <summary>The shop counter of a scene: inspecting it opens the shop popup.</summary>
         static void OpenShop()
@@ -43,30 +27,22 @@ namespace LanraRen.Tests.Game
             Engine.Step();
         }
 
-        static void PressSubmit()
-        {
-            var submit = Resources.Load<InputActionReference>("Input/Actions/UISubmit").action;
-            submit.Press();
-            Engine.Step();
-            submit.Release();
-            Engine.Step();
-        }
-
         [Fact]
         public void G6_GainBuyThenBalanceDropsItemInInventory_KeptAcrossSaveAndLoad()
         {
-            EnterSlot(create: true);
+            EnterSlot(0, true);
+            IngameScene();
             State.Economy.MannenWallet.Gain(100);
             OpenShop();
             ClickFirstItem();
-            PressSubmit();
+            Press("Input/Actions/UISubmit");
 
             Assert.Equal(40, State.Economy.MannenWallet.Balance);
             Assert.Equal(1, Lantern.GetCount());
 
             State.PerformPersistenceSave();
             Engine.Reset();
-            EnterSlot(create: false);
+            EnterSlot(0, false);
             State.PerformLoad();
             Store.RefreshPurchaseOptions();
             Assert.Equal(40, State.Economy.MannenWallet.Balance);
@@ -77,7 +53,8 @@ namespace LanraRen.Tests.Game
         [Fact]
         public void NoPurchaseWithoutFunds_WhenCancelled_OrWhenSoldOut()
         {
-            EnterSlot(create: true);
+            EnterSlot(0, true);
+            IngameScene();
             OpenShop();
             ClickFirstItem();
             Assert.Null(Object.FindObjectOfType<PurchaseConfirmPopup>());
@@ -90,7 +67,7 @@ namespace LanraRen.Tests.Game
             Assert.False(Lantern.GetInventory().HasItem(Lantern));
 
             ClickFirstItem();
-            PressSubmit();
+            Press("Input/Actions/UISubmit");
             ClickFirstItem();
             Assert.Null(Object.FindObjectOfType<PurchaseConfirmPopup>());
             Assert.Equal(40, State.Economy.MannenWallet.Balance);

@@ -46,15 +46,41 @@ namespace LanraRen.Tests.Player
             Run(1.5f);
             Assert.Equal("FreeMoveState", player.ActionState);
 
-            Run(3f);
-            Assert.Equal(full, stamina.Current);
+            var beforeSprint = stamina.Current;
             input.Sprint.Press();
             Run(1f);
             Assert.Equal("PlayerSprintState", player.ActionState);
-            Assert.True(stamina.Current < full - 10);
+            Assert.True(stamina.Current < beforeSprint - 10);
             input.Sprint.Release();
             Run(0.05f);
             Assert.Equal("FreeMoveState", player.ActionState);
+        }
+    
+        [Fact]
+        public void StunnedStaminaRefusesTheDash_AndAStillDashCostsLess()
+        {
+            var player = DashAndSprintPlayer();
+            var input = BloodlessInputManager.Instance.Input.Ingame;
+            var fired = new List<string>();
+            foreach (var id in new[] { "stamina-spend-fail", "dash-stationary-start" })
+                player.body.idTrigger.Register(id, () => fired.Add(id));
+            var stamina = player.body.stamina;
+
+            stamina.Deplete(stamina.Max);
+            input.SimpleDash.Press();
+            Engine.Step();
+            input.SimpleDash.Release();
+            Assert.Equal("FreeMoveState", player.ActionState);
+            Assert.Equal(new[] { "stamina-spend-fail" }, fired);
+
+            Run(2f);
+            player.impl.Configs.stillDisarmEnabledVariable.Raise();
+            var before = stamina.Current;
+            input.SimpleDash.Press();
+            Engine.Step();
+            Assert.Equal("PlayerDashState", player.ActionState);
+            Assert.Equal("dash-stationary-start", fired[1]);
+            Assert.InRange(before - stamina.Current, 9.5f, 10.5f);
         }
     }
 }

@@ -1,4 +1,5 @@
 using LanraRen.BloodlessGame.Combat;
+using LanraRen.BloodlessGame.EnemyLogic;
 using LanraRen.Common.Utils;
 using UnityEngine;
 using Xunit;
@@ -69,6 +70,50 @@ namespace LanraRen.Tests.Player
             Run(0.5f);
             Assert.Equal(8f, go.transform.position.x, 1);
             Assert.False(go.GetComponent<Collider2D>().enabled);
+        }
+    
+        [Fact]
+        public void RedirectProjectileAimsAtThePlayerUntilItLocksThenFliesThere()
+        {
+            var player = PlayerRig.Scene();
+            var go = new GameObject("Redirect");
+            go.SetActive(false);
+            go.transform.position = new Vector3(0, 3);
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<CircleCollider2D>().isTrigger = true;
+            var redirect = PlayerRig.Fill(go.AddComponent<RedirectToTargetProjectile>());
+            redirect.sr = go.AddComponent<SpriteRenderer>();
+            redirect.hitbox = PlayerRig.Fill(Child(go, "Hitbox").AddComponent<CounterableHitbox>());
+            redirect.prepParticles = Child(go, "Particles").AddComponent<ParticleSystem>();
+            redirect.indicator = Child(go, "Indicator").AddComponent<ProjectileIndicator>();
+            redirect.indicator.lrPrefab = Child(go, "Line").AddComponent<LineRenderer>();
+            redirect.indicator.lrPrefab.positionCount = 3;
+            redirect.indicator.colorPresets = new GenericDictionary<ProjectileIndicator.ColorPreset, Color>();
+            redirect.indicator.colorPresets[ProjectileIndicator.ColorPreset.Counter] = Color.white;
+            redirect.prepMovement = new RedirectToTargetProjectile.MoveParams { range = 0.5f, speed = 2 };
+            redirect.throwMovement = new RedirectToTargetProjectile.MoveParams { range = 6, speed = 12 };
+            go.SetActive(true);
+            int redirected = 0;
+            redirect.redirectEvent.AddListener(() => redirected++);
+
+            redirect.Shoot(Vector2.zero, Vector2.up);
+            Run(0.3f);
+            Assert.False(go.GetComponent<Collider2D>().enabled);
+            player.transform.position = new Vector3(3, 3.5f);
+            Run(0.3f);
+            player.transform.position = new Vector3(-5, 0);
+            Run(0.2f);
+            Assert.Equal(1, redirected);
+            Assert.True(go.GetComponent<Collider2D>().enabled);
+            var velocity = go.GetComponent<Rigidbody2D>().velocity;
+            Assert.Equal((12f, 0f), ((float)System.Math.Round(velocity.x, 2), (float)System.Math.Round(velocity.y, 2)));
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
         }
     }
 }

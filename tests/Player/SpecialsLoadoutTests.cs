@@ -16,6 +16,7 @@ namespace LanraRen.Tests.Player
         static SpecialAttackItem[] Specials(int count)
         {
             PlayerRig.Scene();
+            Engine.Step();
             var graph = ScriptableObject.CreateInstance<PlayerActionSetGraph>();
             var items = new SpecialAttackItem[count];
             for (int i = 0; i < count; i++)

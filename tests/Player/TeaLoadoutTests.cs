@@ -1,5 +1,7 @@
 using LanraRen.BloodlessGame;
+using LanraRen.BloodlessGame.Input;
 using LanraRen.BloodlessGame.PlayerItems;
+using LanraRen.BloodlessGame.PlayerLogic;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +22,10 @@ namespace LanraRen.Tests.Player
         [Fact]
         public void P12_UnlockedSlotTakesATypeAndFillsFromHerbs_UsingItHeals()
         {
-            var player = PlayerRig.Scene();
+            var graph = ScriptableObject.CreateInstance<PlayerActionSetGraph>();
+            var drink = PlayerRig.Action(graph.info, InputCommand.Item, InputMode.Press, out UseItemResultNode _);
+            drink.GetOutputPort("conditions").Connect(graph.AddNode<HasTeaConditionNode>().GetInputPort("parent"));
+            var player = PlayerRig.Scene(PlayerRig.Loaded(graph));
             Engine.Step();
             var wardrobe = BloodlessGameStateManager.Instance.TeaWardrobe;
             var tea = HealTea(2);
@@ -39,8 +44,12 @@ namespace LanraRen.Tests.Player
             player.Health.TakeDamage(2);
             var hurt = player.Health.Current;
             wardrobe.SetSlot(slot.Index);
-            Assert.True(player.impl.CanUseItem);
-            wardrobe.ActiveSlot.UseOn(player.impl);
+            var useItem = BloodlessInputManager.Instance.Input.Ingame.UseItem;
+            useItem.Press();
+            Engine.Step();
+            useItem.Release();
+            Assert.Equal("UsingItemState", player.ActionState);
+            Run(1.1f);
 
             Assert.Equal(hurt + 2, player.Health.Current);
             Assert.Equal(2, slot.Amount);

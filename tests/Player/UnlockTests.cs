@@ -10,11 +10,20 @@ namespace LanraRen.Tests.Player
 {
     public class UnlockTests : EngineTest
     {
-        static PlayerActionSetGraph ActionSet(string id)
+        /// <summary>An action set whose one action dashes on a dash press.</summary>
+        static PlayerActionSetGraph DashSet(string id)
         {
             var graph = ScriptableObject.CreateInstance<PlayerActionSetGraph>();
             PlayerRig.Set(graph, "_id", id);
-            return graph;
+            PlayerRig.Action(graph.info, InputCommand.Dash, InputMode.Press, out DashResultNode dash);
+            dash.dash = new DashConfigs { startTriggers = new string[0], tags = new string[0] };
+            return PlayerRig.Loaded(graph);
+        }
+
+        static string DashPressed(PlayerCharacter player)
+        {
+            player.impl.actionsController.OnInput(new ComboInput(InputCommand.Dash, InputMode.Press, Vector2.right));
+            return player.ActionState;
         }
 
         /// <summary>A checkpoint on the player's spot, as the scene file holds it (no save file written).</summary>
@@ -35,16 +44,15 @@ namespace LanraRen.Tests.Player
             var player = PlayerRig.Scene();
             Engine.Step();
             var upgrades = PlayerUpgrades.Instance;
-            var dash = ActionSet("actions-dash");
-            var controller = player.impl.actionsController;
+            var dash = DashSet("actions-dash");
+            Assert.Equal("FreeMoveState", DashPressed(player));
             var unlocked = 0;
             upgrades.ActionsUnlockStatus.ActionUnlocked += () => unlocked++;
 
             upgrades.ActionsUnlockStatus.UnlockAction(dash);
 
             Assert.Equal(1, unlocked);
-            Assert.NotSame(controller, player.impl.actionsController);
-            Assert.True(upgrades.ActionsUnlockStatus.IsUnlocked(dash));
+            Assert.Equal("PlayerDashState", DashPressed(player));
             Assert.Empty(upgrades.GetSaveData().actionUnlockStatusData.unlockedActions);
 
             CheckpointAt(player.transform.position);
@@ -59,18 +67,17 @@ namespace LanraRen.Tests.Player
             var player = PlayerRig.Scene();
             Engine.Step();
             var status = PlayerUpgrades.Instance.ActionsUnlockStatus;
-            var dash = ActionSet("actions-dash");
+            var dash = DashSet("actions-dash");
             status.UnlockAction(dash);
             status.UnlockAction(dash);
             Assert.Single(status.UnlockedActions);
 
             var unlocked = 0;
             status.ActionUnlocked += () => unlocked++;
-            var controller = player.impl.actionsController;
             status.Reset();
             Assert.Empty(status.UnlockedActions);
             Assert.Equal(0, unlocked);
-            Assert.NotSame(controller, player.impl.actionsController);
+            Assert.Equal("FreeMoveState", DashPressed(player));
         }
 
         [Fact]

@@ -5,7 +5,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
     [NodeTint("#383143")]
     public abstract class ActionStepComponentNodeBase : Node
     {
-        public AttackNodeConnections.StepComponentConnection step;
+        [Input] public AttackNodeConnections.StepComponentConnection step;
 
         public abstract HitActionStepComponentBase[] BuildComponents();
 

@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace LanraRen.BloodlessGame.EnemyLogic {
     public abstract class ConcreteStepNodeBase : HitActionStepNodeBase {
-        public AttackNodeConnections.StepComponentConnection stepComponents;
+        [Output] public AttackNodeConnections.StepComponentConnection stepComponents;
 
         public AttackHitStepParameters basicParameters;
 

@@ -23,9 +23,9 @@ namespace LanraRen.BloodlessGame.EnemyLogic
             body = enemy.GetComponent<EnemyBody>();
 
             enemy.Impl.BallChanged += OnBallChanged;
-            // Seeded with false. No event fires at start; the state is only reported once
-            // BallChanged arrives.
-            watcher = Watcher<bool>.WithStartingValue(false, OnChange);
+            // Seeded with true: the enemy starts with the ball in hand. No event fires at start;
+            // the first throw reports the ball lost.
+            watcher = Watcher<bool>.WithStartingValue(true, OnChange);
         }
 
         private void OnDestroy()

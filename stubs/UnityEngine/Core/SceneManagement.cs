@@ -64,6 +64,8 @@ namespace UnityEngine.SceneManagement
 
         internal static void ResetScenes()
         {
+            BuildScenes.Clear();
+            SceneBuilders.Clear();
             scenes.Clear();
             pending.Clear();
             DontDestroyOnLoadScene = Create("DontDestroyOnLoad", true);

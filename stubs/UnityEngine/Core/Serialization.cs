@@ -136,7 +136,9 @@ namespace UnityEngine
             if (t == typeof(string)) return "";
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-            if (t.IsValueType || t.IsAbstract || t.IsInterface || typeof(Object).IsAssignableFrom(t) || !t.IsDefined(typeof(SerializableAttribute), false) || t.IsGenericTypeDefinition) return null;
+            // .NET's own collections (HashSet, Queue, ...) are [Serializable] for .NET but not for Unity: they stay null.
+            if (t.IsValueType || t.IsAbstract || t.IsInterface || typeof(Object).IsAssignableFrom(t) || !t.IsDefined(typeof(SerializableAttribute), false) || t.IsGenericTypeDefinition
+                || (t.Namespace ?? "").StartsWith("System")) return null;
             object value;
             try { value = Activator.CreateInstance(t, true); }
             catch (MissingMethodException) { value = RuntimeHelpers.GetUninitializedObject(t); }

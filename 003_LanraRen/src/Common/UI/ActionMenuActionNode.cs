@@ -9,7 +9,7 @@ namespace LanraRen.Common.UI
     /// </summary>
     public abstract class ActionMenuActionNode : Node
     {
-        public ActionMenuConnections.ToItem parent;
+        [Input] public ActionMenuConnections.ToItem parent;
         /// <summary>
         /// May return null, which means the entry is not shown for this run.
         /// </summary>

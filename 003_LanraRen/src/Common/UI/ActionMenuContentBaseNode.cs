@@ -11,7 +11,7 @@ namespace LanraRen.Common.UI
     /// </summary>
     public class ActionMenuContentBaseNode : Node
     {
-        public ActionMenuConnections.ToTab tabs;
+        [Output] public ActionMenuConnections.ToTab tabs;
 
         public ActionMenuElementSet elementSet; //used to draw stuff in editor
 

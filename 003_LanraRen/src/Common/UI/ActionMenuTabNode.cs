@@ -12,9 +12,9 @@ namespace LanraRen.Common.UI
         /// </summary>
         public enum OrderMode { xPos, yPos }
         
-        public ActionMenuConnections.ToTab parent;
+        [Input] public ActionMenuConnections.ToTab parent;
 
-        public ActionMenuConnections.ToItem items;
+        [Output] public ActionMenuConnections.ToItem items;
 
         public OrderMode orderMode = OrderMode.yPos;
 
