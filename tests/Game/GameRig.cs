@@ -1,6 +1,15 @@
+using System.Collections.Generic;
+using Cinemachine;
 using LanraRen.Basics;
+using LanraRen.Blackboards;
 using LanraRen.BloodlessGame;
+using LanraRen.BloodlessGame.Audio;
+using LanraRen.BloodlessGame.Encounters;
 using LanraRen.BloodlessGame.Persistence;
+using LanraRen.BloodlessGame.PlayerItems;
+using LanraRen.BloodlessGame.Roguelike;
+using LanraRen.BloodlessGame.Roguelike.RoomProgression;
+using LanraRen.Common.Dialogue;
 using LanraRen.Common.Ids;
 using LanraRen.GameStructure;
 using UnityEngine;
@@ -48,6 +57,65 @@ namespace LanraRen.Tests.Game
             new GameObject("EventSystem").AddComponent<EventSystem>();
             return Object.Instantiate(Resources.Load<GameObject>("Player/Player")).GetComponent<PlayerCharacter>();
         }
+
+        /// <summary>What the file of a roguelike combat room holds: a gameplay scene with its camera and pickup display, whose refs name
+        /// the encounter (left for the room's modifiers to fill) and the combat music; the fight's starter (0,3), the reward keeper (-3,0)
+        /// and the reward's step (-3,5), the portal selector (3,-3), and the room flow joining them.</summary>
+        public static void BuildRoguelikeRoom()
+        {
+            BuildIngameScene();
+            new GameObject("Main Camera", typeof(Camera), typeof(CinemachineBrain)) { tag = "MainCamera" };
+            new GameObject("PickupDisplay", typeof(SpriteRenderer), typeof(ItemPickupDisplay));
+            var encounter = Place<Encounter>("Encounter", new Vector3(6, 0, 0), typeof(GuidObject));
+            encounter.GetComponent<GuidObject>().objID = "room-encounter";
+            encounter.skipEndingAnimation = true;
+            Set(encounter, "awaitOverride", true);
+            Set(encounter, "spawnPoints", new[] { new Encounter.SpawnPoint { transform = encounter.transform } });
+            var music = Place<ByIdMusicPlayer>("Music", Vector3.zero, typeof(MusicEventEmitter));
+            music.emitter = music.GetComponent<MusicEventEmitter>();
+            var scene = Object.FindObjectOfType<IngameScene>();
+            scene.isRoguelike = true;
+            scene.sceneRefSets = new List<ISceneRefSet> { new RoguelikeCombatSceneRefs { Encounter = encounter, CombatMusicPlayer = music } };
+            var keeper = Place<GenericInteractionInspectable>("Keeper", new Vector3(-3, 0, 0), typeof(BoxCollider2D), typeof(DialogueCharacter), typeof(BlackboardComponent));
+            keeper.GetComponent<DialogueCharacter>().Id = "keeper";
+            var selector = Place<RoguelikePortalSelector>("Portals", new Vector3(3, -3, 0));
+            (selector.positions, selector.portalPrefab) = (new[] { selector.transform }, Resources.Load<RoguelikePortal>("Roguelike/Portal"));
+            var flow = Place<RoguelikeRoomFlow>("RoomFlow", Vector3.zero);
+            (flow.encounter, flow.rewardShowTrigger) = (encounter, Step("RewardStep", new Vector3(-3, 5, 0)));
+            flow.introSetup = new RoguelikeCombatIntroSetup { preset = Presets(new RoguelikeCombatIntroSetup.Preset()), combatStarterTrigger = Step("CombatStarter", new Vector3(0, 3, 0)) };
+            flow.rewardSetup = new RoguelikeRewardSequenceSetup
+            {
+                presets = Presets(new RoguelikeRewardSequenceSetup.Preset { cutscene = "RewardShown", cutsceneRewardCollected = "RewardTaken", npcInspectable = keeper }),
+            };
+            foreach (var c in new Component[] { encounter, music, keeper, selector, flow, flow.rewardShowTrigger, flow.introSetup.combatStarterTrigger })
+                c.gameObject.SetActive(true);
+        }
+
+        /// <summary>A scene object with its components, inactive until its fields are set.</summary>
+        static T Place<T>(string name, Vector3 at, params System.Type[] with) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            go.transform.position = at;
+            foreach (var type in with) go.AddComponent(type);
+            return go.AddComponent<T>();
+        }
+
+        static PlayerSteppedTrigger Step(string name, Vector3 at)
+        {
+            var step = Place<PlayerSteppedTrigger>(name, at, typeof(BoxCollider2D));
+            step.GetComponent<BoxCollider2D>().isTrigger = true;
+            return step;
+        }
+
+        static ChallengeDependentPreset<T> Presets<T>(T preset) => new ChallengeDependentPreset<T>
+        {
+            entries = new List<ChallengeDependentPreset<T>.Entry> { new ChallengeDependentPreset<T>.Entry { startChallengeLevel = -1, preset = preset } },
+        };
+
+        /// <summary>Sets a private serialized field, as the scene file does.</summary>
+        static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 
         public static void Press(string actionPath)
         {

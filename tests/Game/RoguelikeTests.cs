@@ -1,8 +1,16 @@
+using System.Linq;
 using LanraRen.BakuEngine.Utils;
 using LanraRen.Basics;
 using LanraRen.BloodlessGame;
 using LanraRen.BloodlessGame.Input;
+using LanraRen.BloodlessGame.Encounters;
 using LanraRen.BloodlessGame.Persistence;
+using LanraRen.BloodlessGame.PlayerLogic;
+using LanraRen.BloodlessGame.Roguelike;
+using LanraRen.BloodlessGame.Roguelike.RoomProgression;
+using LanraRen.Common.ChoiceSelection;
+using LanraRen.Common.ItemSystem;
+using LanraRen.Common.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -44,30 +52,64 @@ namespace LanraRen.Tests.Game
             Assert.Null(Object.FindObjectOfType<RoguelikeResultPopup>());
         }
     
-        /// <summary>A room scene as its file holds it: a roguelike gameplay scene, and a portal to the next room two units right of the player.</summary>
-        static void BuildRoom()
-        {
-            BuildIngameScene();
-            Object.FindObjectOfType<IngameScene>().isRoguelike = true;
-            var portal = new GameObject("Portal");
-            portal.transform.position = new Vector3(2, 0, 0);
-            portal.AddComponent<BoxCollider2D>().isTrigger = true;
-            portal.AddComponent<ScenePortal>().behaviourOverride = new RoguelikeTransitionBehaviour();
-        }
+        static InventoryItemBase[] Upgrades => Resources.Load<ItemPoolAsset>("Roguelike/Rewards/Upgrades").options;
+        static readonly Vector3 ByKeeper = new Vector3(-1.8f, 0, 0), ByPortal = new Vector3(3, -1.8f, 0);
+        static RoguelikePortal Portal => Object.FindObjectOfType<RoguelikePortalSelector>().PortalInstances.Single();
+        static string[] Offered => Object.FindObjectsOfType<GenericItemElement>().Select(e => e.LocalizedItem.Name).ToArray();
 
-        [Fact]
-        public void G3_RunStartsInTheFirstRoom_PortalLeadsToTheNextFloor_DeathShowsDefeatAndReturnsToHub()
+        /// <summary>In the hub, the guide's dialogue starts the run; the room scenes are built as their files hold them.</summary>
+        static void StartRun()
         {
             EnterSlot(0, true, BloodlessGameMode.Roguelike);
-            SceneManager.SceneBuilders["RoguelikeRoom1"] = SceneManager.SceneBuilders["RoguelikeRoom2"] = _ => BuildRoom();
+            SceneManager.SceneBuilders["RoguelikeRoom1"] = SceneManager.SceneBuilders["RoguelikeRoom2"] = _ => BuildRoguelikeRoom();
             var guide = IngameScene().gameObject.AddComponent<DialogueStarterTrigger>();
             guide.node = "RunStart";
             new RoguelikeStarterTrigger { dialogueTrigger = guide }.Fire(new CallbackContext(guide.gameObject, guide.gameObject, null), () => { });
             Run(3f);
+        }
+
+        /// <summary>The player steps on the fight's starter and defeats what the encounter spawned; gives the enemy's name.</summary>
+        static string WinFight()
+        {
+            Object.FindObjectOfType<PlayerCharacter>().transform.position = new Vector3(0, 3, 0);
+            Run(1f);
+            var enemy = Object.FindObjectOfType<Encounter>().CurrentEnemies.Single();
+            var name = enemy.name;
+            enemy.Defeat();
+            Run(2f);
+            return name;
+        }
+
+        /// <summary>The player walks next to an object and interacts with it.</summary>
+        static void InteractAt(Vector3 spot)
+        {
+            var player = Object.FindObjectOfType<PlayerCharacter>();
+            player.transform.position = spot;
+            Run(0.1f);
+            player.GetComponent<PlayerBody>().inspect.Inspect(() => { });
+            Run(0.5f);
+        }
+
+        [Fact]
+        public void G3_RunStartsInTheFirstRoom_ModsSetUpFightAndChest_RewardChoiceGivesTheItem_PortalLeadsOn_DeathShowsDefeatAndReturnsToHub()
+        {
+            StartRun();
             Assert.Equal("RoguelikeRoom1", Scene);
             Assert.Equal(0, Runner.RoguelikeProgressionStatus.LastEnteredFloorIndex);
+            var portal = Portal;
+            Assert.False(portal.gameObject.activeSelf);
 
-            Object.FindObjectOfType<PlayerCharacter>().transform.position = new Vector3(2, 0, 0);
+            Assert.StartsWith("Grunt", WinFight());
+            InteractAt(ByKeeper);
+            var options = Object.FindObjectsOfType<GenericItemElement>();
+            Assert.Equal(2, options.Length);
+            var picked = options[0].LocalizedItem.Name;
+            options[0].button.onClick.Invoke();
+            Run(1f);
+            Assert.Equal(picked, Upgrades.Single(u => u.GetCount() == 1).displayName);
+            Assert.True(portal.gameObject.activeSelf);
+
+            InteractAt(ByPortal);
             Run(3f);
             Assert.Equal("RoguelikeRoom2", Scene);
             Assert.Equal(1, Runner.RoguelikeProgressionStatus.LastEnteredFloorIndex);
@@ -80,6 +122,22 @@ namespace LanraRen.Tests.Game
             Run(1f);
             Assert.Equal("RoguelikeHub", Scene);
             Assert.Equal(-1, Runner.RoguelikeProgressionStatus.LastEnteredFloorIndex);
+        }
+
+        [Fact]
+        public void ARewardChoiceClosedWithoutAPickGivesNothing_KeepsThePortalHidden_AndOffersTheSameItemsAgain()
+        {
+            StartRun();
+            WinFight();
+            InteractAt(ByKeeper);
+            var offered = Offered;
+            Object.FindObjectOfType<ChoicePopup>().Close();
+            Run(0.5f);
+            Assert.DoesNotContain(Upgrades, u => u.GetCount() > 0);
+            Assert.False(Portal.gameObject.activeSelf);
+
+            InteractAt(ByKeeper);
+            Assert.Equal(offered, Offered);
         }
     }
 }
