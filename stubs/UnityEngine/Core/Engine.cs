@@ -148,6 +148,8 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Time.frameCount = 0;
             levelLoadTime = 0f;
+            // Every run after a reset draws the same numbers.
+            Random.InitState(0);
             Resources.Clear();
             SceneManager.ResetScenes();
             Application.ResetState();
