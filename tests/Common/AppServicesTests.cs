@@ -55,11 +55,8 @@ namespace LanraRen.Tests.Common
             Application.SetFocus(true);
             Assert.True(FocusFlag.IsUp);
 
-            var gold = ScriptableObject.CreateInstance<ShopCurrency>();
-            JsonUtility.FromJsonOverwrite("{\"_id\":\"6f1c0a\"}", gold);
-            var currencies = ScriptableObject.CreateInstance<CurrencyRefs>();
-            currencies.allItems[gold.Id] = gold;
-            Assert.Same(gold, currencies["6f1c0a"]);
+            var mannen = Resources.Load<ShopCurrency>("Economy/Currencies/Mannen");
+            Assert.Same(mannen, Resources.Load<CurrencyRefs>("Refs/Currencies")[mannen.Id]);
 
             var english = Resources.Load<Locale>("Locales/English");
             var japanese = Locale.CreateLocale("ja");

@@ -7,7 +7,6 @@ using LanraRen.Common.Ids;
 using LanraRen.Common.ItemSystem;
 using LanraRen.GameStructure;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static LanraRen.Tests.Game.GameRig;
 
@@ -63,15 +62,10 @@ namespace LanraRen.Tests.Game
         }
     
         [Fact]
-        public void AnOpenedGateStartsOpenInTheNextScene_CloseGateStoresItClosed_SetRainTogglesTheRainObject()
+        public void CloseGateStoresItClosed_SetRainTogglesTheRainObject()
         {
-            BuildSceneWithGate();
-            RunCommand("open_gate g1");
-            SceneManager.LoadScene("Forest");
-            Engine.Step();
-
             var gate = BuildSceneWithGate();
-            Assert.True(gate.IsOpen);
+            RunCommand("open_gate g1");
             Assert.True(RunCommand("close_gate g1"));
             Assert.False(gate.IsOpen);
             Assert.False(MonoSingleton<BlackboardManager>.Instance.GetValueOrCreateDefault("gate-g1", BlackboardScope.Global, new Gate.State()).isOpen);

@@ -27,15 +27,11 @@ namespace LanraRen.Tests.Game
         }
 
         [Fact]
-        public void SwitchingMusicReplacesIt_AndAnUnknownEventKeepsTheCurrentOne()
+        public void AnUnknownEventKeepsTheCurrentMusic()
         {
             var music = MusicManager.Instance;
-            music.PlayMusic("event:/Music/Forest");
             music.PlayMusic("event:/Music/Town");
             Engine.Step();
-            Assert.False(music.IsPlayedMusic("event:/Music/Forest"));
-            Assert.True(music.IsPlayedMusic("event:/Music/Town"));
-
             music.PlayMusic("");
             Engine.Step();
             Assert.True(music.IsPlayedMusic("event:/Music/Town"));

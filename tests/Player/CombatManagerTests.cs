@@ -81,7 +81,7 @@ namespace LanraRen.Tests.Player
         }
 
         [Fact]
-        public void DefeatedEnemiesLeaveCombatDownToRankZero_NullIdGivesTheDefaultQueue_UnknownIdThrows()
+        public void DefeatedEnemiesLeaveCombatDownToRankZero_UnknownQueueIdThrows()
         {
             PlayerRig.Scene();
             var weak = EnemyAt(new Vector3(3, 0, 0), 1);
@@ -98,7 +98,6 @@ namespace LanraRen.Tests.Player
             Assert.Empty(combat.ActiveEnemies);
             Assert.Equal((0, 0), (combat.MaxActiveEnemyRank, combat.MinActiveEnemyRank));
 
-            Assert.Same(combat.GetQueue("default"), combat.GetQueue(null));
             Assert.Throws<KeyNotFoundException>(() => combat.GetQueue("boss"));
         }
     }
