@@ -33,6 +33,10 @@ namespace LanraRen.Tests.Common
         static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
+        /// <summary>The state the seeker's own state machine is in.</summary>
+        static string State(FlockingSeeker2D seeker) =>
+            ((FlockingSeeker2D.StateMachine)typeof(FlockingSeeker2D).GetField("stateMachine", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(seeker)).StateName;
+
         static Transform Player(float x, float y)
         {
             var player = new GameObject("Player").transform;
@@ -46,7 +50,9 @@ namespace LanraRen.Tests.Common
             var seeker = Seeker(ScriptableObject.CreateInstance<FlockingFollow>());
             var agent = seeker.GetComponent<NavMeshAgent2D>();
             var player = Player(6, 0);
+            Assert.Equal("NoTargetState", State(seeker));
             seeker.SetTarget(player);
+            Assert.Equal("FlockingFollowState", State(seeker));
             Engine.Step();
             Assert.Equal(new Vector2(6, 0), agent.destination);
             player.position = new Vector3(0, 6, 0);
@@ -58,12 +64,13 @@ namespace LanraRen.Tests.Common
             var curve = AnimationCurve.EaseInOut(0, 0, 1, 1);
             Vector3? end = null;
             seeker.PerformDash(Vector3.down, 3, 6, () => end = seeker.transform.position, curve);
-            Assert.Equal(Vector2.down, seeker.LookDirection);
+            Assert.Equal(("DashState", Vector2.down), (State(seeker), seeker.LookDirection));
             Run(0.125f);
             Assert.Equal(3 * curve.Evaluate(0.125f / 0.5f), start.y - seeker.transform.position.y, 0.15f);
             Run(0.4f);
             Assert.Equal(3f, start.y - end.Value.y, 0.1f);
             Assert.Equal(start.x, end.Value.x, 3);
+            Assert.Equal("FlockingFollowState", State(seeker));
             Run(0.2f);
             Assert.True(seeker.transform.position.y > end.Value.y);
         }

@@ -1,7 +1,10 @@
+using System.Reflection;
+using FMOD.Studio;
 using FMODUnity;
 using LanraRen.BloodlessGame;
 using LanraRen.BloodlessGame.Audio;
 using LanraRen.Blackboards;
+using LanraRen.GameStructure;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +27,41 @@ namespace LanraRen.Tests.Game
             Engine.Step();
             Assert.False(music.IsPlayedMusic("event:/Music/Forest"));
             Assert.False(MusicFlag.IsUp);
+
+            // Ambience: the scene's rain toggler loops the rain ambience while its variable is up.
+            var raining = ScriptableObject.CreateInstance<FlagVariable>();
+            JsonUtility.FromJsonOverwrite("{\"_id\":\"raining\"}", raining);
+            var root = new GameObject("Scene");
+            root.SetActive(false);
+            root.AddComponent<SceneStarter>();
+            root.AddComponent<MonoScene>();
+            var rain = new GameObject("Rain");
+            rain.transform.SetParent(root.transform);
+            var loop = rain.AddComponent<RainSoundLoopPlayer>();
+            loop.autoPlay = false;
+            typeof(UniqueSoundLoopPlayer).GetField("masterAmbienceEvent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(loop, "event:/Ambience/Rain");
+            var toggler = rain.AddComponent<RainToggler>();
+            (toggler.rainWithWindup, toggler.rainStopping, toggler.rainPrewarmed) = (rain.AddComponent<ParticleSystem>(), rain.AddComponent<ParticleSystem>(), rain.AddComponent<ParticleSystem>());
+            (toggler.rainWeakEvent, toggler.rainStrongEvent) = (rain.AddComponent<StudioGlobalParameterTrigger>(), rain.AddComponent<StudioGlobalParameterTrigger>());
+            toggler.simpleCondition = new Condition { targetVariable = raining, check = new FlagVariable.Check() };
+            root.SetActive(true);
+            Run(0.5f);
+            Assert.False(RainPlaying());
+            raining.Raise();
+            Assert.True(RainPlaying());
+            raining.Lower();
+            Run(3.5f);
+            Assert.True(RainPlaying());
+            Run(1f);
+            Assert.False(RainPlaying());
+            raining.Raise();
+            Assert.True(RainPlaying());
+        }
+
+        static bool RainPlaying()
+        {
+            BloodlessAmbiences.Instance.rainAmbience.getPlaybackState(out var state);
+            return state == PLAYBACK_STATE.PLAYING;
         }
 
         [Fact]
