@@ -50,13 +50,12 @@ namespace LanraRen.Tests.Player
             body.IdTriggerContext = go.AddComponent<IdTriggerContext>();
             body.statsHolder = go.AddComponent<StatsHolder>();
             body.baseRotationPivot = Child(go, "Pivot").AddComponent<HierarchyRotationPivot>();
-            body.enduranceStamina = PlayerRig.Fill(go.AddComponent<Stamina>());
+            body.enduranceStamina = go.AddComponent<Stamina>();
             body.dialogueCharacter = go.AddComponent<DialogueCharacter>();
             body.hasTargetVariable = Resources.Load<FlagVariable>("Variables/Enemies/HasTarget");
             body.kiCounterEnabledFlag = Resources.Load<FlagVariable>("Variables/Game/KiCounterEnabled");
-            PlayerRig.Fill(body.callbacks = new EnemyBody.Callbacks());
-            PlayerRig.Fill(Child(go, "Hurtbox").AddComponent<EnemyHurtbox>());
-            var hud = PlayerRig.Fill(Child(go, "Hud").AddComponent<EnemyStaminaBar>());
+            Child(go, "Hurtbox").AddComponent<EnemyHurtbox>();
+            var hud = Child(go, "Hud").AddComponent<EnemyStaminaBar>();
             (hud.regularBar, hud.depletionBar) = (hud.gameObject.AddComponent<Image>(), new GameObject("Depletion").AddComponent<Image>());
             (hud.healthIndicators, hud.scalingBars, hud.animator) = (new DiscreteBar[0], new RectTransform[0], hud.gameObject.AddComponent<Animator>());
             go.SetActive(true);

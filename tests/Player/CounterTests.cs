@@ -26,11 +26,11 @@ namespace LanraRen.Tests.Player
             var go = new GameObject("Hazard");
             go.SetActive(false);
             go.transform.position = at;
-            PlayerRig.Fill(go.AddComponent<Hazard>()).breakable = breakable;
+            go.AddComponent<Hazard>().breakable = breakable;
             var hitboxObject = new GameObject("Hitbox");
             hitboxObject.transform.SetParent(go.transform, false);
             hitboxObject.AddComponent<BoxCollider2D>().isTrigger = true;
-            var hitbox = PlayerRig.Fill(hitboxObject.AddComponent<CounterableHitbox>());
+            var hitbox = hitboxObject.AddComponent<CounterableHitbox>();
             hitbox.effects = new HitEffect[0];
             hitboxObject.AddComponent<ThrowProjectileCounterAction>().projectile = Resources.Load<ProjectileBase>("Player/Projectiles/KiProjectile");
             go.SetActive(true);

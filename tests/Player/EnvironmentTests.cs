@@ -19,7 +19,7 @@ namespace LanraRen.Tests.Player
             go.transform.position = spot;
             go.AddComponent<Animator>();
             go.AddComponent<BoxCollider2D>().isTrigger = true;
-            var foliage = PlayerRig.Fill(go.AddComponent<Foliage>());
+            var foliage = go.AddComponent<Foliage>();
             PlayerRig.Set(foliage, "canBeSlahed", canBeSlashed);
             PlayerRig.Set(foliage, "slashHP", slashHP);
             go.SetActive(true);
@@ -86,7 +86,7 @@ namespace LanraRen.Tests.Player
             foliage.slashedEvent.AddListener(() => slashed++);
             var swing = new GameObject("EnemySwing") { transform = { position = Vector3.right * 5 } };
             swing.AddComponent<BoxCollider2D>().isTrigger = true;
-            PlayerRig.Fill(swing.AddComponent<LanraRen.BloodlessGame.Combat.CounterableHitbox>());
+            swing.AddComponent<LanraRen.BloodlessGame.Combat.CounterableHitbox>();
             Run(0.1f);
             Assert.Equal(0, hits);
 

@@ -44,7 +44,7 @@ namespace LanraRen.Tests.Player
         {
             var go = new GameObject("Unit");
             go.SetActive(false);
-            var health = PlayerRig.Fill(go.AddComponent<Health>());
+            var health = go.AddComponent<Health>();
             go.SetActive(true);
             int critical = 0, invulnerableChanges = 0;
             health.OnCriticalHealth.AddListener(() => critical++);

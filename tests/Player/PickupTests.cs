@@ -22,7 +22,7 @@ namespace LanraRen.Tests.Player
             go.AddComponent<BoxCollider2D>().isTrigger = true;
             new GameObject("Sprite").AddComponent<SpriteRenderer>().transform.SetParent(go.transform, false);
             go.AddComponent<GuidObject>().objID = "pickup-" + item.Id;
-            var pickup = PlayerRig.Fill(go.AddComponent<ItemPickup>());
+            var pickup = go.AddComponent<ItemPickup>();
             (pickup.inventoryItem, pickup.unique, pickup.mode, pickup.disableIfOwned) = (item, unique, mode, disableIfOwned);
             go.SetActive(true);
             return pickup;
@@ -32,7 +32,7 @@ namespace LanraRen.Tests.Player
         static PlayerCharacter GameplayScene()
         {
             var player = PlayerRig.Scene();
-            PlayerRig.Fill(new GameObject("PickupDisplay").AddComponent<ItemPickupDisplay>());
+            new GameObject("PickupDisplay").AddComponent<ItemPickupDisplay>();
             return player;
         }
 

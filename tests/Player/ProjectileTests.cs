@@ -59,7 +59,7 @@ namespace LanraRen.Tests.Player
             var go = new GameObject("Curve");
             go.AddComponent<Rigidbody2D>();
             go.AddComponent<CircleCollider2D>().isTrigger = true;
-            var curve = PlayerRig.Fill(go.AddComponent<CurveTrajectoryProjectile>());
+            var curve = go.AddComponent<CurveTrajectoryProjectile>();
             curve.preset = new CubicBezierPreset { c0 = new Vector2(1 / 3f, 0), c1 = new Vector2(2 / 3f, 0) };
             curve.range = 8;
             curve.targetMode = CurveTrajectoryProjectile.TargetMode.ToTarget;
@@ -81,9 +81,9 @@ namespace LanraRen.Tests.Player
             go.transform.position = new Vector3(0, 3);
             go.AddComponent<Rigidbody2D>();
             go.AddComponent<CircleCollider2D>().isTrigger = true;
-            var redirect = PlayerRig.Fill(go.AddComponent<RedirectToTargetProjectile>());
+            var redirect = go.AddComponent<RedirectToTargetProjectile>();
             redirect.sr = go.AddComponent<SpriteRenderer>();
-            redirect.hitbox = PlayerRig.Fill(Child(go, "Hitbox").AddComponent<CounterableHitbox>());
+            redirect.hitbox = Child(go, "Hitbox").AddComponent<CounterableHitbox>();
             redirect.prepParticles = Child(go, "Particles").AddComponent<ParticleSystem>();
             redirect.indicator = Child(go, "Indicator").AddComponent<ProjectileIndicator>();
             redirect.indicator.lrPrefab = Child(go, "Line").AddComponent<LineRenderer>();

@@ -18,13 +18,13 @@ namespace LanraRen.Tests.Player
             for (int i = 0; i < 2; i++)
             {
                 var spike = Child(go, "Spike" + i);
-                PlayerRig.Fill(spike.AddComponent<SpikeTrap>()).timeToTrigger = 0.5f;
+                spike.AddComponent<SpikeTrap>().timeToTrigger = 0.5f;
                 spikes[i] = Child(spike, "Sprite").AddComponent<Animator>();
             }
             var buttonObject = Child(go, "Button");
             buttonObject.transform.position = button;
             buttonObject.AddComponent<BoxCollider2D>().isTrigger = true;
-            trapButton = PlayerRig.Fill(buttonObject.AddComponent<TrapButton>());
+            trapButton = buttonObject.AddComponent<TrapButton>();
             go.SetActive(true);
             return set;
         }

@@ -34,7 +34,7 @@ namespace LanraRen.Tests.Player
             go.transform.position = spot;
             go.AddComponent<BoxCollider2D>().isTrigger = true;
             go.AddComponent<GuidObject>().objID = "checkpoint-1";
-            PlayerRig.Set(PlayerRig.Fill(go.AddComponent<Checkpoint>()), "persistenceSave", false);
+            PlayerRig.Set(go.AddComponent<Checkpoint>(), "persistenceSave", false);
             go.SetActive(true);
         }
 
