@@ -143,7 +143,7 @@ namespace LanraRen.Tests.Enemies
         }
 
         [Fact]
-        public void DeathInTheArenaMarksTheFightForRetry()
+        public void DeathInTheArenaMarksTheFightForRetry_ClosingTheCheckpointPopupRespawns()
         {
             var (player, encounter, progress) = Arena();
             var fight = progress.ActiveFight;
@@ -154,6 +154,12 @@ namespace LanraRen.Tests.Enemies
             Assert.Null(progress.ActiveFight);
             Assert.Same(fight, progress.RetryMarkedFight);
             Assert.False(fight.IsCompletedAny());
+
+            int respawns = 0;
+            MonoSceneManager.Instance.WillRespawn += () => respawns++;
+            Object.FindObjectOfType<CheckpointPopup>().Close();
+            Run(1f);
+            Assert.Equal(1, respawns);
         }
     }
 }
