@@ -1,9 +1,13 @@
 using System.Collections.Generic;
 using LanraRen.Blackboards;
 using LanraRen.BloodlessGame.Input;
+using LanraRen.Tests.Enemies;
 using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.Localization;
+using UnityEngine.Localization.Components;
+using UnityEngine.UI;
 using Xunit;
 
 namespace LanraRen.Tests.Player
@@ -20,25 +24,33 @@ namespace LanraRen.Tests.Player
             InputSystem.RemoveDevice(pad);
         }
 
+        /// <summary>A prompt as a scene holds it: icon, text, result label and the result's localize event.</summary>
+        static InputInstructionElement Prompt(out TextMeshProUGUI text)
+        {
+            var go = new GameObject("Prompt", typeof(RectTransform));
+            go.SetActive(false);
+            text = new GameObject("Text").AddComponent<TextMeshProUGUI>();
+            var prompt = go.AddComponent<InputInstructionElement>().Set("img", new GameObject("Icon").AddComponent<Image>()).Set("textContainer", text.gameObject)
+                .Set("textBox", text).Set("resultTextBox", go.AddComponent<TextMeshProUGUI>()).Set("localizeEvent", go.AddComponent<LocalizeStringEvent>());
+            go.SetActive(true);
+            return prompt;
+        }
+
         [Fact]
         public void P16_GamepadSchemeSetsVariableRefreshesPromptsAndRaisesChanged_LostPadRaisesDisconnect()
         {
             var input = BloodlessInputManager.Instance;
-            var prompt = new GameObject("Prompt");
-            var label = prompt.AddComponent<TextMeshProUGUI>();
-            var texts = prompt.AddComponent<ControlSchemeDependentText>().textTable;
-            texts[ControlSchemeId.Keyboard] = "Press J";
-            texts[ControlSchemeId.Gamepad] = "Press X";
+            var prompt = Prompt(out var text);
             var changes = 0;
             input.ControlSchemeChanged += () => changes++;
-            Engine.Step();
-            Assert.Equal("Press J", label.text);
+            prompt.Show(Resources.Load<InputActionReference>("Input/Actions/UISubmit"), new LocalizedString());
+            Assert.Equal("Enter", text.text);
 
             input.ChangeControlScheme("Gamepad");
 
             Assert.Equal(ControlSchemeId.Gamepad, Resources.Load<ControlSchemeIdVar>("Variables/Input/ControlScheme").Value);
             Assert.Equal(ControlSchemeId.Gamepad, input.ActiveControlScheme);
-            Assert.Equal("Press X", label.text);
+            Assert.Equal("A", text.text);
             Assert.Equal(1, changes);
 
             UnplugPadInUse(input);
