@@ -42,23 +42,26 @@ namespace LanraRen.Tests.Game
         }
 
         [Fact]
-        public void G4_ChallengeTierZeroWonIsSavedAndShownOnTheSlot()
+        public void G4_ChallengeTiersWonAreSavedAndShownOnTheSlot_ATier5WinClearsIt()
         {
             EnterSlot(0, true, BloodlessGameMode.Roguelike);
             IngameScene();
             WinRun();
             Assert.Equal(-1, Challenges.MaxDefeatedTier);
 
-            Assert.True(Challenges.TrySetActiveChallengeIndex(0));
-            WinRun();
-            Assert.Equal(0, Challenges.MaxDefeatedTier);
+            for (var tier = 0; tier <= 5; tier++)
+            {
+                Assert.True(Challenges.TrySetActiveChallengeIndex(tier));
+                WinRun();
+            }
+            Assert.Equal(5, Challenges.MaxDefeatedTier);
             Assert.Equal("RoguelikeHub", SceneManager.GetActiveScene().name);
 
             Engine.Reset();
             Persistence.SetGameMode(BloodlessGameMode.Roguelike);
             var slot = Persistence.GetSaveSlotInfo(0);
-            Assert.Equal(0, slot.roguelikeData.maxDefeatedChallenge);
-            Assert.Equal("1/6", SlotProgress(slot).text);
+            Assert.True(slot.cleared);
+            Assert.Equal("6/6", SlotProgress(slot).text);
         }
     
         [Fact]
@@ -70,11 +73,11 @@ namespace LanraRen.Tests.Game
             Assert.Equal(-1, Challenges.ActiveChallengeIndex);
 
             Challenges.UnlockAllChallenges();
-            Assert.False(Challenges.TrySetActiveChallengeIndex(2));
+            Assert.False(Challenges.TrySetActiveChallengeIndex(6));
             Assert.True(Challenges.TrySetActiveChallengeIndex(0));
             Assert.Equal(0, Resources.Load<IntegerVariable>("Variables/Roguelike/ActiveChallenge").Value);
             Challenges.OnVictory();
-            Assert.Equal(1, Challenges.MaxDefeatedTier);
+            Assert.Equal(5, Challenges.MaxDefeatedTier);
         }
     }
 }
