@@ -226,10 +226,12 @@ namespace UnityEngine
             switch (obj)
             {
                 case GameObject go:
-                    foreach (var t in go.transform.SelfAndDescendants().Reverse().ToList())
+                    var hierarchy = go.transform.SelfAndDescendants().Reverse().Select(t => t.gameObject).ToList();
+                    // As in Unity, every component of the hierarchy gets OnDisable/OnDestroy while all are still reachable; they are gone only after.
+                    foreach (var c in hierarchy.SelectMany(g => g.components).ToList()) SendDestroy(c);
+                    foreach (var g in hierarchy)
                     {
-                        var g = t.gameObject;
-                        foreach (var c in g.components.ToList()) DestroyComponent(c);
+                        foreach (var c in g.components.ToList()) DestroyComponent(c, false);
                         g.destroyed = true;
                         objects.Remove(g);
                     }
@@ -249,14 +251,17 @@ namespace UnityEngine
             }
         }
 
-        static void DestroyComponent(Component c)
+        static void SendDestroy(Component c)
+        {
+            if (c.destroyed || c.gameObject.isAsset) return;
+            OnDeactivated(c);
+            if (c.awoken) Send(c, "OnDestroy", null);
+        }
+
+        static void DestroyComponent(Component c, bool send = true)
         {
             if (c.destroyed) return;
-            if (!c.gameObject.isAsset)
-            {
-                OnDeactivated(c);
-                if (c.awoken) Send(c, "OnDestroy", null);
-            }
+            if (send) SendDestroy(c);
             c.destroyed = true;
             if (c is MonoBehaviour mb)
             {
