@@ -57,12 +57,15 @@ namespace LanraRen.Tests.Game
         static RoguelikePortal Portal => Object.FindObjectOfType<RoguelikePortalSelector>().PortalInstances.Single();
         static string[] Offered => Object.FindObjectsOfType<GenericItemElement>().Select(e => e.LocalizedItem.Name).ToArray();
 
-        /// <summary>In the hub, the guide's dialogue starts the run; the room scenes are built as their files hold them.</summary>
+        /// <summary>In the hub, loaded as a scene, the guide's dialogue starts the run; the scenes are built as their files hold them.</summary>
         static void StartRun()
         {
             EnterSlot(0, true, BloodlessGameMode.Roguelike);
+            SceneManager.SceneBuilders["RoguelikeHub"] = _ => BuildIngameScene();
             SceneManager.SceneBuilders["RoguelikeRoom1"] = SceneManager.SceneBuilders["RoguelikeRoom2"] = _ => BuildRoguelikeRoom();
-            var guide = IngameScene().gameObject.AddComponent<DialogueStarterTrigger>();
+            SceneManager.LoadScene("RoguelikeHub");
+            Run(1f);
+            var guide = Object.FindObjectOfType<PlayerCharacter>().gameObject.AddComponent<DialogueStarterTrigger>();
             guide.node = "RunStart";
             new RoguelikeStarterTrigger { dialogueTrigger = guide }.Fire(new CallbackContext(guide.gameObject, guide.gameObject, null), () => { });
             Run(3f);

@@ -127,14 +127,14 @@ namespace UnityEngine.SceneManagement
             {
                 if (!p.op.allowSceneActivation) continue;
                 pending.Remove(p);
-                if (p.mode == LoadSceneMode.Single)
-                    foreach (var h in scenes.Where(kv => kv.Value.loaded && kv.Key != DontDestroyOnLoadScene.handle).Select(kv => kv.Key).ToList())
-                        Unload(new Scene(h));
                 var scene = Create(p.name, true);
                 if (p.mode == LoadSceneMode.Single)
                 {
                     var old = active;
                     active = scene;
+                    // As in Unity, the old scenes unload with the new one loaded and active.
+                    foreach (var h in scenes.Where(kv => kv.Value.loaded && kv.Key != DontDestroyOnLoadScene.handle && kv.Key != scene.handle).Select(kv => kv.Key).ToList())
+                        Unload(new Scene(h));
                     Engine.levelLoadTime = Time.time;
                     activeSceneChanged?.Invoke(old, scene);
                 }
