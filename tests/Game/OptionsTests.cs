@@ -1,8 +1,10 @@
 using System.Linq;
 using FMODUnity;
 using LanraRen.BloodlessGame.Options;
+using LanraRen.BloodlessGame.UI;
 using LanraRen.Common.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Localization.Settings;
 using Xunit;
 
@@ -22,20 +24,22 @@ namespace LanraRen.Tests.Game
         }
 
         [Fact]
-        public void G9_MusicVolumeAndLanguageAreSavedOnCloseAndAppliedOnNextLoad()
+        public void G9_MusicVolumeAndLanguageSetInTheMenuAreSavedOnCloseAndAppliedOnNextLoad()
         {
             OptionsManager.Instance.LoadOptions();
-            var music = (ChangeVolumeActionNode)Menu.nodes.First(n => n is ChangeVolumeActionNode v && v.Key == "MusicVolume");
-            Assert.Equal(1f, music.Value);
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("OptionsButton").AddComponent<OpenOptionsMenu>().Open();
+            Engine.Step();
+            var popup = Object.FindObjectOfType<OptionsPopup>();
 
-            music.Value = 0.5f;
-            Option<ChangeLanguageActionNode>().Value = "English";
-            OptionsManager.Instance.SaveOptions(Menu);
+            popup.GetComponentsInChildren<NumericSpinnerElement>()[0].Set(50); // Music Volume, the first entry
+            popup.GetComponentInChildren<LabelListSpinnerElement>().Next();
+            popup.Close();
+            Engine.Step();
 
             Restart();
             Assert.Equal(0.5f, MusicBus);
-            Assert.Equal("en", LocalizationSettings.SelectedLocale.Identifier.Code);
-            Assert.Equal("English", Option<ChangeLanguageActionNode>().Value);
+            Assert.Equal("ja", LocalizationSettings.SelectedLocale.Identifier.Code);
         }
 
         [Fact]
