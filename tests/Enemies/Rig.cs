@@ -6,7 +6,6 @@ using LanraRen.BloodlessGame.PlayerLogic;
 using LanraRen.Common.Dialogue;
 using LanraRen.Common.IdTriggers;
 using LanraRen.Common.Movement;
-using LanraRen.Common.ObjectInspection;
 using LanraRen.Common.Utils;
 using LanraRen.GameStructure;
 using LanraRen.BloodlessGame.StanceNodes;
@@ -29,44 +28,9 @@ namespace LanraRen.Tests.Enemies
             return scene;
         }
 
-        public static PlayerCharacter Player(Vector3 at = default)
-        {
-            var go = Scene.Inactive("Player");
-            go.transform.position = at;
-            go.tag = "Player";
-            go.AddComponent<Rigidbody2D>();
-            go.AddComponent<CircleCollider2D>().radius = 0.3f;
-            var player = go.AddComponent<PlayerCharacter>();
-            var body = go.GetComponent<PlayerBody>();
-            var configs = Resources.Load<PlayerConfigs>("Player/PlayerConfigs");
-            var health = go.AddComponent<Health>();
-            body.health = health;
-            body.stamina = go.AddComponent<Stamina>();
-            body.energy = go.AddComponent<Stamina>();
-            body.stats = go.AddComponent<StatsHolder>();
-            body.buffs = go.AddComponent<BuffHolder>();
-            body.inputRunner = go.AddComponent<BufferedInputRunner>();
-            body.chargeRunner = go.AddComponent<ChargeAttackRunner>();
-            body.rb = go.GetComponent<Rigidbody2D>();
-            body.bodyFlip = Scene.Child("Flip", go).transform;
-            body.baseRotationPivot = go.AddComponent<HierarchyRotationPivot>();
-            body.throwSpot = body.bodyFlip;
-            body.animator = go.AddComponent<Animator>();
-            body.dialogueCharacter = go.AddComponent<DialogueCharacter>();
-            body.idTrigger = go.AddComponent<IdTriggerContext>();
-            var slash = Scene.Child("Slash", go);
-            slash.AddComponent<CircleCollider2D>().isTrigger = true;
-            body.dashAttackHitbox = slash.AddComponent<KiAttackHitbox>();
-            slash.SetActive(false);
-            body.windCheck = Scene.Child("Wind", go).AddComponent<LanraRen.Common.Movement.WindAreaChecker>();
-            var inspect = Scene.Child("Inspect", go);
-            inspect.AddComponent<CircleCollider2D>().isTrigger = true;
-            body.inspect = inspect.AddComponent<ObjectInspector>();
-            body.enemyChecker = Scene.Child("Enemies", go).AddComponent<EnemyChecker>();
-            player.Set("configs", configs).Set("health", health);
-            go.SetActive(true);
-            return player;
-        }
+        /// <summary>The shipped player, placed in the scene.</summary>
+        public static PlayerCharacter Player(Vector3 at = default) =>
+            Object.Instantiate(Resources.Load<GameObject>("Player/Player"), at, Quaternion.identity).GetComponent<PlayerCharacter>();
 
         /// <summary>The graph as the program gets its asset: nodes and graph enabled with their connections in place.</summary>
         public static T Loaded<T>(T graph) where T : NodeGraph

@@ -28,8 +28,8 @@ namespace LanraRen.Tests.Player
             var player = DashAndSprintPlayer();
             var input = BloodlessInputManager.Instance.Input.Ingame;
             input.Move.SetValue(Vector2.right);
-            Run(0.5f);
-            Assert.True(player.transform.position.x > 0.5f);
+            Run(2f);
+            Assert.Equal(5f, player.body.rb.velocity.x, 1);
 
             var fired = new List<string>();
             player.body.idTrigger.Register("dash-moving-start", () => fired.Add("dash-moving-start"));

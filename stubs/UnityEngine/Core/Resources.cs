@@ -5,7 +5,8 @@
 //   a prefab:            { "$gameObject": "Name", "active": true, "tag": "...", "layer": 0,
 //                          "components": [ { "$type": "Full.Type.Name", "field": value } ], "children": [ <prefab> ] }
 // Fields as Unity serializes them (public and [SerializeField]); a field that references another asset holds its Resources
-// path; inside a prefab, "#" is the prefab's root and "#Child/Sub:TypeName" a child object or one of its components.
+// path; inside a prefab, "#" is the prefab's root and "#Child/Sub:TypeName" a child object or one of its components
+// ("#Child:TypeName:1" the second component of that type).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -172,7 +173,7 @@ namespace UnityEngine
             var parts = reference.Substring(1).Split(':');
             var t = parts[0].Length == 0 ? currentPrefab.transform : currentPrefab.transform.Find(parts[0]);
             if (t == null) return null;
-            if (parts.Length > 1) return t.gameObject.GetComponent(UnitySerializer.FindType(parts[1]));
+            if (parts.Length > 1) return t.gameObject.GetComponents(UnitySerializer.FindType(parts[1])).ElementAtOrDefault(parts.Length > 2 ? int.Parse(parts[2]) : 0);
             if (type == typeof(GameObject)) return t.gameObject;
             return type.IsAssignableFrom(typeof(Transform)) || type == typeof(RectTransform) ? t : t.gameObject.GetComponent(type);
         }
