@@ -63,7 +63,7 @@ namespace LanraRen.Tests.Game
         public void ItemNotificationFollowsTheItemsCollectMode()
         {
             EnterSlot(0, true);
-            BuildIngameScene();
+            var player = BuildIngameScene();
             var display = new GameObject("PickupDisplay");
             display.AddComponent<SpriteRenderer>();
             var pickups = 0;
@@ -79,6 +79,8 @@ namespace LanraRen.Tests.Game
             NotificationManager.Instance.RunItemNotification(Resources.Load<InventoryItemBase>("Items/Keys/Lantern"), () => done++);
             Assert.Equal(1, pickups);
             Assert.Equal(2, done);
+            NotificationManager.Instance.RunItemNotification(Resources.Load<InventoryItemBase>("Items/Keys/Lantern"), () => done++, forceFullAnimation: true);
+            Assert.Equal("ShowingItemState", player.ControlState);
         }
     }
 }
