@@ -36,19 +36,18 @@ namespace LanraRen.Tests.Player
             return player;
         }
 
-        /// <summary>Loads the scene again: the gameplay scene is rebuilt with the pickup at its spot.</summary>
-        static ItemPickup Reload(Vector3 spot, InventoryItemBase item, bool unique = true)
+        /// <summary>The player dies: the scene's respawn loads it again, rebuilt with the pickup at its spot.</summary>
+        static ItemPickup Respawn(Vector3 spot, InventoryItemBase item, bool unique = true)
         {
-            SceneManager.LoadScene("Scene");
-            Engine.Step();
-            GameplayScene();
-            var pickup = PickupAt(spot, item, unique);
-            Engine.Step();
+            ItemPickup pickup = null;
+            SceneManager.SceneBuilders[SceneManager.GetActiveScene().name] = _ => { GameplayScene(); pickup = PickupAt(spot, item, unique); };
+            Object.FindObjectOfType<IngameScene>().RunRespawn();
+            Run(3f);
             return pickup;
         }
 
         [Fact]
-        public void P11_UniqueKeyPickupAddsTheKeyOnceAndStaysCollectedAfterReload_DropTableIsOneToThree()
+        public void P11_UniqueKeyPickupAddsTheKeyOnceAndStaysCollectedAfterRespawn_DropTableIsOneToThree()
         {
             var player = GameplayScene();
             var pickup = PickupAt(new Vector3(3, 0, 0), Lantern);
@@ -62,8 +61,7 @@ namespace LanraRen.Tests.Player
             Assert.Equal(1, Lantern.GetCount());
             Assert.True(pickup == null);
 
-            var again = Reload(Vector3.zero, Lantern);
-            Engine.Step();
+            var again = Respawn(Vector3.zero, Lantern);
             Assert.False(again.gameObject.activeSelf);
             Assert.Equal(1, Lantern.GetCount());
 
@@ -75,7 +73,7 @@ namespace LanraRen.Tests.Player
         }
 
         [Fact]
-        public void PlainPickupReturnsAfterReload_OwnedItemHidesADisableIfOwnedPickup_ManualPickupIgnoresTouch()
+        public void PlainPickupReturnsAfterRespawn_OwnedItemHidesADisableIfOwnedPickup_ManualPickupIgnoresTouch()
         {
             var player = GameplayScene();
             var spot = player.transform.position;
@@ -84,7 +82,7 @@ namespace LanraRen.Tests.Player
             Engine.Step();
             Assert.Equal(1, Lantern.GetCount());
 
-            var back = Reload(spot + Vector3.right * 5, Lantern, unique: false);
+            var back = Respawn(spot + Vector3.right * 5, Lantern, unique: false);
             Assert.True(back.gameObject.activeSelf);
             var owned = PickupAt(spot + Vector3.left * 5, Lantern, unique: false, disableIfOwned: true);
             Engine.Step();

@@ -12,6 +12,6 @@ namespace LanraRen.Blackboards
         // Other names the game code uses
         Global = Game,
         Local = Ephemeral,
-        Current = Ephemeral,
+        Current = Game,
     }
 }
