@@ -49,8 +49,10 @@ namespace LanraRen.Tests.Game
             Assert.Equal(0f, volume.Value);
 
             var language = Option<ChangeLanguageActionNode>();
+            LocalizationSettings.SelectedLocale = UnityEngine.Localization.Locale.CreateLocale("ja");
             language.Value = "Klingon";
             Assert.Equal("English", language.Value);
+            Assert.Equal("ja", LocalizationSettings.SelectedLocale.Identifier.Code);
         }
     }
 }

@@ -32,7 +32,6 @@ namespace LanraRen.BloodlessGame.Options
                 if (!locale)
                 {
                     LanraRen.Common.Debugging.TalsaVikDebugging.LogWarning($"Trying to select unavailable language {value}, ignoring", this);
-                    UnityEngine.Localization.Settings.LocalizationSettings.SelectedLocale = locale;
                     return;
                 }
 
