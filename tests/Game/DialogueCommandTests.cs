@@ -62,9 +62,10 @@ namespace LanraRen.Tests.Game
         }
     
         [Fact]
-        public void CloseGateStoresItClosed_SetRainTogglesTheRainObject()
+        public void CloseGateStoresItClosed_AnUnknownGateLetsTheDialogueGoOn_SetRainTogglesTheRainObject()
         {
             var gate = BuildSceneWithGate();
+            Assert.True(RunCommand("close_gate g2"));
             RunCommand("open_gate g1");
             Assert.True(RunCommand("close_gate g1"));
             Assert.False(gate.IsOpen);

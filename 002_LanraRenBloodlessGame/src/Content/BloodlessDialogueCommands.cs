@@ -86,16 +86,17 @@ namespace LanraRen.BloodlessGame.Content
         public static IEnumerator OpenGate(string target)
         {
             var obj = MonoSingleton<DialogueManager>.Instance.GetDialogueObject(target);
-            // Only logged; execution continues with the missing object.
             if (!obj)
             {
                 Debug.LogError($"Can't find Dialogue Object '{target}'");
+                yield break;
             }
 
             var gate = obj.gameObject.GetComponent<Gate>();
             if (!gate)
             {
                 Debug.LogError($"Dialogue Object '{target}' is not a gate");
+                yield break;
             }
 
             var finished = false;
@@ -112,12 +113,14 @@ namespace LanraRen.BloodlessGame.Content
             if (!obj)
             {
                 Debug.LogError($"Can't find Dialogue Object '{target}'");
+                yield break;
             }
 
             var gate = obj.gameObject.GetComponent<Gate>();
             if (!gate)
             {
                 Debug.LogError($"Dialogue Object '{target}' is not a gate");
+                yield break;
             }
 
             var finished = false;
