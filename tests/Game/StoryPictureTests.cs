@@ -41,9 +41,14 @@ namespace LanraRen.Tests.Game
         }
     
         [Fact]
-        public void CloseIsIgnoredUntilThePictureHasAppeared()
+        public void CloseIsIgnoredUntilThePictureHasAppeared_AnUnknownPictureLetsTheDialogueGoOn()
         {
             IngameScene();
+            var resumed = false;
+            MonoSingleton<DialogueManager>.Instance.Runner.RunCommand("show-interstitial nowhere", () => resumed = true);
+            Run(0.1f);
+            Assert.True(resumed);
+            Assert.Null(Popup);
             MonoSingleton<DialogueManager>.Instance.Runner.RunCommand("show-interstitial village");
             Run(0.5f);
             Press("Input/Actions/UISubmit");

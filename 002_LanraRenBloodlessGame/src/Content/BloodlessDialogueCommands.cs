@@ -36,10 +36,8 @@ namespace LanraRen.BloodlessGame.Content
                 var closed = false;
 
                 var popup = Popup.Spawn<StoryPicturePopup>();
-                popup.Show(id);
-                // Subscribed after Show, so a popup that closes synchronously inside Show would
-                // leave this waiting.
                 popup.Closed += () => { closed = true; };
+                popup.Show(id);
 
                 yield return new WaitUntil(() => closed);
             }

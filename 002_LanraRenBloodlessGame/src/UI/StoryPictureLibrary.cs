@@ -23,13 +23,12 @@ namespace LanraRen.BloodlessGame.UI
 
         public StoryPicture GetPicture(string id)
         {
-            // An unknown id is logged, and the indexer below then throws.
             if (!_dictionary.TryGetValue(id, out var picture))
             {
                 Debug.LogError($"No Story picture registered with id {id}");
             }
             
-            return _dictionary[id];
+            return picture;
         }
     }
 }

@@ -63,6 +63,11 @@ namespace LanraRen.BloodlessGame.UI
         public void Show(string id)
         {
             var picture = library.GetPicture(id);
+            if (!picture)
+            {
+                Close();
+                return;
+            }
             _picture = Instantiate(picture, transform);
             
             _stateMachine.Begin(this);
