@@ -9,6 +9,7 @@ using LanraRen.BloodlessGame.Persistence;
 using LanraRen.BloodlessGame.PlayerItems;
 using LanraRen.BloodlessGame.Roguelike;
 using LanraRen.BloodlessGame.Roguelike.RoomProgression;
+using LanraRen.BloodlessGame.UI;
 using LanraRen.Common.Dialogue;
 using LanraRen.Common.Ids;
 using LanraRen.GameStructure;
@@ -16,6 +17,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 namespace LanraRen.Tests.Game
 {
@@ -131,12 +133,26 @@ namespace LanraRen.Tests.Game
         {
             SceneManager.LoadScene(scene);
             Engine.Step();
-            var go = new GameObject("Checkpoint");
-            go.SetActive(false);
-            go.AddComponent<GuidObject>().objID = id;
-            var checkpoint = go.AddComponent<Checkpoint>();
-            go.SetActive(true);
-            checkpoint.Save();
+            PlaceCheckpoint(id).Save();
+        }
+
+        public static readonly Vector3 CheckpointSpot = new Vector3(4, 2, 0);
+
+        /// <summary>A scene's checkpoint as its file holds it, at CheckpointSpot.</summary>
+        public static Checkpoint PlaceCheckpoint(string id)
+        {
+            var checkpoint = Place<Checkpoint>("Checkpoint", CheckpointSpot, typeof(GuidObject));
+            checkpoint.GetComponent<GuidObject>().objID = id;
+            checkpoint.gameObject.SetActive(true);
+            return checkpoint;
+        }
+
+        /// <summary>The scene has started with the player at its checkpoint: the fade is hidden.</summary>
+        public static void AssertStartedAtCheckpoint()
+        {
+            Assert.Equal(CheckpointSpot, Object.FindObjectOfType<PlayerCharacter>().transform.position);
+            Assert.True(Object.FindObjectOfType<IngameScene>().SceneStarted);
+            Assert.False(FadeOutOverlay.Instance.IsShown);
         }
     }
 }

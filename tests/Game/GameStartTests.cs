@@ -80,17 +80,19 @@ namespace LanraRen.Tests.Game
         }
     
         [Fact]
-        public void LoadingASavedSlotRestoresItAtItsCheckpointScene_RoguelikeStartsAtTheHub()
+        public void ContinueRestoresTheLatestSlotAtItsCheckpoint_RoguelikeStartsAtTheHub()
         {
             EnterSlot(0, true);
             State.Economy.MannenWallet.Gain(30);
             TouchCheckpoint("Forest", "forest-shrine");
             Engine.Reset();
 
-            MainMenu(GameStarterTrigger.Mode.Load).Fire();
+            SceneManager.SceneBuilders["Forest"] = _ => { BuildIngameScene(); PlaceCheckpoint("forest-shrine"); };
+            MainMenu(GameStarterTrigger.Mode.Continue).Fire();
             Run(3f);
             Assert.Equal("Forest", SceneManager.GetActiveScene().name);
             Assert.Equal(30, State.Economy.MannenWallet.Balance);
+            AssertStartedAtCheckpoint();
             Engine.Reset();
 
             MainMenu(GameStarterTrigger.Mode.Roguelike).Fire();

@@ -36,17 +36,18 @@ namespace LanraRen.Tests.Game
         public void G5_ADeathInTheTutorialRespawnsThereWithoutEndingTheRun()
         {
             EnterSlot(0, true, BloodlessGameMode.Roguelike);
-            SceneManager.SceneBuilders["RoguelikeTutorial"] = _ => BuildIngameScene();
+            SceneManager.SceneBuilders["RoguelikeTutorial"] = _ => { BuildIngameScene(); PlaceCheckpoint("tutorial-shrine"); };
             IngameScene();
             Runner.TutorialRunner.BeginTutorial();
             Run(1f);
             Assert.Equal("RoguelikeTutorial", Scene);
+            Object.FindObjectOfType<Checkpoint>().Save();
             var player = Object.FindObjectOfType<PlayerCharacter>();
 
             Die(player);
             Assert.Equal("RoguelikeTutorial", Scene);
             Assert.True(player == null);
-            Assert.NotNull(Object.FindObjectOfType<PlayerCharacter>());
+            AssertStartedAtCheckpoint();
             Assert.True(Runner.TutorialRunner.IsTutorialActive);
             Assert.Null(Runner.LastResult);
             Assert.Null(Object.FindObjectOfType<RoguelikeResultPopup>());
