@@ -1,7 +1,7 @@
 using LanraRen.Blackboards;
-using LanraRen.BloodlessGame.Persistence;
 using UnityEngine;
 using Xunit;
+using static LanraRen.Tests.Game.GameRig;
 
 namespace LanraRen.Tests.Common
 {
@@ -30,20 +30,14 @@ namespace LanraRen.Tests.Common
             flag.Raise();
             Assert.True(door.activeSelf);
 
-            // Saved and loaded as the game's persistence runner does it.
-            var blackboards = BlackboardManager.Instance;
-            var persistence = PersistenceManager.Instance;
-            persistence.SetGameMode(BloodlessGameMode.Regular);
-            persistence.BeginSave();
-            persistence.WriteSaveDataByType(blackboards.GetSaveData());
-            persistence.FinishSave();
+            EnterSlot(0, true);
+            State.PerformPersistenceSave();
             flag.Reset();
             Assert.False(door.activeSelf);
-            persistence.BeginLoad();
-            blackboards.LoadSaveData(persistence.ReadSaveData<BlackboardManager.SaveData>());
-            persistence.FinishLoad();
+            State.PerformLoad();
             Assert.True(flag.IsUp);
 
+            var blackboards = BlackboardManager.Instance;
             var talked = Flag("talked", BlackboardScope.Ephemeral);
             talked.Raise();
             blackboards.OnProgressSaved();
