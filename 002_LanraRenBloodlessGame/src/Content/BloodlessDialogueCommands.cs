@@ -36,10 +36,8 @@ namespace LanraRen.BloodlessGame.Content
                 var closed = false;
 
                 var popup = Popup.Spawn<StoryPicturePopup>();
-                popup.Show(id);
-                // Subscribed after Show, so a popup that closes synchronously inside Show would
-                // leave this waiting.
                 popup.Closed += () => { closed = true; };
+                popup.Show(id);
 
                 yield return new WaitUntil(() => closed);
             }
@@ -86,16 +84,17 @@ namespace LanraRen.BloodlessGame.Content
         public static IEnumerator OpenGate(string target)
         {
             var obj = MonoSingleton<DialogueManager>.Instance.GetDialogueObject(target);
-            // Only logged; execution continues with the missing object.
             if (!obj)
             {
                 Debug.LogError($"Can't find Dialogue Object '{target}'");
+                yield break;
             }
 
             var gate = obj.gameObject.GetComponent<Gate>();
             if (!gate)
             {
                 Debug.LogError($"Dialogue Object '{target}' is not a gate");
+                yield break;
             }
 
             var finished = false;
@@ -112,12 +111,14 @@ namespace LanraRen.BloodlessGame.Content
             if (!obj)
             {
                 Debug.LogError($"Can't find Dialogue Object '{target}'");
+                yield break;
             }
 
             var gate = obj.gameObject.GetComponent<Gate>();
             if (!gate)
             {
                 Debug.LogError($"Dialogue Object '{target}' is not a gate");
+                yield break;
             }
 
             var finished = false;
