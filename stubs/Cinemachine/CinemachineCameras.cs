@@ -1,4 +1,4 @@
-// Plain stand-in of the Cinemachine library (2.x API): virtual cameras keep priority, follow and look-at; the brain's active camera is the live one with the highest priority.
+// Plain stand-in of the Cinemachine library (2.x API): virtual cameras keep priority and follow; the brain's active camera is the live one with the highest priority.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,12 +6,7 @@ namespace Cinemachine
 {
     public interface ICinemachineCamera
     {
-        string Name { get; }
-        int Priority { get; set; }
-        Transform LookAt { get; set; }
-        Transform Follow { get; set; }
         GameObject VirtualCameraGameObject { get; }
-        bool IsValid { get; }
     }
 
     public abstract class CinemachineVirtualCameraBase : MonoBehaviour, ICinemachineCamera
@@ -20,12 +15,9 @@ namespace Cinemachine
         // Order of the last enabling, so the most recently enabled camera wins a priority tie.
         internal long activationOrder;
 
-        public string Name => name;
         public virtual int Priority { get => m_Priority; set => m_Priority = value; }
-        public abstract Transform LookAt { get; set; }
         public abstract Transform Follow { get; set; }
         public GameObject VirtualCameraGameObject => this == null ? null : gameObject;
-        public bool IsValid => !(this == null);
 
         protected virtual void OnEnable() => CinemachineCore.AddActiveCamera(this);
         protected virtual void OnDisable() => CinemachineCore.RemoveActiveCamera(this);
@@ -34,19 +26,16 @@ namespace Cinemachine
 
     public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
     {
-        public Transform m_LookAt;
         public Transform m_Follow;
 
-        public override Transform LookAt { get => m_LookAt; set => m_LookAt = value; }
         public override Transform Follow { get => m_Follow; set => m_Follow = value; }
     }
 
     public struct CinemachineBlendDefinition
     {
-        public enum Style { Cut, EaseInOut, EaseIn, EaseOut, HardIn, HardOut, Linear, Custom }
+        public enum Style { Cut }
 
         public Style m_Style;
-        public float m_Time;
     }
 
     public static class CinemachineCore

@@ -6,22 +6,19 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public delegate void TweenCallback<in T>(T value);
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
+        Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
         InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce,
-        Flash, InFlash, OutFlash, InOutFlash, INTERNAL_Zero, INTERNAL_Custom
+        InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce, INTERNAL_Zero, INTERNAL_Custom
     }
 
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum UpdateType { Normal, Late, Fixed, Manual }
+    public enum LoopType { Restart, Yoyo }
+    public enum UpdateType { Normal, Fixed }
     public enum ShakeRandomnessMode { Full, Harmonic }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 
     public static class DOTween
     {
@@ -39,29 +36,12 @@ namespace DG.Tweening
             TweenManager.Register(new TweenerCore<Vector2>(getter, setter, endValue, duration, Plugins.Vector2));
         public static TweenerCore<Vector3> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
             TweenManager.Register(new TweenerCore<Vector3>(getter, setter, endValue, duration, Plugins.Vector3));
-        public static TweenerCore<Color> To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
-            TweenManager.Register(new TweenerCore<Color>(getter, setter, endValue, duration, Plugins.Color));
         public static TweenerCore<Quaternion> To(DOGetter<Quaternion> getter, DOSetter<Quaternion> setter, Quaternion endValue, float duration) =>
             TweenManager.Register(new TweenerCore<Quaternion>(getter, setter, endValue, duration, Plugins.Quaternion));
 
         /// <summary>Tweens only the alpha of a color (what the DOFade shortcuts use).</summary>
         public static TweenerCore<float> ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration) =>
             To(() => getter().a, a => { var c = getter(); c.a = a; setter(c); }, endValue, duration);
-
-        public static int Kill(object targetOrId, bool complete = false) => TweenManager.KillWhere(t => Equals(t.target, targetOrId) || Equals(t.id, targetOrId), complete);
-        public static int KillAll(bool complete = false) => TweenManager.KillWhere(t => true, complete);
-        public static int Complete(object targetOrId, bool withCallbacks = false)
-        {
-            int n = 0;
-            foreach (var t in TweenManager.Roots()) if (Equals(t.target, targetOrId) || Equals(t.id, targetOrId)) { t.DoComplete(withCallbacks); n++; }
-            return n;
-        }
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
-        {
-            foreach (var t in TweenManager.Roots())
-                if ((Equals(t.target, targetOrId) || Equals(t.id, targetOrId)) && t.active && (!alsoCheckIfIsPlaying || t.isPlaying)) return true;
-            return false;
-        }
     }
 
     /// <summary>Keeps the root tweens and advances them once a frame, before Update.</summary>
@@ -88,13 +68,6 @@ namespace DG.Tweening
 
         internal static void Remove(Tween t) => roots.Remove(t);
         internal static List<Tween> Roots() => new List<Tween>(roots);
-
-        internal static int KillWhere(Func<Tween, bool> match, bool complete)
-        {
-            int n = 0;
-            foreach (var t in Roots()) if (t.active && match(t)) { t.DoKill(complete); n++; }
-            return n;
-        }
 
         static void Update()
         {
@@ -163,7 +136,7 @@ namespace DG.Tweening
                     t -= 2.625f / 2.75f; return 7.5625f * t * t + 0.984375f;
                 case Ease.InOutBounce: return t < 0.5f ? 0.5f * Evaluate(Ease.InBounce, null, 2f * t) : 0.5f + 0.5f * Evaluate(Ease.OutBounce, null, 2f * t - 1f);
                 case Ease.INTERNAL_Zero: return 1f;
-                default: return t; // Linear, Unset and the Flash family
+                default: return t; // Linear
             }
         }
     }

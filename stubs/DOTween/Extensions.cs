@@ -5,10 +5,7 @@ namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { if (t != null) t.autoKill = autoKillOnCompletion; return t; }
-        public static T SetId<T>(this T t, object objectId) where T : Tween { if (t != null) t.id = objectId; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { if (t != null) t.target = target; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween => SetLoops(t, loops, t != null ? t.loopType : LoopType.Restart);
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
             if (t == null || t.startupDone && t.sequenceParent != null) return t;
@@ -17,7 +14,6 @@ namespace DG.Tweening
             return t;
         }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null) { t.easeType = ease; t.easeCurve = null; } return t; }
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween => SetEase(t, ease);
         public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween { if (t != null) { t.easeType = Ease.INTERNAL_Custom; t.easeCurve = animCurve; } return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null && !t.startupDone) t.delay = delay; return t; }
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { if (t != null && !t.startupDone && !(t is Sequence)) t.isRelative = isRelative; return t; }
@@ -25,16 +21,11 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween => SetUpdate(t, UpdateType.Normal, isIndependentUpdate);
         public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
         {
-            if (t != null) { t.updateType = updateType; t.isIndependentUpdate = isIndependentUpdate; }
+            if (t != null) t.isIndependentUpdate = isIndependentUpdate;
             return t;
         }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onKill = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStepComplete = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPlay = action; return t; }
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPause = action; return t; }
 
         /// <summary>From(): the given end value is where the tween starts, the current value where it ends.</summary>
         public static T From<T>(this T t) where T : Tweener => From(t, false);
@@ -47,19 +38,12 @@ namespace DG.Tweening
                 case TweenerCore<int> i: i.SetFrom(isRelative); break;
                 case TweenerCore<Vector2> v2: v2.SetFrom(isRelative); break;
                 case TweenerCore<Vector3> v3: v3.SetFrom(isRelative); break;
-                case TweenerCore<Color> c: c.SetFrom(isRelative); break;
                 case TweenerCore<Quaternion> q: q.SetFrom(isRelative); break;
             }
             return t;
         }
 
         public static Sequence Append(this Sequence s, Tween t) => s?.DoAppend(t);
-        public static Sequence Prepend(this Sequence s, Tween t)
-        {
-            if (s == null || t == null) return s;
-            s.DoPrependInterval(t.delay + t.FullDuration);
-            return s.Insert(0f, t);
-        }
         public static Sequence Join(this Sequence s, Tween t) => s?.DoJoin(t);
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s?.Add(atPosition, t, false);
         public static Sequence AppendInterval(this Sequence s, float interval) => s?.DoAppendInterval(interval);
@@ -76,22 +60,7 @@ namespace DG.Tweening
         public static void Complete(this Tween t, bool withCallbacks) => t?.DoComplete(withCallbacks);
         public static bool IsActive(this Tween t) => t != null && t.active;
         public static bool IsComplete(this Tween t) => t != null && t.active && t.isComplete;
-        public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
         public static float Duration(this Tween t, bool includeLoops = true) => t == null ? 0f : includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.duration * System.Math.Max(t.loops, 1)) : t.duration;
-        public static float Elapsed(this Tween t, bool includeLoops = true) => t == null ? 0f : includeLoops ? t.position : t.position - t.loopIndex * t.duration;
-        public static int CompletedLoops(this Tween t) => t == null ? 0 : t.isComplete ? System.Math.Max(t.loops, 1) : t.loopIndex;
-
-        public static T Play<T>(this T t) where T : Tween
-        {
-            if (t != null && t.active && !t.isPlaying && !t.isComplete) { t.isPlaying = true; t.onPlay?.Invoke(); }
-            return t;
-        }
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            if (t != null && t.active && t.isPlaying) { t.isPlaying = false; t.onPause?.Invoke(); }
-            return t;
-        }
-        public static void TogglePause(this Tween t) { if (t != null && t.isPlaying) t.Pause(); else t.Play(); }
 
         public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1f)
         {
@@ -99,38 +68,16 @@ namespace DG.Tweening
             if (changeDelayTo >= 0f) t.delay = changeDelayTo;
             t.DoRewind(includeDelay);
             t.isPlaying = true;
-            t.onPlay?.Invoke();
-        }
-        public static void Rewind(this Tween t, bool includeDelay = true)
-        {
-            if (t == null || !t.active) return;
-            t.DoRewind(includeDelay);
-            t.isPlaying = false;
-            t.onRewind?.Invoke();
-        }
-        public static void Goto(this Tween t, float to, bool andPlay = false)
-        {
-            if (t == null || !t.active) return;
-            t.GotoPos(to, false);
-            t.isPlaying = andPlay && !t.isComplete;
         }
 
         /// <summary>A yield instruction the coroutine waits on until the tween is complete or killed.</summary>
         public static CustomYieldInstruction WaitForCompletion(this Tween t) => new WaitForCompletionInstruction(t);
-        public static CustomYieldInstruction WaitForKill(this Tween t) => new WaitUntilInstruction(() => !t.IsActive());
 
         sealed class WaitForCompletionInstruction : CustomYieldInstruction
         {
             readonly Tween t;
             internal WaitForCompletionInstruction(Tween t) { this.t = t; }
             public override bool keepWaiting => t != null && t.active && !t.isComplete;
-        }
-
-        sealed class WaitUntilInstruction : CustomYieldInstruction
-        {
-            readonly System.Func<bool> done;
-            internal WaitUntilInstruction(System.Func<bool> done) { this.done = done; }
-            public override bool keepWaiting => !done();
         }
     }
 }

@@ -11,19 +11,11 @@ namespace DG.Tweening
 
         public static TweenerCore<Vector3> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             DOTween.To(() => target.position, v => target.position = Snap(v, snapping), endValue, duration).On(target);
-        public static TweenerCore<float> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
-            DOTween.To(() => target.position.x, x => { var p = target.position; p.x = x; target.position = Snap(p, snapping); }, endValue, duration).On(target);
         public static TweenerCore<float> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
             DOTween.To(() => target.position.y, y => { var p = target.position; p.y = y; target.position = Snap(p, snapping); }, endValue, duration).On(target);
-        public static TweenerCore<float> DOMoveZ(this Transform target, float endValue, float duration, bool snapping = false) =>
-            DOTween.To(() => target.position.z, z => { var p = target.position; p.z = z; target.position = Snap(p, snapping); }, endValue, duration).On(target);
 
         public static TweenerCore<Vector3> DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             DOTween.To(() => target.localPosition, v => target.localPosition = Snap(v, snapping), endValue, duration).On(target);
-        public static TweenerCore<float> DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
-            DOTween.To(() => target.localPosition.x, x => { var p = target.localPosition; p.x = x; target.localPosition = Snap(p, snapping); }, endValue, duration).On(target);
-        public static TweenerCore<float> DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
-            DOTween.To(() => target.localPosition.y, y => { var p = target.localPosition; p.y = y; target.localPosition = Snap(p, snapping); }, endValue, duration).On(target);
 
         /// <summary>Blendable moves add their change to the position, so several can run on one transform at once.</summary>
         public static Tweener DOBlendableMoveBy(this Transform target, Vector3 byValue, float duration, bool snapping = false)
@@ -44,8 +36,6 @@ namespace DG.Tweening
 
         public static TweenerCore<Quaternion> DORotateQuaternion(this Transform target, Quaternion endValue, float duration) =>
             DOTween.To(() => target.rotation, q => target.rotation = q, endValue, duration).On(target);
-        public static TweenerCore<Quaternion> DOLocalRotateQuaternion(this Transform target, Quaternion endValue, float duration) =>
-            DOTween.To(() => target.localRotation, q => target.localRotation = q, endValue, duration).On(target);
 
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f,
             bool snapping = false, bool fadeOut = true, ShakeRandomnessMode randomnessMode = ShakeRandomnessMode.Full) =>

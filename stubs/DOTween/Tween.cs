@@ -8,9 +8,8 @@ namespace DG.Tweening
     public abstract class Tween
     {
         public float timeScale = 1f;
-        public object id;
         public object target;
-        public TweenCallback onPlay, onPause, onRewind, onUpdate, onStepComplete, onComplete, onKill;
+        public TweenCallback onComplete;
 
         internal bool active = true, isPlaying = true, autoKill, startupDone, isComplete;
         internal Ease easeType;
@@ -19,7 +18,6 @@ namespace DG.Tweening
         internal int loops = 1, loopIndex;
         internal LoopType loopType;
         internal bool isRelative, isSpeedBased, isIndependentUpdate;
-        internal UpdateType updateType;
         internal Sequence sequenceParent;
 
         internal virtual void ApplyDefaults()
@@ -81,18 +79,15 @@ namespace DG.Tweening
                 {
                     // Finish the loop that was running before starting the new one.
                     ApplyLoopTime(LoopEnd(loopIndex), loopIndex, callbacks);
-                    if (callbacks) onStepComplete?.Invoke();
                 }
                 loopIndex = loop;
                 OnLoopStarted(loop);
             }
             ApplyLoopTime(Mirrored(loop) ? duration - t : t, loop, callbacks);
-            if (callbacks) onUpdate?.Invoke();
 
             if (atEnd && !isComplete)
             {
                 isComplete = true;
-                if (callbacks) onStepComplete?.Invoke();
                 if (callbacks || sequenceParent == null) onComplete?.Invoke();
             }
             else if (!atEnd) isComplete = false;
@@ -133,7 +128,6 @@ namespace DG.Tweening
             isPlaying = false;
             TweenManager.Remove(this);
             OnKilled();
-            onKill?.Invoke();
         }
 
         internal virtual void OnKilled() { }
@@ -163,7 +157,6 @@ namespace DG.Tweening
         internal static readonly Plugin<int> Int = new Plugin<int> { lerp = (a, b, t) => (int)Math.Round(a + (b - a) * (double)t), add = (a, b) => a + b, distance = (a, b) => Math.Abs(b - a) };
         internal static readonly Plugin<Vector2> Vector2 = new Plugin<Vector2> { lerp = UnityEngine.Vector2.LerpUnclamped, add = (a, b) => a + b, distance = UnityEngine.Vector2.Distance };
         internal static readonly Plugin<Vector3> Vector3 = new Plugin<Vector3> { lerp = UnityEngine.Vector3.LerpUnclamped, add = (a, b) => a + b, distance = UnityEngine.Vector3.Distance };
-        internal static readonly Plugin<Color> Color = new Plugin<Color> { lerp = UnityEngine.Color.LerpUnclamped, add = (a, b) => a + b, distance = (a, b) => Math.Max(Math.Max(Math.Abs(b.r - a.r), Math.Abs(b.g - a.g)), Math.Max(Math.Abs(b.b - a.b), Math.Abs(b.a - a.a))) };
         internal static readonly Plugin<Quaternion> Quaternion = new Plugin<Quaternion> { lerp = UnityEngine.Quaternion.SlerpUnclamped, add = (a, b) => a * b, distance = UnityEngine.Quaternion.Angle };
     }
 
@@ -172,7 +165,7 @@ namespace DG.Tweening
     {
         public DOGetter<T> getter;
         public DOSetter<T> setter;
-        public T startValue, endValue, changeValue;
+        public T startValue, endValue;
         readonly T endInput;
         readonly Plugin<T> plugin;
         bool fromSet, endFixed;
@@ -362,7 +355,6 @@ namespace DG.Tweening
                 {
                     it.tween.active = false;
                     it.tween.OnKilled();
-                    it.tween.onKill?.Invoke();
                 }
         }
     }

@@ -9,7 +9,6 @@ namespace FMOD
     public struct GUID : System.IEquatable<GUID>
     {
         public int Data1, Data2, Data3, Data4;
-        public bool isNull => Data1 == 0 && Data2 == 0 && Data3 == 0 && Data4 == 0;
         public bool Equals(GUID other) => Data1 == other.Data1 && Data2 == other.Data2 && Data3 == other.Data3 && Data4 == other.Data4;
         public override bool Equals(object obj) => obj is GUID g && Equals(g);
         public override int GetHashCode() => System.HashCode.Combine(Data1, Data2, Data3, Data4);
@@ -24,19 +23,17 @@ namespace FMOD
         {
             public System.IntPtr description;
             public Studio.PLAYBACK_STATE state = Studio.PLAYBACK_STATE.STOPPED;
-            public bool released, paused;
-            public float volume = 1f, pitch = 1f;
+            public bool released;
             public readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         }
 
         internal sealed class Description
         {
             public string path;
-            public GUID id;
             public readonly List<string> parameterNames = new List<string>();
         }
 
-        internal sealed class Bus { public string path; public float volume = 1f; public bool paused, mute; }
+        internal sealed class Bus { public float volume = 1f; }
 
         static long nextHandle;
         internal static readonly Dictionary<System.IntPtr, Instance> instances = new Dictionary<System.IntPtr, Instance>();
@@ -70,7 +67,7 @@ namespace FMOD
             string key = "event|" + path;
             if (byPath.TryGetValue(key, out var h)) return h;
             h = NewHandle();
-            descriptions[h] = new Description { path = path, id = GuidOf(path) };
+            descriptions[h] = new Description { path = path };
             return byPath[key] = h;
         }
 
@@ -88,7 +85,7 @@ namespace FMOD
             string key = "bus|" + path;
             if (byPath.TryGetValue(key, out var h)) return h;
             h = NewHandle();
-            buses[h] = new Bus { path = path };
+            buses[h] = new Bus();
             return byPath[key] = h;
         }
 
@@ -96,7 +93,7 @@ namespace FMOD
         {
             int index = parameterIds.IndexOf(name);
             if (index < 0) { parameterIds.Add(name); index = parameterIds.Count - 1; }
-            return new Studio.PARAMETER_DESCRIPTION { name = name, id = new Studio.PARAMETER_ID { data1 = (uint)index + 1, data2 = 0 }, maximum = 1f };
+            return new Studio.PARAMETER_DESCRIPTION { name = name, id = new Studio.PARAMETER_ID { data1 = (uint)index + 1 } };
         }
 
         internal static string ParameterName(Studio.PARAMETER_ID id)
@@ -112,27 +109,19 @@ namespace FMOD
 namespace FMOD.Studio
 {
     public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
-    public enum PLAYBACK_STATE { PLAYING, SUSTAINING, STOPPED, STARTING, STOPPING }
-    public enum USER_PROPERTY_TYPE { INTEGER, BOOLEAN, FLOAT, STRING }
+    public enum PLAYBACK_STATE { PLAYING, STOPPED, STARTING }
 
-    public struct PARAMETER_ID { public uint data1, data2; }
+    public struct PARAMETER_ID { public uint data1; }
 
     public struct PARAMETER_DESCRIPTION
     {
         public string name;
         public PARAMETER_ID id;
-        public float minimum, maximum, defaultvalue;
     }
 
     public struct USER_PROPERTY
     {
-        public string name;
-        public USER_PROPERTY_TYPE type;
-        internal object value;
-        public int intValue() => value is int i ? i : 0;
-        public bool boolValue() => value is bool b && b;
-        public float floatValue() => value is float f ? f : 0f;
-        public string stringValue() => value as string;
+        public string stringValue() => null;
     }
 
     public struct EventInstance
@@ -198,12 +187,6 @@ namespace FMOD.Studio
             });
         }
 
-        public RESULT setParameterByID(PARAMETER_ID id, float value, bool ignoreseekspeed = false)
-        {
-            string name = FmodState.ParameterName(id);
-            return name == null ? RESULT.ERR_INVALID_PARAM : setParameterByName(name, value, ignoreseekspeed);
-        }
-
         public RESULT getParameterByName(string name, out float value)
         {
             var s = State;
@@ -212,28 +195,6 @@ namespace FMOD.Studio
             s.parameters.TryGetValue(name, out value);
             return RESULT.OK;
         }
-
-        public RESULT getParameterByName(string name, out float value, out float finalvalue)
-        {
-            var r = getParameterByName(name, out value);
-            finalvalue = value;
-            return r;
-        }
-
-        public RESULT setVolume(float volume) => With(s => s.volume = volume);
-        public RESULT getVolume(out float volume)
-        {
-            var s = State;
-            volume = s?.volume ?? 0f;
-            return s == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
-        public RESULT setPaused(bool paused) => With(s => s.paused = paused);
-        public RESULT getPaused(out bool paused)
-        {
-            var s = State;
-            paused = s != null && s.paused;
-            return s == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
     }
 
     public struct EventDescription
@@ -241,8 +202,6 @@ namespace FMOD.Studio
         public global::System.IntPtr handle;
 
         FmodState.Description State => FmodState.descriptions.TryGetValue(handle, out var d) ? d : null;
-
-        public bool isValid() => State != null;
         public void clearHandle() => handle = global::System.IntPtr.Zero;
 
         public RESULT createInstance(out EventInstance instance)
@@ -258,13 +217,6 @@ namespace FMOD.Studio
         {
             path = State?.path;
             return path == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
-
-        public RESULT getID(out GUID id)
-        {
-            var d = State;
-            id = d?.id ?? default;
-            return d == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
 
         /// <summary>No event carries user properties here.</summary>
@@ -290,15 +242,6 @@ namespace FMOD.Studio
             parameter = FmodState.ParameterDescription(d.parameterNames[index]);
             return RESULT.OK;
         }
-
-        public RESULT getParameterDescriptionByName(string name, out PARAMETER_DESCRIPTION parameter)
-        {
-            parameter = default;
-            if (State == null) return RESULT.ERR_INVALID_HANDLE;
-            if (string.IsNullOrEmpty(name)) return RESULT.ERR_EVENT_NOTFOUND;
-            parameter = FmodState.ParameterDescription(name);
-            return RESULT.OK;
-        }
     }
 
     public struct Bank
@@ -320,12 +263,6 @@ namespace FMOD.Studio
             return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
 
-        public RESULT getPath(out string path)
-        {
-            FmodState.banks.TryGetValue(handle, out path);
-            return path != null ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
-        }
-
         public RESULT unload() => FmodState.banks.Remove(handle) ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
     }
 
@@ -334,8 +271,6 @@ namespace FMOD.Studio
         public global::System.IntPtr handle;
 
         FmodState.Bus State => FmodState.buses.TryGetValue(handle, out var b) ? b : null;
-
-        public bool isValid() => State != null;
 
         public RESULT setVolume(float volume)
         {
@@ -351,38 +286,11 @@ namespace FMOD.Studio
             volume = b?.volume ?? 0f;
             return b == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
-
-        public RESULT getVolume(out float volume, out float finalvolume)
-        {
-            var r = getVolume(out volume);
-            finalvolume = volume;
-            return r;
-        }
-
-        public RESULT setPaused(bool paused)
-        {
-            var b = State;
-            if (b == null) return RESULT.ERR_INVALID_HANDLE;
-            b.paused = paused;
-            return RESULT.OK;
-        }
-
-        public RESULT setMute(bool mute)
-        {
-            var b = State;
-            if (b == null) return RESULT.ERR_INVALID_HANDLE;
-            b.mute = mute;
-            return RESULT.OK;
-        }
     }
 
     /// <summary>The Studio system: every event, bank and bus path is found; global parameters keep their values.</summary>
     public struct System
     {
-        public global::System.IntPtr handle;
-
-        public bool isValid() => true;
-
         public RESULT getBank(string path, out Bank bank)
         {
             bank = new Bank { handle = FmodState.BankFor(path) };
@@ -423,13 +331,6 @@ namespace FMOD.Studio
             if (string.IsNullOrEmpty(name)) return RESULT.ERR_INVALID_PARAM;
             FmodState.globalParameters.TryGetValue(name, out value);
             return RESULT.OK;
-        }
-
-        public RESULT getParameterByName(string name, out float value, out float finalvalue)
-        {
-            var r = getParameterByName(name, out value);
-            finalvalue = value;
-            return r;
         }
 
         public RESULT getParameterDescriptionByName(string name, out PARAMETER_DESCRIPTION parameter)

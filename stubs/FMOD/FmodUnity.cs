@@ -9,9 +9,7 @@ namespace FMODUnity
 {
     public enum EmitterGameEvent
     {
-        None, ObjectStart, ObjectDestroy, TriggerEnter, TriggerExit, TriggerEnter2D, TriggerExit2D,
-        CollisionEnter, CollisionExit, CollisionEnter2D, CollisionExit2D, ObjectEnable, ObjectDisable,
-        MouseEnter, MouseExit, MouseDown, MouseUp
+        None, ObjectStart, ObjectDestroy, TriggerEnter2D, TriggerExit2D, ObjectEnable, ObjectDisable
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class EventRefAttribute : PropertyAttribute { }
@@ -22,7 +20,6 @@ namespace FMODUnity
     {
         [ParamRef] public string Name;
         public float Value;
-        public PARAMETER_ID ID;
     }
 
     [Serializable]
@@ -40,7 +37,6 @@ namespace FMODUnity
     public static class RuntimeManager
     {
         public static FMOD.Studio.System StudioSystem => default;
-        public static bool IsInitialized => true;
 
         public static EventDescription GetEventDescription(string path)
         {
@@ -104,10 +100,6 @@ namespace FMODUnity
         public EmitterGameEvent StopEvent = EmitterGameEvent.None;
         public bool AllowFadeout = true;
         public bool TriggerOnce;
-        public bool Preload;
-        public bool OverrideAttenuation;
-        public float OverrideMinDistance = -1f;
-        public float OverrideMaxDistance = -1f;
         public ParamRef[] Params = new ParamRef[0];
 
         EventInstance instance;
@@ -187,7 +179,6 @@ namespace FMODUnity
     public class StudioListener : MonoBehaviour
     {
         public GameObject attenuationObject;
-        public int ListenerNumber;
     }
 
     /// <summary>Sets the given parameters on the given emitters.</summary>

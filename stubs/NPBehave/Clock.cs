@@ -7,7 +7,7 @@ namespace NPBehave
     /// <summary>Calls its update observers on every Update and fires timers when their time has come; changes made during an Update apply after it.</summary>
     public class Clock
     {
-        class Timer { public float scheduledTime, delay, randomVariance; public int repeat; public bool used; }
+        class Timer { public float scheduledTime, delay, randomVariance; public int repeat; }
 
         private readonly List<System.Action> updateObservers = new List<System.Action>();
         private readonly Dictionary<System.Action, Timer> timers = new Dictionary<System.Action, Timer>();
@@ -17,8 +17,6 @@ namespace NPBehave
         private readonly HashSet<System.Action> removeTimers = new HashSet<System.Action>();
         private bool isInUpdate;
         private float elapsedTime;
-
-        public float ElapsedTime => elapsedTime;
 
         /// <summary>Calls action after time seconds; repeat: 0 once, n more times, -1 forever. Adding the same action again reschedules it.</summary>
         public void AddTimer(float time, int repeat, System.Action action) => AddTimer(time, 0f, repeat, action);

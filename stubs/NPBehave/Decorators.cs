@@ -24,8 +24,6 @@ namespace NPBehave
         private readonly Node mainNode;
         private readonly Blackboard blackboard;
         private readonly Clock clock;
-
-        public Root(Node mainNode) : this(new Blackboard(UnityContext.GetClock()), UnityContext.GetClock(), mainNode) { }
         public Root(Blackboard blackboard, Node mainNode) : this(blackboard, blackboard?.Clock ?? UnityContext.GetClock(), mainNode) { }
 
         public Root(Blackboard blackboard, Clock clock, Node mainNode) : base("Root", mainNode)
@@ -137,8 +135,6 @@ namespace NPBehave
     public class Condition : ObservingDecorator
     {
         private readonly Func<bool> condition;
-
-        public Condition(Func<bool> condition, Node decoratee) : this(condition, Stops.NONE, decoratee) { }
         public Condition(Func<bool> condition, Stops stops, Node decoratee) : base("Condition", stops, decoratee) { this.condition = condition; }
 
         protected override bool IsConditionMet() => condition();
@@ -210,20 +206,6 @@ namespace NPBehave
         protected override void DoChildStopped(Node child, bool result) { Stopped(result); }
     }
 
-    /// <summary>Runs its child with the given probability (0..1), else fails.</summary>
-    public class Random : Decorator
-    {
-        private readonly float probability;
-
-        public Random(float probability, Node decoratee) : base("Random", decoratee) { this.probability = probability; }
-
-        protected override void DoStart()
-        {
-            if (UnityEngine.Random.value <= probability) Decoratee.Start();
-            else Stopped(false);
-        }
-
-        protected override void DoStop() { Decoratee.Stop(); }
-        protected override void DoChildStopped(Node child, bool result) { Stopped(result); }
-    }
+    /// <summary>The random decorator: the code only names it in using aliases.</summary>
+    public class Random { }
 }

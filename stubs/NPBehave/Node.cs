@@ -15,7 +15,6 @@ namespace NPBehave
         public State CurrentState => currentState;
         public Root RootNode => rootNode;
         public Container ParentNode => parentNode;
-        public string Name => name;
         public virtual Blackboard Blackboard => rootNode.Blackboard;
         public virtual Clock Clock => rootNode.Clock;
         public bool IsActive => currentState == State.ACTIVE;

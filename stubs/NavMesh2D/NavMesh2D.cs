@@ -7,15 +7,13 @@ using UnityEngine.AI;
 public struct NavMeshHit2D
 {
     public Vector2 position;
-    public float distance;
-    public bool hit;
 }
 
 public static class NavMesh2D
 {
     public static bool SamplePosition(Vector2 sourcePosition, out NavMeshHit2D hit, float maxDistance, int areaMask = -1)
     {
-        hit = new NavMeshHit2D { position = sourcePosition, distance = 0f, hit = true };
+        hit = new NavMeshHit2D { position = sourcePosition };
         return true;
     }
 }

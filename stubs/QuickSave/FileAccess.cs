@@ -44,7 +44,7 @@ namespace CI.QuickSave.Core.Storage
         internal static bool Exists(string filename)
         {
             string path = PathOf(filename);
-            return pending.TryGetValue(path, out var data) ? data != null : File.Exists(path);
+            return pending.ContainsKey(path) || File.Exists(path);
         }
 
         internal static byte[] Load(string filename)
@@ -61,15 +61,8 @@ namespace CI.QuickSave.Core.Storage
             else WriteNow(path, data);
         }
 
-        internal static void Delete(string filename) => Save(filename, null);
-
         static void WriteNow(string path, byte[] data)
         {
-            if (data == null)
-            {
-                if (File.Exists(path)) File.Delete(path);
-                return;
-            }
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, data);
         }

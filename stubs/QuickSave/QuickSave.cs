@@ -1,10 +1,8 @@
-// Working replacement of the CI.QuickSave library: settings, writer, reader and raw access; values are JSON (Newtonsoft.Json), optionally Gzip-compressed and AES-encrypted.
+// Working replacement of the CI.QuickSave library: settings, writer, reader and raw access; values are JSON (Newtonsoft.Json). The code passes only default settings, so nothing is compressed or encrypted.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Reflection;
-using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -13,15 +11,10 @@ using Storage = CI.QuickSave.Core.Storage.FileAccess;
 
 namespace CI.QuickSave
 {
-    public enum SecurityMode { None, Aes }
+    public enum SecurityMode { None }
     public enum CompressionMode { None, Gzip }
 
-    public class QuickSaveSettings
-    {
-        public SecurityMode SecurityMode { get; set; }
-        public string Password { get; set; }
-        public CompressionMode CompressionMode { get; set; }
-    }
+    public class QuickSaveSettings { }
 
     public class QuickSaveException : Exception
     {
@@ -31,8 +24,6 @@ namespace CI.QuickSave
     /// <summary>Reads and writes a root (one .json file): its keys with their JSON values.</summary>
     internal static class RootFile
     {
-        static readonly byte[] Salt = Encoding.UTF8.GetBytes("CI.QuickSave.Salt");
-
         internal static readonly JsonSerializerSettings Json = new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.Auto,
@@ -53,22 +44,12 @@ namespace CI.QuickSave
 
         internal static string FileName(string root) => root + ".json";
 
-        internal static JObject Load(string root, QuickSaveSettings settings)
+        internal static JObject Load(string root)
         {
             byte[] data = Storage.Load(FileName(root));
             if (data == null) return new JObject();
             try
             {
-                if (settings != null && settings.SecurityMode == SecurityMode.Aes) data = Aes(data, settings.Password, false);
-                if (data.Length > 1 && data[0] == 0x1f && data[1] == 0x8b)
-                {
-                    using (var gz = new GZipStream(new MemoryStream(data), System.IO.Compression.CompressionMode.Decompress))
-                    using (var ms = new MemoryStream())
-                    {
-                        gz.CopyTo(ms);
-                        data = ms.ToArray();
-                    }
-                }
                 using (var reader = new JsonTextReader(new StringReader(Encoding.UTF8.GetString(data))) { DateParseHandling = DateParseHandling.None })
                     return JObject.Load(reader);
             }
@@ -78,44 +59,7 @@ namespace CI.QuickSave
             }
         }
 
-        internal static void Save(string root, QuickSaveSettings settings, JObject items)
-        {
-            byte[] data = Encoding.UTF8.GetBytes(items.ToString(Formatting.Indented));
-            if (settings != null && settings.CompressionMode == CompressionMode.Gzip)
-            {
-                using (var ms = new MemoryStream())
-                {
-                    using (var gz = new GZipStream(ms, System.IO.Compression.CompressionMode.Compress)) gz.Write(data, 0, data.Length);
-                    data = ms.ToArray();
-                }
-            }
-            if (settings != null && settings.SecurityMode == SecurityMode.Aes) data = Aes(data, settings.Password, true);
-            Storage.Save(FileName(root), data);
-        }
-
-        static byte[] Aes(byte[] data, string password, bool encrypt)
-        {
-            using (var aes = System.Security.Cryptography.Aes.Create())
-            {
-                aes.Key = Rfc2898DeriveBytes.Pbkdf2(password ?? "", Salt, 1000, HashAlgorithmName.SHA256, 32);
-                if (encrypt)
-                {
-                    aes.GenerateIV();
-                    using (var enc = aes.CreateEncryptor())
-                    {
-                        byte[] body = enc.TransformFinalBlock(data, 0, data.Length);
-                        var result = new byte[16 + body.Length];
-                        Buffer.BlockCopy(aes.IV, 0, result, 0, 16);
-                        Buffer.BlockCopy(body, 0, result, 16, body.Length);
-                        return result;
-                    }
-                }
-                var iv = new byte[16];
-                Buffer.BlockCopy(data, 0, iv, 0, 16);
-                aes.IV = iv;
-                using (var dec = aes.CreateDecryptor()) return dec.TransformFinalBlock(data, 16, data.Length - 16);
-            }
-        }
+        internal static void Save(string root, JObject items) => Storage.Save(FileName(root), Encoding.UTF8.GetBytes(items.ToString(Formatting.Indented)));
 
         internal static JToken ToToken<T>(T value) =>
             JToken.ReadFrom(new JsonTextReader(new StringReader(JsonConvert.SerializeObject(value, typeof(T), Json))) { DateParseHandling = DateParseHandling.None });
@@ -126,19 +70,17 @@ namespace CI.QuickSave
     public class QuickSaveWriter
     {
         readonly string root;
-        readonly QuickSaveSettings settings;
         readonly JObject items;
 
-        QuickSaveWriter(string root, QuickSaveSettings settings)
+        QuickSaveWriter(string root)
         {
             this.root = root;
-            this.settings = settings ?? new QuickSaveSettings();
             // Keys already saved under this root are kept; Write adds or replaces.
-            items = RootFile.Load(root, this.settings);
+            items = RootFile.Load(root);
         }
 
-        public static QuickSaveWriter Create(string root) => new QuickSaveWriter(root, null);
-        public static QuickSaveWriter Create(string root, QuickSaveSettings settings) => new QuickSaveWriter(root, settings);
+        public static QuickSaveWriter Create(string root) => new QuickSaveWriter(root);
+        public static QuickSaveWriter Create(string root, QuickSaveSettings settings) => new QuickSaveWriter(root);
 
         /// <summary>Keeps the value as it is now; nothing reaches the disk until Commit.</summary>
         public QuickSaveWriter Write<T>(string key, T value)
@@ -148,37 +90,27 @@ namespace CI.QuickSave
             return this;
         }
 
-        public bool Exists(string key) => items.ContainsKey(key);
-
-        public QuickSaveWriter Delete(string key)
-        {
-            items.Remove(key);
-            return this;
-        }
-
-        public void Commit() => RootFile.Save(root, settings, items);
+        public void Commit() => RootFile.Save(root, items);
     }
 
     public class QuickSaveReader
     {
         readonly string root;
-        readonly QuickSaveSettings settings;
         JObject items;
 
-        QuickSaveReader(string root, QuickSaveSettings settings)
+        QuickSaveReader(string root)
         {
             this.root = root;
-            this.settings = settings ?? new QuickSaveSettings();
-            items = RootFile.Load(root, this.settings);
+            items = RootFile.Load(root);
         }
 
-        public static QuickSaveReader Create(string root) => new QuickSaveReader(root, null);
-        public static QuickSaveReader Create(string root, QuickSaveSettings settings) => new QuickSaveReader(root, settings);
+        public static QuickSaveReader Create(string root) => new QuickSaveReader(root);
+        public static QuickSaveReader Create(string root, QuickSaveSettings settings) => new QuickSaveReader(root);
 
         /// <summary>Reads the root again from storage.</summary>
         public QuickSaveReader Reload()
         {
-            items = RootFile.Load(root, settings);
+            items = RootFile.Load(root);
             return this;
         }
 
@@ -200,14 +132,11 @@ namespace CI.QuickSave
             }
             catch (JsonException) { return false; }
         }
-
-        public bool Exists(string key) => items.ContainsKey(key);
     }
 
     /// <summary>Whole files in the QuickSave folder, by file name.</summary>
     public static class QuickSaveRaw
     {
         public static bool Exists(string filename) => Storage.Exists(filename);
-        public static void Delete(string filename) => Storage.Delete(filename);
     }
 }

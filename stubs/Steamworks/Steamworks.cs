@@ -11,8 +11,6 @@ namespace Steamworks
     public static class SteamAPI
     {
         public static bool Init() => false;
-        public static void Shutdown() { }
-        public static void RunCallbacks() { }
     }
 
     public static class SteamUser

@@ -6,11 +6,7 @@ using UnityEngine.UI;
 namespace TMPro
 {
     [Flags]
-    public enum FontStyles
-    {
-        Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16,
-        SmallCaps = 32, Strikethrough = 64, Superscript = 128, Subscript = 256, Highlight = 512
-    }
+    public enum FontStyles { Normal = 0 }
 
     public abstract class TMP_Text : MaskableGraphic
     {
@@ -23,12 +19,6 @@ namespace TMPro
         public TMP_FontAsset font { get => m_fontAsset; set => m_fontAsset = value; }
         public float fontSize { get => m_fontSize; set => m_fontSize = value; }
         public FontStyles fontStyle { get => m_fontStyle; set => m_fontStyle = value; }
-
-        public float alpha
-        {
-            get => color.a;
-            set { var c = color; c.a = value; color = c; }
-        }
 
         public void SetText(string sourceText) => text = sourceText;
 

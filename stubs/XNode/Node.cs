@@ -9,9 +9,9 @@ namespace XNode
 {
     public abstract class Node : ScriptableObject
     {
-        public enum ShowBackingValue { Never, Unconnected, Always }
+        public enum ShowBackingValue { Never, Unconnected }
         public enum ConnectionType { Multiple, Override }
-        public enum TypeConstraint { None, Inherited, Strict, InheritedInverse, InheritedAny }
+        public enum TypeConstraint { None, Inherited, Strict }
 
         /// <summary>Set by NodeGraph.AddNode so that graph is known in OnEnable/Init of a node being created.</summary>
         internal static NodeGraph graphBeingBuilt;
@@ -48,8 +48,8 @@ namespace XNode
             foreach (var def in defs)
             {
                 var port = ports.FirstOrDefault(p => p.fieldName == def.field.Name);
-                if (port == null) ports.Add(new NodePort(def.field.Name, def.field.FieldType, def.direction, def.connectionType, def.typeConstraint, this));
-                else port.Redefine(def.field.FieldType, def.direction, def.connectionType, def.typeConstraint, this);
+                if (port == null) ports.Add(new NodePort(def.field.Name, def.field.FieldType, def.direction, def.connectionType, this));
+                else port.Redefine(def.field.FieldType, def.direction, def.connectionType, this);
             }
         }
 
@@ -71,25 +71,11 @@ namespace XNode
             return port != null && port.IsInput ? port : null;
         }
 
-        /// <summary>The value of the output connected to the input port fieldName, or fallback (typically the field's own value) when unconnected.</summary>
-        public T GetInputValue<T>(string fieldName, T fallback = default)
-        {
-            var port = GetPort(fieldName);
-            return port != null && port.IsConnected ? port.GetInputValue<T>() : fallback;
-        }
-
-        public void ClearConnections()
-        {
-            if (!portsReady) UpdatePorts();
-            foreach (var port in ports) port.ClearConnections();
-        }
-
         struct PortDefinition
         {
             public FieldInfo field;
             public NodePort.IO direction;
             public ConnectionType connectionType;
-            public TypeConstraint typeConstraint;
         }
 
         static readonly Dictionary<Type, List<PortDefinition>> definitions = new Dictionary<Type, List<PortDefinition>>();
@@ -109,9 +95,9 @@ namespace XNode
                         var input = f.GetCustomAttribute<InputAttribute>(true);
                         var output = f.GetCustomAttribute<OutputAttribute>(true);
                         if (input != null)
-                            list.Add(new PortDefinition { field = f, direction = NodePort.IO.Input, connectionType = input.connectionType, typeConstraint = input.typeConstraint });
+                            list.Add(new PortDefinition { field = f, direction = NodePort.IO.Input, connectionType = input.connectionType });
                         else if (output != null)
-                            list.Add(new PortDefinition { field = f, direction = NodePort.IO.Output, connectionType = output.connectionType, typeConstraint = output.typeConstraint });
+                            list.Add(new PortDefinition { field = f, direction = NodePort.IO.Output, connectionType = output.connectionType });
                     }
                 definitions[type] = list;
                 return list;
@@ -124,15 +110,11 @@ namespace XNode
             public ShowBackingValue backingValue;
             public ConnectionType connectionType;
             public TypeConstraint typeConstraint;
-            public bool dynamicPortList;
 
-            public InputAttribute(ShowBackingValue backingValue = ShowBackingValue.Unconnected, ConnectionType connectionType = ConnectionType.Multiple,
-                TypeConstraint typeConstraint = TypeConstraint.None, bool dynamicPortList = false)
+            public InputAttribute(ShowBackingValue backingValue = ShowBackingValue.Unconnected, ConnectionType connectionType = ConnectionType.Multiple)
             {
                 this.backingValue = backingValue;
                 this.connectionType = connectionType;
-                this.typeConstraint = typeConstraint;
-                this.dynamicPortList = dynamicPortList;
             }
         }
 
@@ -145,12 +127,11 @@ namespace XNode
             public bool dynamicPortList;
 
             public OutputAttribute(ShowBackingValue backingValue = ShowBackingValue.Never, ConnectionType connectionType = ConnectionType.Multiple,
-                TypeConstraint typeConstraint = TypeConstraint.None, bool dynamicPortList = false)
+                TypeConstraint typeConstraint = TypeConstraint.None)
             {
                 this.backingValue = backingValue;
                 this.connectionType = connectionType;
                 this.typeConstraint = typeConstraint;
-                this.dynamicPortList = dynamicPortList;
             }
         }
 
@@ -158,32 +139,21 @@ namespace XNode
         [AttributeUsage(AttributeTargets.Class)]
         public class CreateNodeMenuAttribute : Attribute
         {
-            public string menuName;
-            public int order;
-            public CreateNodeMenuAttribute(string menuName) { this.menuName = menuName; }
-            public CreateNodeMenuAttribute(string menuName, int order) { this.menuName = menuName; this.order = order; }
+            public CreateNodeMenuAttribute(string menuName) { }
         }
 
         /// <summary>Editor tint of the node (no effect at run time).</summary>
         [AttributeUsage(AttributeTargets.Class)]
         public class NodeTintAttribute : Attribute
         {
-            public Color color;
-            public NodeTintAttribute(string hex)
-            {
-                var h = (hex ?? "").TrimStart('#');
-                float C(int i) => h.Length >= i + 2 ? Convert.ToInt32(h.Substring(i, 2), 16) / 255f : 1f;
-                color = new Color(C(0), C(2), C(4));
-            }
-            public NodeTintAttribute(float r, float g, float b) { color = new Color(r, g, b); }
+            public NodeTintAttribute(string hex) { }
         }
 
         /// <summary>Editor width of the node (no effect at run time).</summary>
         [AttributeUsage(AttributeTargets.Class)]
         public class NodeWidthAttribute : Attribute
         {
-            public int width;
-            public NodeWidthAttribute(int width) { this.width = width; }
+            public NodeWidthAttribute(int width) { }
         }
     }
 }

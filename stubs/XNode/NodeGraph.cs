@@ -23,19 +23,11 @@ namespace XNode
             return node;
         }
 
-        /// <summary>Removes the node and all its connections.</summary>
-        public virtual void RemoveNode(Node node)
-        {
-            node.ClearConnections();
-            nodes.Remove(node);
-        }
-
         /// <summary>Node types the graph editor always keeps in the graph (no effect at run time).</summary>
         [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
         public class RequireNodeAttribute : Attribute
         {
-            public Type[] types;
-            public RequireNodeAttribute(params Type[] types) { this.types = types; }
+            public RequireNodeAttribute(params Type[] types) { }
         }
     }
 

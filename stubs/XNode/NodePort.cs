@@ -15,25 +15,23 @@ namespace XNode
         [SerializeField] private string _typeQualifiedName;
         [SerializeField] private IO _direction;
         [SerializeField] private Node.ConnectionType _connectionType;
-        [SerializeField] private Node.TypeConstraint _typeConstraint;
         [SerializeField] private List<PortConnection> connections = new List<PortConnection>();
         [NonSerialized] private Type valueType;
 
         private NodePort() { }
 
-        public NodePort(string fieldName, Type type, IO direction, Node.ConnectionType connectionType, Node.TypeConstraint typeConstraint, Node node)
+        public NodePort(string fieldName, Type type, IO direction, Node.ConnectionType connectionType, Node node)
         {
             _fieldName = fieldName;
             _node = node;
-            Redefine(type, direction, connectionType, typeConstraint, node);
+            Redefine(type, direction, connectionType, node);
         }
 
-        internal void Redefine(Type type, IO direction, Node.ConnectionType connectionType, Node.TypeConstraint typeConstraint, Node node)
+        internal void Redefine(Type type, IO direction, Node.ConnectionType connectionType, Node node)
         {
             ValueType = type;
             _direction = direction;
             _connectionType = connectionType;
-            _typeConstraint = typeConstraint;
             _node = node;
             if (connections == null) connections = new List<PortConnection>();
         }
@@ -42,7 +40,6 @@ namespace XNode
         public Node node => _node;
         public IO direction => _direction;
         public Node.ConnectionType connectionType => _connectionType;
-        public Node.TypeConstraint typeConstraint => _typeConstraint;
         public bool IsInput => _direction == IO.Input;
         public bool IsOutput => _direction == IO.Output;
         public int ConnectionCount => connections.Count;
@@ -59,20 +56,6 @@ namespace XNode
             {
                 valueType = value;
                 _typeQualifiedName = value?.AssemblyQualifiedName;
-            }
-        }
-
-        /// <summary>The first connected port that still exists.</summary>
-        public NodePort Connection
-        {
-            get
-            {
-                for (int i = 0; i < connections.Count; i++)
-                {
-                    var port = connections[i]?.Port;
-                    if (port != null) return port;
-                }
-                return null;
             }
         }
 
@@ -127,14 +110,6 @@ namespace XNode
             foreach (var port in GetConnections()) Disconnect(port);
             connections.Clear();
         }
-
-        /// <summary>For an output: the value its node gives for it.</summary>
-        public object GetOutputValue() => IsInput ? null : node.GetValue(this);
-
-        /// <summary>For an input: the value of the first connected output.</summary>
-        public object GetInputValue() => Connection?.GetOutputValue();
-
-        public T GetInputValue<T>() => GetInputValue() is T t ? t : default;
 
         [Serializable]
         private class PortConnection

@@ -53,8 +53,6 @@ namespace Yarn.Unity
             }
         }
 
-        public bool NodeExists(string nodeName) => !string.IsNullOrEmpty(nodeName);
-
         public void StartDialogue(string startNode)
         {
             if (IsDialogueRunning)
@@ -111,8 +109,6 @@ namespace Yarn.Unity
             commandHandlers.Add(commandName, handler);
         }
 
-        public void RemoveCommandHandler(string commandName) => commandHandlers.Remove(commandName);
-
         public void AddFunction(string name, Delegate implementation)
         {
             if (functions.ContainsKey(name))
@@ -122,8 +118,6 @@ namespace Yarn.Unity
             }
             functions.Add(name, implementation);
         }
-
-        public void RemoveFunction(string name) => functions.Remove(name);
 
         /// <summary>Stand-in only: runs a command line such as "open_gate g1" (quoted arguments may hold spaces). The text arguments
         /// are converted to the handler's parameter types; missing trailing ones take their defaults. A handler that returns an

@@ -34,10 +34,7 @@ namespace Yarn.Unity
     {
         MarkupParseResult text;
 
-        public string TextID { get; set; }
         public string RawText { get; set; }
-        public string[] Substitutions { get; set; } = new string[0];
-        public string[] Metadata { get; set; } = new string[0];
 
         public MarkupParseResult Text
         {
@@ -69,7 +66,6 @@ namespace Yarn.Unity
     public class DialogueOption
     {
         public int DialogueOptionID { get; set; }
-        public string TextID { get; set; }
         public LocalizedLine Line { get; set; }
         public bool IsAvailable { get; set; } = true;
     }

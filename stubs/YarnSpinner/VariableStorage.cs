@@ -7,11 +7,7 @@ namespace Yarn.Unity
     public abstract class VariableStorageBehaviour : MonoBehaviour
     {
         public abstract bool TryGetValue<T>(string variableName, out T result);
-        public abstract void SetValue(string variableName, string stringValue);
-        public abstract void SetValue(string variableName, float floatValue);
         public abstract void SetValue(string variableName, bool boolValue);
-        public abstract void Clear();
-        public abstract bool Contains(string variableName);
         public abstract (Dictionary<string, float> FloatVariables, Dictionary<string, string> StringVariables, Dictionary<string, bool> BoolVariables) GetAllVariables();
         public abstract void SetAllVariables(Dictionary<string, float> floats, Dictionary<string, string> strings, Dictionary<string, bool> bools, bool clear = true);
     }
@@ -31,11 +27,7 @@ namespace Yarn.Unity
             return false;
         }
 
-        public override void SetValue(string variableName, string stringValue) => variables[variableName] = stringValue;
-        public override void SetValue(string variableName, float floatValue) => variables[variableName] = floatValue;
         public override void SetValue(string variableName, bool boolValue) => variables[variableName] = boolValue;
-        public override void Clear() => variables.Clear();
-        public override bool Contains(string variableName) => variables.ContainsKey(variableName);
 
         public override (Dictionary<string, float> FloatVariables, Dictionary<string, string> StringVariables, Dictionary<string, bool> BoolVariables) GetAllVariables()
         {

@@ -51,7 +51,6 @@ namespace JammerTools.Commands
         public Command WithOneFrameDelay() => Sequence(FrameSkipCommand(), this);
 
         public static Command Sequence(params Command[] commands) => new SequenceCommand(commands);
-        public static Command Sequence(IEnumerable<Command> commands) => new SequenceCommand(commands.ToArray());
         public static ParallelCommand Parallel(params Command[] commands) => new ParallelCommand(commands);
         public static TweenCommand FromTweenFunction(Func<Tween> tweenFunction) => new TweenCommand(tweenFunction);
         public static Command FromInstantAction(Action action) => new ActionCommand(done => { action?.Invoke(); done(); });

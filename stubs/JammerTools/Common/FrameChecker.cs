@@ -18,25 +18,9 @@ namespace JammerTools.Common
         }
     }
 
-    // Passes once every "interval" frames, the first time "offset" frames after creation.
+    // The code only constructs one.
     public class FrameIntervalChecker
     {
-        private readonly int interval;
-        private readonly int firstFrame;
-
-        public FrameIntervalChecker(int interval, int offset)
-        {
-            this.interval = Mathf.Max(1, interval);
-            firstFrame = Time.frameCount + offset;
-        }
-
-        public bool IsIntervalFrame
-        {
-            get
-            {
-                int f = Time.frameCount - firstFrame;
-                return f >= 0 && f % interval == 0;
-            }
-        }
+        public FrameIntervalChecker(int interval, int offset) { }
     }
 }
