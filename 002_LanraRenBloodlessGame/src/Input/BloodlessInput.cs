@@ -1,16 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using UnityEngine.InputSystem.Utilities;
 
 /// <summary>
 /// The game's own input actions (maps Ingame and UI), in the form of a wrapper generated from an
 /// .inputactions asset, with the asset built in code and plain default bindings for the
 /// Keyboard and Gamepad schemes. It is separate from BloodlessInputConfigs.inputActionAsset.
 /// </summary>
-public class BloodlessInput : IInputActionCollection2, IDisposable
+public class BloodlessInput
 {
     private const string KeyboardScheme = "Keyboard";
     private const string GamepadScheme = "Gamepad";
@@ -74,42 +70,7 @@ public class BloodlessInput : IInputActionCollection2, IDisposable
         return action;
     }
 
-    public void Dispose()
-    {
-        UnityEngine.Object.Destroy(asset);
-    }
-
-    public InputBinding? bindingMask
-    {
-        get => asset.bindingMask;
-        set => asset.bindingMask = value;
-    }
-
-    public ReadOnlyArray<InputDevice>? devices
-    {
-        get => asset.devices;
-        set => asset.devices = value;
-    }
-
-    public ReadOnlyArray<InputControlScheme> controlSchemes => asset.controlSchemes;
-
-    public bool Contains(InputAction action) => asset.Contains(action);
-
-    public IEnumerator<InputAction> GetEnumerator() => asset.GetEnumerator();
-
-    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
     public void Enable() => asset.Enable();
-
-    public void Disable() => asset.Disable();
-
-    public IEnumerable<InputBinding> bindings => asset.bindings;
-
-    public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
-        => asset.FindAction(actionNameOrId, throwIfNotFound);
-
-    public int FindBinding(InputBinding bindingMask, out InputAction action)
-        => asset.FindBinding(bindingMask, out action);
 
     public IngameActions Ingame => new IngameActions(this);
 

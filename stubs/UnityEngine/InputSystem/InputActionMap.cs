@@ -19,13 +19,6 @@ namespace UnityEngine.InputSystem
         void Disable();
     }
 
-    public interface IInputActionCollection2 : IInputActionCollection
-    {
-        IEnumerable<InputBinding> bindings { get; }
-        InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false);
-        int FindBinding(InputBinding mask, out InputAction action);
-    }
-
     [Serializable]
     public struct InputBinding
     {
@@ -94,7 +87,7 @@ namespace UnityEngine.InputSystem
 
     // Enumerable of actions, but stored as an object (its fields) by the stand-in's JSON serializer.
     [Serializable, JsonObject]
-    public sealed class InputActionMap : IInputActionCollection2
+    public sealed class InputActionMap : IInputActionCollection
     {
         [SerializeField] internal string m_Name;
         [SerializeField] internal string m_Id;
@@ -162,7 +155,7 @@ namespace UnityEngine.InputSystem
     }
 
     [JsonObject]
-    public class InputActionAsset : ScriptableObject, IInputActionCollection2
+    public class InputActionAsset : ScriptableObject, IInputActionCollection
     {
         [SerializeField] internal InputActionMap[] m_ActionMaps = new InputActionMap[0];
         [SerializeField] internal InputControlScheme[] m_ControlSchemes = new InputControlScheme[0];
