@@ -17,10 +17,5 @@ namespace LanraRen.Basics
         {
             MonoSingleton<DialogueManager>.Instance.StartChat(node, DialogueFinished.Invoke);
         }
-
-        private void OnValidate()
-        {
-            node = DialogueUtils.VerifyDialogueNodeName(node);
-        }
     }
 }

@@ -80,8 +80,7 @@ namespace LanraRen.SteamIntegration
         }
 
         /// <summary>
-        /// The platform a connected controller reports through Steam Input; without Steam, the
-        /// platform the game runs on.
+        /// The platform the game runs on; Steam Input is not asked.
         /// </summary>
         public RuntimePlatform GetControllerParentPlatform()
         {

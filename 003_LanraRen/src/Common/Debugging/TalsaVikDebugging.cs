@@ -1,5 +1,6 @@
 using System;
 using LanraRen.Common.UI;
+using LanraRen.Common.Utils;
 using LanraRen.GameStructure;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -12,9 +13,15 @@ namespace LanraRen.Common.Debugging
     /// </summary>
     public static class TalsaVikDebugging
     {
+        /// <summary>
+        /// Prefixes the category as "[category]"; the colour tints it, or the message when there is no category.
+        /// </summary>
         public static void Log(string message, Object context = null, string category = null, Color? logColor = null)
         {
-            Debug.Log(DebuggingFormat.Format(message, category, logColor), context);
+            string tinted = string.IsNullOrEmpty(category) ? message : $"[{category}]";
+            if (logColor.HasValue)
+                tinted = tinted.WithColor(logColor.Value);
+            Debug.Log(string.IsNullOrEmpty(category) ? tinted : tinted + " " + message, context);
         }
 
         public static void LogWarning(string message, Object context = null)

@@ -21,10 +21,5 @@ namespace LanraRen.Common.Dialogue
         {
             MonoSingleton<DialogueManager>.Instance.StartChat(node, finished);
         }
-
-        private void OnValidate()
-        {
-            node = DialogueUtils.VerifyDialogueNodeName(node);
-        }
     }
 }

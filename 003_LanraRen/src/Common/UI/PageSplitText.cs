@@ -16,9 +16,6 @@ namespace LanraRen.Common.UI
         private string[] pages;
         private int pageCount = 1;
 
-        public int CurrentPage { get; private set; }
-        public int PageCount => pageCount;
-
         public void SetText(string value)
         {
             pages = null;
@@ -36,21 +33,8 @@ namespace LanraRen.Common.UI
             ShowPage(0);
         }
 
-        public void NextPage()
-        {
-            if (CurrentPage < pageCount - 1)
-                ShowPage(CurrentPage + 1);
-        }
-
-        public void PreviousPage()
-        {
-            if (CurrentPage > 0)
-                ShowPage(CurrentPage - 1);
-        }
-
         private void ShowPage(int index)
         {
-            CurrentPage = index;
             if (pages != null)
             {
                 text.text = pages.Length > 0 ? pages[index] : string.Empty;

@@ -13,10 +13,6 @@ namespace LanraRen.Common.UI
     {
         public float duration = 0.25f;
         public Ease ease = Ease.OutQuad;
-        /// <summary>
-        /// Keeps the item centred even when that shows space beyond the content.
-        /// </summary>
-        public bool allowOverscroll;
 
         private ScrollRect scrollRect;
         private Tween tween;
@@ -43,8 +39,7 @@ namespace LanraRen.Common.UI
             Vector2 itemCenter = viewport.InverseTransformPoint(item.TransformPoint(item.rect.center));
             Vector2 target = content.anchoredPosition + (viewCenter - itemCenter);
 
-            if (!allowOverscroll)
-                target = ClampToContent(content, viewport, target);
+            target = ClampToContent(content, viewport, target);
 
             if (!scrollRect.horizontal)
                 target.x = content.anchoredPosition.x;
