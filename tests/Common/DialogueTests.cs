@@ -116,17 +116,5 @@ namespace LanraRen.Tests.Common
             Run(0.5f);
             Assert.Equal(3, done);
         }
-
-        [Fact]
-        public void ChatAskedDuringAChatStartsWhenItEnds()
-        {
-            var manager = DialogueManager.Instance;
-            var order = new System.Collections.Generic.List<string>();
-            manager.DialogueNodeCompleted += order.Add;
-            manager.StartChat("first");
-            manager.StartChat("second", () => order.Add("second done"));
-            Run(0.1f);
-            Assert.Equal(new[] { "first", "second", "second done" }, order);
-        }
     }
 }

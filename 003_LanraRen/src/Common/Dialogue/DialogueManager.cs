@@ -24,18 +24,12 @@ namespace LanraRen.Common.Dialogue
     {
         #region Commands
 
-        private const string AnimateCommand = "animate";
-        private const string WarpCommand = "warp";
-        private const string CloseDialogBoxCommand = "close_dialog_box";
         private const string RunObjectCommand = "run";
 
         /// <summary>
-        /// Flags of the animate and warp commands, given together in their last argument, e.g.
-        /// "-loop -stay".
+        /// Flag of Animate, given in its last argument.
         /// </summary>
-        private const string LoopFlag = "-loop";
         private const string StayFlag = "-stay";
-        private const string ApplyZFlag = "-z";
 
         #endregion
 
@@ -63,7 +57,6 @@ namespace LanraRen.Common.Dialogue
         private readonly List<DialogueObject> dialogueObjects = new List<DialogueObject>();
         private readonly HashSet<string> visitedNodes = new HashSet<string>();
         private readonly Dictionary<Transform, SimpleTextBox> inspectBoxes = new Dictionary<Transform, SimpleTextBox>();
-        private readonly Queue<KeyValuePair<string, Action>> pendingChats = new Queue<KeyValuePair<string, Action>>();
         private Action chatFinishedCallback;
         private TimelineDialogue activeTimelineDialogue;
 
@@ -99,9 +92,6 @@ namespace LanraRen.Common.Dialogue
             runner.onNodeComplete.AddListener(OnNodeCompleted);
             runner.onDialogueComplete.AddListener(OnDialogueCompleted);
 
-            runner.AddCommandHandler<string, string, string>(AnimateCommand, Animate);
-            runner.AddCommandHandler<string, string, string>(WarpCommand, WarpCharacter);
-            runner.AddCommandHandler(CloseDialogBoxCommand, CloseDialogBox);
             runner.AddCommandHandler<string>(RunObjectCommand, RunDialogueObject);
         }
 
@@ -123,14 +113,14 @@ namespace LanraRen.Common.Dialogue
         #region Chats
 
         /// <summary>
-        /// Runs the node as a chat, which locks the player; onFinished runs after ChatFinished. A
-        /// chat asked for while another dialogue runs starts when that one has finished.
+        /// Runs the node as a chat, which locks the player; onFinished runs after ChatFinished.
+        /// While another dialogue runs, nothing starts.
         /// </summary>
         public void StartChat(string node, Action onFinished = null)
         {
             if (runner.IsDialogueRunning)
             {
-                pendingChats.Enqueue(new KeyValuePair<string, Action>(node, onFinished));
+                Debug.LogError($"Can't start the chat '{node}': another dialogue is running");
                 return;
             }
 
@@ -221,12 +211,6 @@ namespace LanraRen.Common.Dialogue
 
             ChatFinished?.Invoke();
             callback?.Invoke();
-
-            if (!runner.IsDialogueRunning && pendingChats.Count > 0)
-            {
-                var next = pendingChats.Dequeue();
-                StartChat(next.Key, next.Value);
-            }
         }
 
         private void OnNextCommandInput(InputAction.CallbackContext context)
@@ -288,8 +272,8 @@ namespace LanraRen.Common.Dialogue
         }
 
         /// <summary>
-        /// Plays an animation on a character and, unless it is looped, waits for it to end. With
-        /// "-stay" the last pose is held.
+        /// Plays an animation on a character and waits for it to end. With "-stay" the last pose
+        /// is held.
         /// </summary>
         public static IEnumerator Animate(string character, string animation, string flags = "")
         {
@@ -300,17 +284,13 @@ namespace LanraRen.Common.Dialogue
                 yield break;
             }
 
-            bool looped = HasFlag(flags, LoopFlag);
             bool finished = false;
-            target.Animate(animation, looped, HasFlag(flags, StayFlag), () => finished = true);
-            // A looped animation never reports its end, so the script goes on at once.
-            if (!looped)
-                yield return new WaitUntil(() => finished);
+            target.Animate(animation, false, HasFlag(flags, StayFlag), () => finished = true);
+            yield return new WaitUntil(() => finished);
         }
 
         /// <summary>
-        /// Puts a character on the position of a dialogue object at once; with "-z" its depth is
-        /// taken too.
+        /// Puts a character on the position of a dialogue object at once.
         /// </summary>
         public static void WarpCharacter(string character, string target, string flags = "")
         {
@@ -323,7 +303,7 @@ namespace LanraRen.Common.Dialogue
                 return;
             }
 
-            warped.WarpTo(waypoint.transform, HasFlag(flags, ApplyZFlag));
+            warped.WarpTo(waypoint.transform);
         }
 
         public static void CloseDialogBox()
