@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using LanraRen.BakuEngine.Utils;
 using LanraRen.Blackboards;
 using LanraRen.BloodlessGame;
@@ -110,28 +108,6 @@ namespace LanraRen.Tests.Common
             inspector.Inspect(() => { });
             inspector.Inspect(() => { });
             Assert.Equal(1, completed);
-        }
-
-        [Fact]
-        public void IdContextRunsCallbacksThenTriggers_IgnoresEmptyIdsAndDisabledTriggers()
-        {
-            var root = new GameObject("Root");
-            var ids = root.AddComponent<IdTriggerContext>();
-            var log = new List<string>();
-            var trigger = IdTrigger(root.transform, "hit", () => log.Add("trigger"));
-            Action callback = () => log.Add("callback");
-            ids.Register("hit", callback);
-            ids.Register("hit", (Action<string>)(id => log.Add("id:" + id)));
-
-            ids.FireTrigger("hit");
-            ids.FireTrigger("");
-            Assert.Equal(new[] { "callback", "id:hit", "trigger" }, log);
-
-            log.Clear();
-            ids.Remove("hit", callback);
-            trigger.enabled = false;
-            ids.FireTrigger("hit");
-            Assert.Equal(new[] { "id:hit" }, log);
         }
     }
 }

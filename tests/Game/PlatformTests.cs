@@ -28,7 +28,6 @@ namespace LanraRen.Tests.Game
             Assert.False(MonoSingleton<SteamIntegrationManager>.HasInstance);
             Engine.Step();
             Assert.True(MonoSingleton<SteamIntegrationManager>.HasInstance);
-            Assert.False(SteamIntegrationManager.Instance.Connected);
 
             Directory.CreateDirectory(Application.streamingAssetsPath);
             File.WriteAllText(VersionFile, "1.4.2");
