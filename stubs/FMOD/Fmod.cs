@@ -202,6 +202,7 @@ namespace FMOD.Studio
         public global::System.IntPtr handle;
 
         FmodState.Description State => FmodState.descriptions.TryGetValue(handle, out var d) ? d : null;
+
         public void clearHandle() => handle = global::System.IntPtr.Zero;
 
         public RESULT createInstance(out EventInstance instance)

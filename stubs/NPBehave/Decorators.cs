@@ -24,6 +24,7 @@ namespace NPBehave
         private readonly Node mainNode;
         private readonly Blackboard blackboard;
         private readonly Clock clock;
+
         public Root(Blackboard blackboard, Node mainNode) : this(blackboard, blackboard?.Clock ?? UnityContext.GetClock(), mainNode) { }
 
         public Root(Blackboard blackboard, Clock clock, Node mainNode) : base("Root", mainNode)
@@ -135,6 +136,7 @@ namespace NPBehave
     public class Condition : ObservingDecorator
     {
         private readonly Func<bool> condition;
+
         public Condition(Func<bool> condition, Stops stops, Node decoratee) : base("Condition", stops, decoratee) { this.condition = condition; }
 
         protected override bool IsConditionMet() => condition();
