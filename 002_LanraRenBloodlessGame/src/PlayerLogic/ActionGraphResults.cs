@@ -3,7 +3,6 @@ using LanraRen.BloodlessGame.EnemyLogic;
 using LanraRen.Common.Ids;
 using LanraRen.Common.Xnode;
 using UnityEngine;
-using UnityEngine.Assertions;
 using XNode;
 
 namespace LanraRen.BloodlessGame.PlayerLogic

@@ -4,9 +4,7 @@ using Febucci.UI;
 using FMODUnity;
 using LanraRen.Basics.Utils;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.Localization.Settings;
-using UnityEngine.Profiling;
 
 namespace LanraRen.Common.Dialogue {
 	[RequireComponent(typeof(IDialogueMover))]

@@ -13,10 +13,8 @@ namespace UnityEngine
     public sealed class AnimationClip : Motion
     {
         [SerializeField] private float m_Length = 1f;
-        [SerializeField] private float m_FrameRate = 60f;
         [SerializeField] private WrapMode m_WrapMode;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_Legacy;
 
         public AnimationClip() { }
 
@@ -26,14 +24,6 @@ namespace UnityEngine
         // Settable in the stand-in, so a host or test gives a clip its length.
         public float length { get { return m_Length; } set { m_Length = value; } }
         public float averageDuration => m_Length;
-        public float frameRate { get { return m_FrameRate; } set { m_FrameRate = value; } }
-        public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
-        public bool legacy { get { return m_Legacy; } set { m_Legacy = value; } }
-        public bool empty { get { return false; } }
-        public Bounds localBounds { get; set; }
-
-        // Stand-in only: whether the clip loops (set in the clip's import settings in Unity).
-        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 
         internal override bool IsLoopingCore() { return m_Loop || m_WrapMode == WrapMode.Loop || m_WrapMode == WrapMode.PingPong; }
     }
@@ -54,10 +44,6 @@ namespace UnityEngine
         private readonly Dictionary<AnimationClip, AnimationClip> overrides = new Dictionary<AnimationClip, AnimationClip>();
 
         public AnimatorOverrideController() { }
-        public AnimatorOverrideController(RuntimeAnimatorController controller) { m_Controller = controller; }
-
-        public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; overrides.Clear(); } }
-        public int overridesCount { get { return m_Controller != null ? m_Controller.animationClips.Length : 0; } }
 
         private AnimationClip Original(string name)
         {
@@ -75,19 +61,6 @@ namespace UnityEngine
         {
             get { return clip != null && overrides.TryGetValue(clip, out var r) && r != null ? r : clip; }
             set { if (clip != null) overrides[clip] = value; }
-        }
-
-        public void GetOverrides(List<KeyValuePair<AnimationClip, AnimationClip>> overrides)
-        {
-            overrides.Clear();
-            if (m_Controller != null)
-                foreach (var c in m_Controller.animationClips)
-                    overrides.Add(new KeyValuePair<AnimationClip, AnimationClip>(c, this.overrides.TryGetValue(c, out var r) ? r : null));
-        }
-
-        public void ApplyOverrides(IList<KeyValuePair<AnimationClip, AnimationClip>> overrides)
-        {
-            foreach (var kv in overrides) if (kv.Key != null) this.overrides[kv.Key] = kv.Value;
         }
 
         // The base controller's clips with the overrides applied (states keep the original clip names).

@@ -6,11 +6,8 @@ namespace UnityEngine
         [SerializeField] private string m_Text = "";
 
         public TextAsset() { }
-        public TextAsset(string text) { m_Text = text ?? ""; }
 
         public string text { get { return m_Text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
-        public long dataSize { get { return bytes.LongLength; } }
         public override string ToString() { return m_Text; }
     }
 }

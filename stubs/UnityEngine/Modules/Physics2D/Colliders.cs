@@ -14,21 +14,12 @@ namespace UnityEngine
 
         [SerializeField] private bool m_IsTrigger;
         [SerializeField] private Vector2 m_Offset;
-        [SerializeField] private PhysicsMaterial2D m_Material;
-        [SerializeField] private bool m_UsedByEffector;
         [SerializeField] private bool m_UsedByComposite;
-        [SerializeField] private float m_Density = 1f;
 
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
         public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
-        public PhysicsMaterial2D sharedMaterial { get { return m_Material; } set { m_Material = value; } }
-        public bool usedByEffector { get { return m_UsedByEffector; } set { m_UsedByEffector = value; } }
         public bool usedByComposite { get { return m_UsedByComposite; } set { m_UsedByComposite = value; } }
-        public float density { get { return m_Density; } set { m_Density = value; } }
-        public float friction { get { return m_Material != null ? m_Material.friction : 0.4f; } }
-        public float bounciness { get { return m_Material != null ? m_Material.bounciness : 0f; } }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
-        public int shapeCount { get { return 1; } }
 
         // World-space shape: a circle (center, radius) or an axis-aligned box (center, half extents).
         internal abstract void GetShape(out Vector2 center, out Vector2 halfExtents, out float radius, out bool isCircle);
@@ -41,23 +32,6 @@ namespace UnityEngine
             return new Vector2(Mathf.Abs(s.x), Mathf.Abs(s.y));
         }
 
-        public Bounds bounds
-        {
-            get
-            {
-                GetShape(out var c, out var h, out var r, out var circle);
-                var ext = circle ? new Vector2(r, r) : h;
-                return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(ext.x * 2f, ext.y * 2f, 0f));
-            }
-        }
-
-        public bool OverlapPoint(Vector2 point)
-        {
-            GetShape(out var c, out var h, out var r, out var circle);
-            if (circle) return (point - c).sqrMagnitude <= r * r;
-            return Mathf.Abs(point.x - c.x) <= h.x && Mathf.Abs(point.y - c.y) <= h.y;
-        }
-
         public Vector2 ClosestPoint(Vector2 position)
         {
             GetShape(out var c, out var h, out var r, out var circle);
@@ -68,36 +42,6 @@ namespace UnityEngine
             }
             return new Vector2(Mathf.Clamp(position.x, c.x - h.x, c.x + h.x), Mathf.Clamp(position.y, c.y - h.y, c.y + h.y));
         }
-
-        public ColliderDistance2D Distance(Collider2D collider)
-        {
-            var result = new ColliderDistance2D { isValid = collider != null };
-            if (collider == null) return result;
-            GetShape(out var c, out _, out _, out _);
-            collider.GetShape(out var oc, out _, out _, out _);
-            var a = ClosestPoint(oc);
-            var b = collider.ClosestPoint(a);
-            result.pointA = a; result.pointB = b;
-            float dist = (b - a).magnitude;
-            if (Overlaps(collider)) dist = -dist;
-            result.distance = dist;
-            result.normal = (b - a).sqrMagnitude > 0f ? (b - a).normalized : (oc - c).normalized;
-            return result;
-        }
-
-        public bool IsTouching(Collider2D collider)
-        {
-            return collider != null && isActiveAndEnabled && collider.isActiveAndEnabled && Overlaps(collider);
-        }
-
-        public bool IsTouching(ContactFilter2D contactFilter) { return false; }
-        public bool IsTouchingLayers(int layerMask = -1) { return false; }
-        public int OverlapCollider(ContactFilter2D contactFilter, Collider2D[] results) { return 0; }
-        public int OverlapCollider(ContactFilter2D contactFilter, List<Collider2D> results) { results.Clear(); return 0; }
-        public int GetContacts(ContactPoint2D[] contacts) { return 0; }
-        public int GetContacts(List<ContactPoint2D> contacts) { contacts.Clear(); return 0; }
-        public int Raycast(Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity) { return 0; }
-        public int Cast(Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, bool ignoreSiblingColliders = true) { return 0; }
 
         // Shape overlap test: circle/circle, box/box, circle/box.
         internal bool Overlaps(Collider2D other)
@@ -136,11 +80,8 @@ namespace UnityEngine
     {
         [SerializeField] private Vector2 m_Size = Vector2.one;
         [SerializeField] private float m_EdgeRadius;
-        [SerializeField] private bool m_AutoTiling;
 
         public Vector2 size { get { return m_Size; } set { m_Size = value; } }
-        public float edgeRadius { get { return m_EdgeRadius; } set { m_EdgeRadius = value; } }
-        public bool autoTiling { get { return m_AutoTiling; } set { m_AutoTiling = value; } }
 
         internal override void GetShape(out Vector2 center, out Vector2 halfExtents, out float radius, out bool isCircle)
         {
@@ -166,42 +107,6 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider2D : Collider2D
-    {
-        [SerializeField] private Vector2 m_Size = Vector2.one;
-        [SerializeField] private CapsuleDirection2D m_Direction;
-
-        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
-        public CapsuleDirection2D direction { get { return m_Direction; } set { m_Direction = value; } }
-
-        internal override void GetShape(out Vector2 center, out Vector2 halfExtents, out float radius, out bool isCircle)
-        {
-            center = WorldCenter();
-            var s = AbsScale2D();
-            halfExtents = new Vector2(m_Size.x * s.x * 0.5f, m_Size.y * s.y * 0.5f);
-            radius = 0f; isCircle = false;
-        }
-    }
-
-    public class PolygonCollider2D : Collider2D
-    {
-        [SerializeField] private Vector2[][] m_Paths = { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
-
-        public Vector2[] points { get { return m_Paths.Length > 0 ? m_Paths[0] : new Vector2[0]; } set { if (m_Paths.Length == 0) m_Paths = new Vector2[1][]; m_Paths[0] = value; } }
-        public int pathCount { get { return m_Paths.Length; } set { System.Array.Resize(ref m_Paths, value); for (int i = 0; i < value; i++) if (m_Paths[i] == null) m_Paths[i] = new Vector2[0]; } }
-        public Vector2[] GetPath(int index) { return m_Paths[index]; }
-        public void SetPath(int index, Vector2[] points) { m_Paths[index] = points; }
-        public int GetTotalPointCount() { int n = 0; foreach (var p in m_Paths) n += p.Length; return n; }
-
-        internal override void GetShape(out Vector2 center, out Vector2 halfExtents, out float radius, out bool isCircle)
-        {
-            var allPoints = new List<Vector2>();
-            foreach (var p in m_Paths) if (p != null) allPoints.AddRange(p);
-            PointsBox(allPoints.ToArray(), 0f, out center, out halfExtents);
-            radius = 0f; isCircle = false;
-        }
-    }
-
     public class EdgeCollider2D : Collider2D
     {
         [SerializeField] private Vector2[] m_Points = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
@@ -209,33 +114,11 @@ namespace UnityEngine
 
         public Vector2[] points { get { return (Vector2[])m_Points.Clone(); } set { m_Points = value != null ? (Vector2[])value.Clone() : new Vector2[0]; } }
         public float edgeRadius { get { return m_EdgeRadius; } set { m_EdgeRadius = value; } }
-        public int pointCount { get { return m_Points.Length; } }
-        public int edgeCount { get { return System.Math.Max(0, m_Points.Length - 1); } }
-        public int GetPoints(List<Vector2> points) { points.Clear(); points.AddRange(m_Points); return m_Points.Length; }
-        public bool SetPoints(List<Vector2> points) { m_Points = points.ToArray(); return true; }
-        public void Reset() { m_Points = new[] { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) }; }
 
         internal override void GetShape(out Vector2 center, out Vector2 halfExtents, out float radius, out bool isCircle)
         {
             PointsBox(m_Points, m_EdgeRadius, out center, out halfExtents);
             radius = 0f; isCircle = false;
-        }
-    }
-
-    public class CompositeCollider2D : Collider2D
-    {
-        public enum GeometryType { Outlines = 0, Polygons = 1 }
-        public enum GenerationType { Synchronous = 0, Manual = 1 }
-
-        public GeometryType geometryType { get; set; }
-        public GenerationType generationType { get; set; }
-        public float edgeRadius { get; set; }
-        public int pathCount { get { return 0; } }
-        public void GenerateGeometry() { }
-
-        internal override void GetShape(out Vector2 center, out Vector2 halfExtents, out float radius, out bool isCircle)
-        {
-            center = WorldCenter(); halfExtents = Vector2.zero; radius = 0f; isCircle = false;
         }
     }
 }
