@@ -9,7 +9,7 @@ using UnityEngine.InputSystem.Utilities;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputDeviceChange { Added, Removed, Disconnected, Reconnected, Enabled, Disabled, UsageChanged, ConfigurationChanged, SoftReset, HardReset }
+    public enum InputDeviceChange { Added, Removed }
 
     public class InputControl
     {
@@ -50,7 +50,6 @@ namespace UnityEngine.InputSystem
 
         public int deviceId { get; }
         public bool added { get; internal set; }
-        public bool enabled => added;
 
         /// <summary>Unity calls this when the device is used; here it is called when the device is added.</summary>
         public virtual void MakeCurrent() { }

@@ -2,9 +2,8 @@
 // Stand-in only (not Unity API): the host presses an action with action.Press(value = 1, control = null),
 // action.Release() and action.SetValue(Vector2, control = null). On an enabled action they raise the callbacks at once
 // (Button: started+performed on press, canceled on release; Value: started+performed when it leaves zero, performed on
-// each change, canceled back at zero; PassThrough: performed on each change); on a disabled action they do nothing.
-// The frame queries (WasPressedThisFrame, WasReleasedThisFrame, WasPerformedThisFrame, triggered) compare with
-// Time.frameCount: a press made between two Engine.Step calls counts for the next frame, as Unity reads input at frame start.
+// each change, canceled back at zero); on a disabled action they do nothing.
+// The frame query WasPerformedThisFrame compares with Time.frameCount: a press made between two Engine.Step calls counts for the next frame, as Unity reads input at frame start.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +11,7 @@ using UnityEngine.InputSystem.Utilities;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionType { Value, Button, PassThrough }
+    public enum InputActionType { Value, Button }
     public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
 
     [Serializable]
@@ -32,7 +31,7 @@ namespace UnityEngine.InputSystem
         [NonSerialized] Vector2 value;
         [NonSerialized] bool valueIsVector;
         [NonSerialized] InputControl control, defaultControl;
-        [NonSerialized] int pressedFrame = -1, releasedFrame = -1, performedFrame = -1;
+        [NonSerialized] int performedFrame = -1;
 
         public event Action<CallbackContext> started;
         public event Action<CallbackContext> performed;
@@ -55,7 +54,6 @@ namespace UnityEngine.InputSystem
         }
 
         public string name => m_Name;
-        public InputActionType type => m_Type;
         public Guid id
         {
             get
@@ -68,9 +66,7 @@ namespace UnityEngine.InputSystem
         public ReadOnlyArray<InputBinding> bindings => new ReadOnlyArray<InputBinding>(
             m_ActionMap != null ? m_ActionMap.BindingsOf(this) : (m_SingletonActionBindings ?? new InputBinding[0]));
         public bool enabled => isEnabled;
-        public InputActionPhase phase => currentPhase;
         bool inProgress => currentPhase == InputActionPhase.Started || currentPhase == InputActionPhase.Performed;
-        public bool triggered => WasPerformedThisFrame();
 
         public void Enable()
         {
@@ -83,9 +79,7 @@ namespace UnityEngine.InputSystem
         {
             if (!isEnabled) return;
             var wasActive = inProgress;
-            var pressed = IsPressed();
             value = Vector2.zero;
-            if (pressed) releasedFrame = InputHooks.InputFrame;
             if (wasActive) Raise(canceled, InputActionPhase.Canceled);
             isEnabled = false;
             currentPhase = InputActionPhase.Disabled;
@@ -94,8 +88,6 @@ namespace UnityEngine.InputSystem
         public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(isEnabled ? value : Vector2.zero, valueIsVector);
 
         public bool IsPressed() => isEnabled && value.magnitude >= DefaultPressPoint;
-        public bool WasPressedThisFrame() => pressedFrame == Time.frameCount;
-        public bool WasReleasedThisFrame() => releasedFrame == Time.frameCount;
         public bool WasPerformedThisFrame() => performedFrame == Time.frameCount;
 
         public override string ToString() => m_ActionMap != null ? $"{m_ActionMap.name}/{m_Name}" : m_Name ?? "<Unnamed>";
@@ -114,13 +106,9 @@ namespace UnityEngine.InputSystem
             if (!isEnabled) return false;
             if (source != null) control = source;
             else if (control == null || newValue != Vector2.zero && value == Vector2.zero) control = DefaultControl();
-            bool wasPressed = IsPressed();
             bool changed = newValue != value;
             value = newValue;
             valueIsVector = isVector;
-            bool nowPressed = IsPressed();
-            if (nowPressed && !wasPressed) pressedFrame = InputHooks.InputFrame;
-            if (!nowPressed && wasPressed) releasedFrame = InputHooks.InputFrame;
             float m = newValue.magnitude;
 
             switch (m_Type)
@@ -205,12 +193,9 @@ namespace UnityEngine.InputSystem
 
             public InputAction action => m_Action;
             public InputControl control => m_Control;
-            public InputActionPhase phase => m_Phase;
-            public bool started => m_Phase == InputActionPhase.Started;
             public bool performed => m_Phase == InputActionPhase.Performed;
             public bool canceled => m_Phase == InputActionPhase.Canceled;
             public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(m_Value, m_IsVector);
-            public bool ReadValueAsButton() => m_Value.magnitude >= DefaultPressPoint;
             public override string ToString() => $"{{ action={m_Action} phase={m_Phase} value={(m_IsVector ? (object)m_Value : m_Value.x)} }}";
         }
     }

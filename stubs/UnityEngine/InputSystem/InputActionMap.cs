@@ -1,4 +1,4 @@
-// Working replacement of the Unity Input System API: action maps, action assets (built in code or from .inputactions JSON), bindings, references and control schemes.
+// Working replacement of the Unity Input System API: action maps, action assets, bindings, references and control schemes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,16 +46,8 @@ namespace UnityEngine.InputSystem
             m_Interactions = interactions; m_Name = name; m_Id = Guid.NewGuid().ToString();
             m_IsComposite = m_IsPartOfComposite = false;
         }
-
-        public string name { get => m_Name; set => m_Name = value; }
-        public Guid id { get => Guid.TryParse(m_Id, out var g) ? g : Guid.Empty; set => m_Id = value.ToString(); }
         public string path { get => m_Path; set => m_Path = value; }
-        public string interactions { get => m_Interactions; set => m_Interactions = value; }
-        public string processors { get => m_Processors; set => m_Processors = value; }
-        public string groups { get => m_Groups; set => m_Groups = value; }
         public string action { get => m_Action; set => m_Action = value; }
-        public bool isComposite { get => m_IsComposite; set => m_IsComposite = value; }
-        public bool isPartOfComposite { get => m_IsPartOfComposite; set => m_IsPartOfComposite = value; }
 
         /// <summary>True when every field set in this mask matches the binding (groups: any of the ';'-separated names).</summary>
         public bool Matches(InputBinding binding)
@@ -88,7 +80,6 @@ namespace UnityEngine.InputSystem
         }
 
         public string name => m_Name;
-        public string bindingGroup { get => m_BindingGroup ?? m_Name; set => m_BindingGroup = value; }
         public override string ToString() => m_Name;
     }
 
@@ -111,9 +102,7 @@ namespace UnityEngine.InputSystem
         }
 
         public string name => m_Name;
-        public Guid id => Guid.TryParse(m_Id, out var g) ? g : Guid.Empty;
         public InputActionAsset asset => m_Asset;
-        public ReadOnlyArray<InputAction> actions => new ReadOnlyArray<InputAction>(Actions());
         public bool enabled => Actions().Any(a => a.enabled);
 
         public InputBinding? bindingMask { get; set; }
@@ -224,39 +213,6 @@ namespace UnityEngine.InputSystem
 
         public IEnumerator<InputAction> GetEnumerator() => Maps().SelectMany(m => m.Actions()).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
-        /// <summary>Reads the JSON of an .inputactions file: name, maps (actions, bindings) and control schemes.</summary>
-        public static InputActionAsset FromJson(string json)
-        {
-            var root = JObject.Parse(json);
-            var asset = CreateInstance<InputActionAsset>();
-            asset.name = (string)root["name"] ?? "";
-            var maps = new List<InputActionMap>();
-            foreach (var jm in (root["maps"] as JArray) ?? new JArray())
-            {
-                var map = new InputActionMap((string)jm["name"]);
-                if (jm["id"] != null) map.m_Id = ((string)jm["id"]).Trim('{', '}');
-                map.m_Actions = ((jm["actions"] as JArray) ?? new JArray()).Select(ja =>
-                {
-                    Enum.TryParse((string)ja["type"] ?? "Value", true, out InputActionType type);
-                    var a = new InputAction((string)ja["name"], type, null, null, null, (string)ja["expectedControlType"]);
-                    if (ja["id"] != null) a.m_Id = ((string)ja["id"]).Trim('{', '}');
-                    return a;
-                }).ToArray();
-                map.m_Bindings = ((jm["bindings"] as JArray) ?? new JArray()).Select(jb => new InputBinding(
-                    (string)jb["path"], (string)jb["action"], (string)jb["groups"], (string)jb["processors"], (string)jb["interactions"], (string)jb["name"])
-                {
-                    isComposite = (bool?)jb["isComposite"] ?? false,
-                    isPartOfComposite = (bool?)jb["isPartOfComposite"] ?? false,
-                }).ToArray();
-                maps.Add(map);
-            }
-            asset.m_ActionMaps = maps.ToArray();
-            asset.m_ControlSchemes = ((root["controlSchemes"] as JArray) ?? new JArray())
-                .Select(js => new InputControlScheme((string)js["name"], (string)js["bindingGroup"])).ToArray();
-            asset.Maps();
-            return asset;
-        }
     }
 
     public static class InputActionSetupExtensions
@@ -266,7 +222,6 @@ namespace UnityEngine.InputSystem
             readonly InputAction m_Action;
             readonly int m_Index;
             internal BindingSyntax(InputAction action, int index) { m_Action = action; m_Index = index; }
-            public bool valid => m_Action != null && m_Index >= 0;
         }
 
         public static InputActionMap AddActionMap(this InputActionAsset asset, string name)
@@ -326,8 +281,6 @@ namespace UnityEngine.InputSystem
         [SerializeField] internal string m_ActionId;
         [NonSerialized] InputAction m_Action;
 
-        public InputActionAsset asset => m_Asset != null ? m_Asset : m_Action?.actionMap?.asset;
-
         /// <summary>The referenced action: set in code, or found in the asset by id or "Map/Action" name.</summary>
         public InputAction action
         {
@@ -347,18 +300,12 @@ namespace UnityEngine.InputSystem
             name = action == null ? "" : action.actionMap != null ? $"{action.actionMap.name}/{action.name}" : action.name;
         }
 
-        public void Set(InputActionAsset asset, string mapName, string actionName) =>
-            Set(asset.FindActionMap(mapName, true).FindAction(actionName, true));
-
         public static InputActionReference Create(InputAction action)
         {
             var reference = CreateInstance<InputActionReference>();
             reference.Set(action);
             return reference;
         }
-
-        public InputAction ToInputAction() => action;
-        public static implicit operator InputAction(InputActionReference reference) => reference?.action;
         public override string ToString() => action != null ? $"{name} ({action})" : name;
     }
 }

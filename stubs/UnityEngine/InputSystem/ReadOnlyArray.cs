@@ -35,7 +35,5 @@ namespace UnityEngine.InputSystem.Utilities
         }
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
-        public static implicit operator ReadOnlyArray<TValue>(TValue[] array) => new ReadOnlyArray<TValue>(array);
     }
 }

@@ -42,7 +42,6 @@ namespace UnityEngine.InputSystem.Users
         public uint id => valid ? m_Data.id : InvalidId;
         public int index => m_Data == null ? -1 : s_Users.IndexOf(m_Data);
         public InputControlScheme? controlScheme => m_Data?.scheme;
-        public ReadOnlyArray<InputDevice> pairedDevices => new ReadOnlyArray<InputDevice>(m_Data?.paired.ToArray() ?? new InputDevice[0]);
 
         /// <summary>Pairs the device with the user, creating a new user (Added) when the given one is not valid.</summary>
         public static InputUser PerformPairingWithDevice(InputDevice device, InputUser user = default)
@@ -148,8 +147,6 @@ namespace UnityEngine.InputSystem.Users
         public bool Equals(InputUser other) => ReferenceEquals(m_Data, other.m_Data);
         public override bool Equals(object obj) => obj is InputUser other && Equals(other);
         public override int GetHashCode() => m_Data?.GetHashCode() ?? 0;
-        public static bool operator ==(InputUser a, InputUser b) => a.Equals(b);
-        public static bool operator !=(InputUser a, InputUser b) => !a.Equals(b);
         public override string ToString() => valid ? $"User #{index}" : "<Invalid>";
     }
 }
@@ -164,11 +161,6 @@ namespace UnityEngine.InputSystem
         [SerializeField] InputActionAsset m_Actions;
         [SerializeField] string m_DefaultControlScheme;
         [NonSerialized] InputUser m_User;
-
-        public InputActionAsset actions { get => m_Actions; set => m_Actions = value; }
-        public string defaultControlScheme { get => m_DefaultControlScheme; set => m_DefaultControlScheme = value; }
-        public InputUser user => m_User;
-        public string currentControlScheme => m_User.valid ? m_User.controlScheme?.name : null;
 
         public bool SwitchCurrentControlScheme(string controlScheme, params InputDevice[] devices)
         {

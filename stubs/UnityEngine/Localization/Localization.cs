@@ -1,6 +1,6 @@
 // Plain stand-in of the Unity Localization API: Locale, LocaleIdentifier and LocalizedString.
-// A LocalizedString gives the entry of a StringTable registered for the selected locale
-// (LocalizationSettings.StringDatabase.RegisterTable, stand-in only), else its entry key; either is string.Format'ted with its arguments.
+// A LocalizedString gives the entry of the selected locale's StringTable (the stand-in's tables are empty), else its entry key;
+// either is string.Format'ted with its arguments.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,12 +22,6 @@ namespace UnityEngine.Localization
             m_CultureInfo = null;
         }
 
-        public LocaleIdentifier(CultureInfo culture)
-        {
-            m_Code = culture?.Name ?? "";
-            m_CultureInfo = culture;
-        }
-
         public string Code => m_Code ?? "";
 
         /// <summary>The culture of the code; the invariant culture when the code names none.</summary>
@@ -45,12 +39,9 @@ namespace UnityEngine.Localization
         }
 
         public static implicit operator LocaleIdentifier(string code) => new LocaleIdentifier(code);
-        public static implicit operator LocaleIdentifier(CultureInfo culture) => new LocaleIdentifier(culture);
         public bool Equals(LocaleIdentifier other) => string.Equals(Code, other.Code, StringComparison.OrdinalIgnoreCase);
         public override bool Equals(object obj) => obj is LocaleIdentifier other && Equals(other);
         public override int GetHashCode() => Code.ToLowerInvariant().GetHashCode();
-        public static bool operator ==(LocaleIdentifier a, LocaleIdentifier b) => a.Equals(b);
-        public static bool operator !=(LocaleIdentifier a, LocaleIdentifier b) => !a.Equals(b);
         public override string ToString() => Code;
     }
 
@@ -91,9 +82,6 @@ namespace UnityEngine.Localization
             m_TableReference = tableReference;
             m_TableEntryReference = entryReference;
         }
-
-        public TableReference TableReference { get => m_TableReference; set => m_TableReference = value; }
-        public TableEntryReference TableEntryReference { get => m_TableEntryReference; set => m_TableEntryReference = value; }
         public IList<object> Arguments { get => m_Arguments; set => m_Arguments = value; }
         public bool IsEmpty => m_TableReference.ReferenceType == TableReference.Type.Empty || m_TableEntryReference.ReferenceType == TableEntryReference.Type.Empty;
 

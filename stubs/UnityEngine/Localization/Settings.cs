@@ -1,35 +1,22 @@
 // Plain stand-in of the Unity Localization API (Settings): LocalizationSettings (selected and project locale, change events) and the string database.
-// Stand-in only: LocalizationSettings.StringDatabase.RegisterTable(table) makes a StringTable known for its collection name and
-// locale code. GetTable gives that table, or an empty one when none is registered. The project locale defaults to "en";
+// GetTable gives an empty StringTable for its collection name and locale code (no tables are loaded). The project locale defaults to "en";
 // the selected locale defaults to the project locale. Engine.Reset clears all of it.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Localization.Tables;
 
 namespace UnityEngine.Localization.Settings
 {
     public class LocalizedStringDatabase
     {
-        readonly List<StringTable> m_Tables = new List<StringTable>();
         readonly Dictionary<(string, string), StringTable> m_EmptyTables = new Dictionary<(string, string), StringTable>();
 
-        /// <summary>Stand-in only: registers the table under its TableCollectionName and LocaleIdentifier, replacing one registered for the same pair.</summary>
-        public void RegisterTable(StringTable table)
-        {
-            m_Tables.RemoveAll(t => t == null || Same(t, table.TableCollectionName, table.LocaleIdentifier.Code));
-            m_Tables.Add(table);
-            m_EmptyTables.Clear();
-        }
-
-        /// <summary>The table of the collection for the locale (the selected one when null); an empty table when none is registered.</summary>
+        /// <summary>The table of the collection for the locale (the selected one when null): an empty table.</summary>
         public StringTable GetTable(TableReference tableReference, Locale locale = null)
         {
             var name = tableReference.TableCollectionName ?? "";
             var code = (locale != null ? locale : LocalizationSettings.SelectedLocale)?.Identifier.Code ?? "";
-            var table = m_Tables.FirstOrDefault(t => t != null && Same(t, name, code));
-            if (table != null) return table;
-            if (!m_EmptyTables.TryGetValue((name, code), out table) || table == null)
+            if (!m_EmptyTables.TryGetValue((name, code), out var table) || table == null)
             {
                 table = ScriptableObject.CreateInstance<StringTable>();
                 table.name = $"{name}_{code}";
@@ -39,9 +26,6 @@ namespace UnityEngine.Localization.Settings
             }
             return table;
         }
-
-        static bool Same(StringTable t, string name, string code) =>
-            t.TableCollectionName == name && string.Equals(t.LocaleIdentifier.Code, code, StringComparison.OrdinalIgnoreCase);
     }
 
     public class LocalizationSettings : ScriptableObject

@@ -5,11 +5,6 @@ namespace UnityEngine.Localization.SmartFormat.Core.Extensions
 {
     public interface ISelectorInfo
     {
-        int SelectorIndex { get; }
-        string SelectorText { get; }
-        string SelectorOperator { get; }
-        object CurrentValue { get; }
-        object Result { get; set; }
     }
 }
 
@@ -19,17 +14,14 @@ namespace UnityEngine.Localization.SmartFormat.PersistentVariables
 
     public interface IVariable
     {
-        object GetSourceValue(ISelectorInfo selector);
     }
 
     public interface IVariableValueChanged : IVariable
     {
-        event Action<IVariable> ValueChanged;
     }
 
     public interface IVariableGroup
     {
-        bool TryGetValue(string key, out IVariable value);
     }
 }
 
@@ -38,9 +30,6 @@ namespace UnityEngine.Localization.SmartFormat.Extensions
     public class PersistentVariablesSource
     {
         static int s_UpdateDepth;
-
-        /// <summary>True inside an UpdateScope.</summary>
-        public static bool IsUpdating => s_UpdateDepth > 0;
 
         /// <summary>Batches variable changes until disposed (nested scopes count).</summary>
         public static IDisposable UpdateScope()

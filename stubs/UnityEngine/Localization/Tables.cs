@@ -1,4 +1,4 @@
-// Plain stand-in of the Unity Localization API (Tables): table and entry references, StringTable and StringTableEntry (entries kept in memory, added in code or from the asset's fields).
+// Plain stand-in of the Unity Localization API (Tables): table and entry references, StringTable and StringTableEntry (entries kept in memory, from the asset's fields).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +32,6 @@ namespace UnityEngine.Localization.Tables
         public Type ReferenceType => !string.IsNullOrEmpty(m_Key) ? Type.Name : m_KeyId != 0 ? Type.Id : Type.Empty;
 
         public static implicit operator TableEntryReference(string key) => new TableEntryReference { m_Key = key };
-        public static implicit operator TableEntryReference(long keyId) => new TableEntryReference { m_KeyId = keyId };
         public override string ToString() => ReferenceType == Type.Id ? m_KeyId.ToString() : m_Key ?? "";
     }
 
@@ -58,8 +57,6 @@ namespace UnityEngine.Localization.Tables
         public string Key => Data.m_Key;
         public long KeyId => Data.m_Id;
         public string Value { get => Data.m_Localized; set => Data.m_Localized = value; }
-        public string LocalizedValue => Data.m_Localized;
-        public bool IsSmart { get; set; }
 
         public string GetLocalizedString(params object[] args) => LocalizationFormat.Format(Value, args);
         public override string ToString() => $"{Key}: {Value}";
@@ -90,18 +87,6 @@ namespace UnityEngine.Localization.Tables
         public StringTableEntry GetEntry(long keyId) => Entries().FirstOrDefault(e => e.KeyId == keyId);
         public StringTableEntry GetEntryFromReference(TableEntryReference entryReference) =>
             entryReference.ReferenceType == TableEntryReference.Type.Id ? GetEntry(entryReference.KeyId) : GetEntry(entryReference.Key);
-
-        /// <summary>Adds the entry, or sets the text of the entry with that key.</summary>
-        public StringTableEntry AddEntry(string key, string localized)
-        {
-            var entry = GetEntry(key);
-            if (entry != null) { entry.Value = localized; return entry; }
-            var data = new TableEntryData { m_Id = Entries().Select(e => e.KeyId).DefaultIfEmpty(0).Max() + 1, m_Key = key, m_Localized = localized };
-            m_TableData.Add(data);
-            entry = new StringTableEntry(this, data);
-            m_Entries.Add(entry);
-            return entry;
-        }
 
         public override string ToString() => $"{TableCollectionName}({LocaleIdentifier})";
     }

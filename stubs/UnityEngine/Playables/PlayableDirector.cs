@@ -1,4 +1,4 @@
-// Plain stand-in of the Unity engine API (Playables): PlayableDirector whose time is moved by the frame loop; it plays, pauses, stops and raises its events.
+// Plain stand-in of the Unity engine API (Playables): PlayableDirector whose time is moved by the frame loop; it plays, stops and raises its events.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,7 +23,6 @@ namespace UnityEngine.Playables
         PlayState m_State = PlayState.Paused;
 
         public event Action<PlayableDirector> played;
-        public event Action<PlayableDirector> paused;
         public event Action<PlayableDirector> stopped;
 
         public PlayableAsset playableAsset
@@ -44,12 +43,6 @@ namespace UnityEngine.Playables
         public double duration => m_PlayableAsset != null ? m_PlayableAsset.duration : 0;
         public PlayableGraph playableGraph => graph;
 
-        public void Play(PlayableAsset asset)
-        {
-            playableAsset = asset;
-            Play();
-        }
-
         // Without an asset nothing plays, as in Unity.
         public void Play()
         {
@@ -58,21 +51,6 @@ namespace UnityEngine.Playables
             m_State = PlayState.Playing;
             ForEachBehaviour((b, p) => b.OnBehaviourPlay(p, Frame()));
             played?.Invoke(this);
-        }
-
-        public void Pause()
-        {
-            if (m_State != PlayState.Playing) return;
-            m_State = PlayState.Paused;
-            ForEachBehaviour((b, p) => b.OnBehaviourPause(p, Frame()));
-            paused?.Invoke(this);
-        }
-
-        public void Resume()
-        {
-            if (m_State == PlayState.Playing || !graph.IsValid()) return;
-            m_State = PlayState.Playing;
-            ForEachBehaviour((b, p) => b.OnBehaviourPlay(p, Frame()));
         }
 
         // Stops and rewinds; raises stopped only when there was something to stop.
@@ -88,14 +66,11 @@ namespace UnityEngine.Playables
 
         // Applies the current time: nothing to apply in this stand-in.
         public void Evaluate() { }
-
-        public void SetReferenceValue(PropertyName id, Object value) => references[id] = value;
         public Object GetReferenceValue(PropertyName id, out bool idValid)
         {
             idValid = references.TryGetValue(id, out var v);
             return v;
         }
-        public void ClearReferenceValue(PropertyName id) => references.Remove(id);
 
         void BuildGraph()
         {

@@ -10,28 +10,21 @@ namespace UnityEngine
     public struct PropertyName : IEquatable<PropertyName>
     {
         [SerializeField] string m_Name;
-        public PropertyName(string name) { m_Name = name ?? string.Empty; }
-        public static implicit operator PropertyName(string name) => new PropertyName(name);
-        public static bool IsNullOrEmpty(PropertyName prop) => string.IsNullOrEmpty(prop.m_Name);
         public bool Equals(PropertyName other) => (m_Name ?? string.Empty) == (other.m_Name ?? string.Empty);
         public override bool Equals(object obj) => obj is PropertyName p && Equals(p);
         public override int GetHashCode() => (m_Name ?? string.Empty).GetHashCode();
-        public static bool operator ==(PropertyName a, PropertyName b) => a.Equals(b);
-        public static bool operator !=(PropertyName a, PropertyName b) => !a.Equals(b);
         public override string ToString() => m_Name ?? string.Empty;
     }
 }
 
 namespace UnityEngine.Playables
 {
-    public enum PlayState { Paused = 0, Playing = 1, Delayed = 2 }
+    public enum PlayState { Paused = 0, Playing = 1 }
     public enum DirectorWrapMode { Hold = 0, Loop = 1, None = 2 }
 
     public interface IExposedPropertyTable
     {
-        void SetReferenceValue(PropertyName id, Object value);
         Object GetReferenceValue(PropertyName id, out bool idValid);
-        void ClearReferenceValue(PropertyName id);
     }
 
     [Serializable]
@@ -69,8 +62,6 @@ namespace UnityEngine.Playables
         void OnPlayableDestroy(Playable playable);
         void OnBehaviourPlay(Playable playable, FrameData info);
         void OnBehaviourPause(Playable playable, FrameData info);
-        void PrepareFrame(Playable playable, FrameData info);
-        void ProcessFrame(Playable playable, FrameData info, object playerData);
     }
 
     [Serializable]
@@ -82,18 +73,11 @@ namespace UnityEngine.Playables
         public virtual void OnPlayableDestroy(Playable playable) { }
         public virtual void OnBehaviourPlay(Playable playable, FrameData info) { }
         public virtual void OnBehaviourPause(Playable playable, FrameData info) { }
-        public virtual void PrepareFrame(Playable playable, FrameData info) { }
         public virtual void ProcessFrame(Playable playable, FrameData info, object playerData) { }
         public virtual object Clone() => MemberwiseClone();
     }
 
-    public interface IPlayableAsset
-    {
-        double duration { get; }
-        Playable CreatePlayable(PlayableGraph graph, GameObject owner);
-    }
-
-    public abstract class PlayableAsset : ScriptableObject, IPlayableAsset
+    public abstract class PlayableAsset : ScriptableObject
     {
         public abstract Playable CreatePlayable(PlayableGraph graph, GameObject owner);
         public virtual double duration => double.PositiveInfinity;
@@ -138,7 +122,6 @@ namespace UnityEngine.Playables
     {
         internal PlayableNode node;
         internal PlayableHandle(PlayableNode n) { node = n; }
-        public static PlayableHandle Null => default;
         public bool IsValid() => node != null && !node.destroyed;
         public Type GetPlayableType() => IsValid() ? (node.behaviour != null ? node.behaviour.GetType() : typeof(Playable)) : null;
         public bool Equals(PlayableHandle other) => node == other.node;
@@ -178,8 +161,6 @@ namespace UnityEngine.Playables
             m_Handle = handle;
         }
 
-        public static ScriptPlayable<T> Null => default;
-
         // Creates the playable with a new behaviour, which then gets OnPlayableCreate.
         public static ScriptPlayable<T> Create(PlayableGraph graph, int inputCount = 0)
         {
@@ -204,16 +185,8 @@ namespace UnityEngine.Playables
         static PlayableNode N<U>(U p) where U : struct, IPlayable { var h = p.GetHandle(); return h.IsValid() ? h.node : null; }
 
         public static bool IsValid<U>(this U playable) where U : struct, IPlayable => playable.GetHandle().IsValid();
-        public static void Destroy<U>(this U playable) where U : struct, IPlayable => N(playable)?.Destroy();
         public static PlayableGraph GetGraph<U>(this U playable) where U : struct, IPlayable => new PlayableGraph(N(playable)?.graph);
         public static int GetInputCount<U>(this U playable) where U : struct, IPlayable => N(playable)?.inputs.Count ?? 0;
-        public static void SetInputCount<U>(this U playable, int value) where U : struct, IPlayable
-        {
-            var n = N(playable);
-            if (n == null) return;
-            while (n.inputs.Count < value) { n.inputs.Add(null); n.weights.Add(0f); }
-            while (n.inputs.Count > value) { n.inputs.RemoveAt(n.inputs.Count - 1); n.weights.RemoveAt(n.weights.Count - 1); }
-        }
         public static Playable GetInput<U>(this U playable, int inputPort) where U : struct, IPlayable
         {
             var n = N(playable);
@@ -224,11 +197,6 @@ namespace UnityEngine.Playables
             var n = N(playable);
             return n != null && inputIndex >= 0 && inputIndex < n.weights.Count ? n.weights[inputIndex] : 0f;
         }
-        public static void SetInputWeight<U>(this U playable, int inputIndex, float weight) where U : struct, IPlayable
-        {
-            var n = N(playable);
-            if (n != null && inputIndex >= 0 && inputIndex < n.weights.Count) n.weights[inputIndex] = weight;
-        }
         public static double GetSpeed<U>(this U playable) where U : struct, IPlayable => N(playable)?.speed ?? 0;
         public static void SetSpeed<U>(this U playable, double value) where U : struct, IPlayable { var n = N(playable); if (n != null) n.speed = value; }
     }
@@ -238,35 +206,17 @@ namespace UnityEngine.Playables
         readonly GraphData m_Data;
         internal PlayableGraph(GraphData data) { m_Data = data; }
         internal GraphData Data => m_Data;
-
-        public static PlayableGraph Create() => Create(null);
         public static PlayableGraph Create(string name) => new PlayableGraph(new GraphData { name = name });
 
         public bool IsValid() => m_Data != null && !m_Data.destroyed;
         public IExposedPropertyTable GetResolver() => m_Data?.resolver;
         public void SetResolver(IExposedPropertyTable resolver) { if (m_Data != null) m_Data.resolver = resolver; }
-
-        // Roots are the playables that feed no other playable, in creation order.
-        public int GetRootPlayableCount() => Roots().Count();
         public Playable GetRootPlayable(int index)
         {
             var r = Roots().ElementAtOrDefault(index);
             return r != null ? new Playable(r) : Playable.Null;
         }
         IEnumerable<PlayableNode> Roots() => IsValid() ? m_Data.nodes.Where(n => n.outputCount == 0) : Enumerable.Empty<PlayableNode>();
-
-        public bool Connect<U, V>(U source, int sourceOutputPort, V destination, int destinationInputPort)
-            where U : struct, IPlayable where V : struct, IPlayable
-        {
-            var s = source.GetHandle();
-            var d = destination.GetHandle();
-            if (!s.IsValid() || !d.IsValid() || destinationInputPort < 0) return false;
-            if (destinationInputPort >= d.node.inputs.Count) destination.SetInputCount(destinationInputPort + 1);
-            if (d.node.inputs[destinationInputPort] != null) return false;
-            d.node.inputs[destinationInputPort] = s.node;
-            s.node.outputCount++;
-            return true;
-        }
 
         // Destroys every playable of the graph; their behaviours get OnPlayableDestroy.
         public void Destroy()

@@ -16,9 +16,6 @@ namespace UnityEngine.Timeline
 
         [SerializeField] DurationMode m_DurationMode;
         [SerializeField] double m_FixedDuration;
-
-        public DurationMode durationMode { get => m_DurationMode; set => m_DurationMode = value; }
-        public double fixedDuration { get => m_FixedDuration; set => m_FixedDuration = Math.Max(0, value); }
         // No clips are kept here, so only a fixed length gives a duration.
         public override double duration => m_DurationMode == DurationMode.FixedLength ? m_FixedDuration : 0;
         public override Playable CreatePlayable(PlayableGraph graph, GameObject go) => Playable.Create(graph);
@@ -36,9 +33,7 @@ namespace UnityEngine.Timeline
     [AttributeUsage(AttributeTargets.Class)]
     public class TrackColorAttribute : Attribute
     {
-        readonly Color m_Color;
-        public Color color => m_Color;
-        public TrackColorAttribute(float r, float g, float b) { m_Color = new Color(r, g, b); }
+        public TrackColorAttribute(float r, float g, float b) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
