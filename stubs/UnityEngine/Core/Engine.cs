@@ -12,17 +12,11 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static double realtimeSinceStartupAsDouble => realtimeSinceStartup;
-        public static double timeAsDouble => time;
-        public static float timeSinceLevelLoad => time - Engine.levelLoadTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float fixedTime { get; internal set; }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
         public static bool inFixedTimeStep { get; internal set; }
@@ -40,12 +34,8 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<(Object obj, float at)> pendingDestroys = new List<(Object, float)>();
-        static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
-        internal static float levelLoadTime;
         static bool booted;
-
-        class InvokeEntry { public MonoBehaviour owner; public string method; public float at; public float repeat; }
 
         /// <summary>Runs the [RuntimeInitializeOnLoadMethod] methods of the given assemblies, as the player does at launch.</summary>
         public static void Boot(params Assembly[] assemblies)
@@ -88,14 +78,6 @@ namespace UnityEngine
 
             foreach (var b in Snapshot()) if (b.started && Runs(b)) Send(b, "Update", null);
 
-            foreach (var inv in invokes.ToList())
-            {
-                if (!invokes.Contains(inv) || inv.at > Time.time + 1e-5f) continue;
-                if (inv.owner == null) { invokes.Remove(inv); continue; }
-                if (inv.repeat > 0f) inv.at += inv.repeat; else invokes.Remove(inv);
-                Send(inv.owner, inv.method, null);
-            }
-
             foreach (var b in Snapshot()) foreach (var c in b.coroutines.ToList()) c.Tick(false);
             UpdateFinished?.Invoke();
             foreach (var b in Snapshot()) if (b.started && Runs(b)) Send(b, "LateUpdate", null);
@@ -126,13 +108,6 @@ namespace UnityEngine
             foreach (var asset in assets) Send(asset, "OnEnable", null);
         }
 
-        /// <summary>The application quits: quitting and OnApplicationQuit go out, as before the player exits.</summary>
-        public static void Shutdown()
-        {
-            Application.RaiseQuitting();
-            SendToAll("OnApplicationQuit", null);
-        }
-
         /// <summary>Destroys every object and clears time, scenes, Resources and the libraries' static state.</summary>
         public static void Reset()
         {
@@ -142,12 +117,10 @@ namespace UnityEngine
             objects.Clear();
             behaviours.Clear();
             pendingDestroys.Clear();
-            invokes.Clear();
             Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.fixedTime = 0f;
             Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.timeScale = 1f;
             Time.frameCount = 0;
-            levelLoadTime = 0f;
             // Every run after a reset draws the same numbers.
             Random.InitState(0);
             Resources.Clear();
@@ -262,17 +235,9 @@ namespace UnityEngine
             {
                 mb.StopAllCoroutines();
                 behaviours.Remove(mb);
-                invokes.RemoveAll(i => i.owner == mb);
             }
             c.OnDestroyedByEngine();
         }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => i.owner == owner && (method == null || i.method == method));
 
         /// <summary>Application-wide messages (OnApplicationQuit, OnApplicationFocus ...) to every live behaviour.</summary>
         internal static void SendToAll(string message, object arg)

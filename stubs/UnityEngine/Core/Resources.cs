@@ -1,6 +1,5 @@
-// Plain stand-in of the Unity engine API (core): Resources loads assets registered in code (Resources.Register, stand-in only)
-// and JSON files under the Resources folder (Resources.Root, or $UNITY_RESOURCES_PATH, or the nearest "Resources" folder upward
-// from the working directory). One asset a file, <Root>/<path>.json:
+// Plain stand-in of the Unity engine API (core): Resources loads the JSON files under the Resources folder (Resources.Root,
+// or $UNITY_RESOURCES_PATH, or the nearest "Resources" folder upward from the working directory). One asset a file, <Root>/<path>.json:
 //   a ScriptableObject (or another asset, e.g. a Sprite):  { "$type": "Full.Type.Name", "field": value, ... }
 //   a prefab:            { "$gameObject": "Name", "active": true, "tag": "...", "layer": 0,
 //                          "components": [ { "$type": "Full.Type.Name", "field": value } ], "children": [ <prefab> ] }
@@ -17,7 +16,6 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
         [ThreadStatic] static GameObject currentPrefab;
         static string root;
@@ -42,42 +40,27 @@ namespace UnityEngine
 
         static string Normalize(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
-        /// <summary>Stand-in only: makes an asset loadable at a Resources path.</summary>
-        public static void Register(string path, Object asset) => registered[Normalize(path)] = asset;
-
         internal static void Clear()
         {
-            registered.Clear();
             loaded.Clear();
         }
 
         internal static string PathOf(Object o) =>
-            registered.Concat(loaded).Where(kv => kv.Value == o).Select(kv => kv.Key).FirstOrDefault();
+            loaded.Where(kv => kv.Value == o).Select(kv => kv.Key).FirstOrDefault();
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type systemTypeInstance) => As(LoadAsset(Normalize(path)), systemTypeInstance);
 
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             var folder = Normalize(path);
             var paths = new List<string>();
-            paths.AddRange(registered.Keys.Where(k => folder.Length == 0 || k == folder || k.StartsWith(folder + "/")).OrderBy(k => k));
             var dir = Path.Combine(Root, folder);
             if (Directory.Exists(dir))
                 paths.AddRange(Directory.GetFiles(dir, "*.*", SearchOption.AllDirectories).Where(IsAssetFile).OrderBy(f => f, StringComparer.Ordinal)
                     .Select(f => Normalize(Path.ChangeExtension(Path.GetRelativePath(Root, f), null))));
             return paths.Distinct().Select(p => As(LoadAsset(p), systemTypeInstance)).Where(o => o != null).ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
 
         static bool IsAssetFile(string f) => f.EndsWith(".json") || f.EndsWith(".txt") || f.EndsWith(".csv") || f.EndsWith(".bytes");
@@ -92,7 +75,6 @@ namespace UnityEngine
 
         static Object LoadAsset(string path)
         {
-            if (registered.TryGetValue(path, out var r)) return r;
             if (loaded.TryGetValue(path, out var l)) return l;
             var basePath = Path.Combine(Root, path);
             var json = basePath + ".json";

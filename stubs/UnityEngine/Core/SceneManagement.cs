@@ -7,7 +7,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene : IEquatable<Scene>
     {
@@ -15,10 +15,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { this.handle = handle; }
         SceneManager.SceneData Data => SceneManager.Data(handle);
         public string name => Data?.name;
-        public string path => Data == null ? null : "Assets/Scenes/" + Data.name + ".unity";
-        public int buildIndex => Data?.buildIndex ?? -1;
-        public bool isLoaded => Data?.loaded ?? false;
-        public bool IsValid() => Data != null;
         public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects()
         {
@@ -34,7 +30,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        internal class SceneData { public string name; public int buildIndex; public bool loaded; }
+        internal class SceneData { public string name; public bool loaded; }
 
         static readonly Dictionary<int, SceneData> scenes = new Dictionary<int, SceneData>();
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> pending = new List<(string, LoadSceneMode, AsyncOperation)>();
@@ -58,7 +54,7 @@ namespace UnityEngine.SceneManagement
         static Scene Create(string name, bool loaded)
         {
             var h = ++nextHandle;
-            scenes[h] = new SceneData { name = name, buildIndex = BuildScenes.IndexOf(name), loaded = loaded };
+            scenes[h] = new SceneData { name = name, loaded = loaded };
             return new Scene(h);
         }
 
@@ -69,31 +65,15 @@ namespace UnityEngine.SceneManagement
             scenes.Clear();
             pending.Clear();
             DontDestroyOnLoadScene = Create("DontDestroyOnLoad", true);
-            scenes[DontDestroyOnLoadScene.handle].buildIndex = -1;
             active = Create(BuildScenes.Count > 0 ? BuildScenes[0] : "Untitled", true);
         }
-
-        public static int sceneCount => scenes.Values.Count(s => s.loaded) - 1;
-        public static int sceneCountInBuildSettings => BuildScenes.Count;
         public static Scene GetActiveScene() => active;
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            var old = active;
-            active = scene;
-            if (old != scene) activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-        public static Scene GetSceneAt(int index) => new Scene(scenes.Where(kv => kv.Value.loaded && kv.Key != DontDestroyOnLoadScene.handle).ElementAt(index).Key);
-        public static Scene GetSceneByName(string name) => new Scene(scenes.FirstOrDefault(kv => kv.Value.loaded && kv.Value.name == name).Key);
-        public static Scene GetSceneByBuildIndex(int index) => new Scene(scenes.FirstOrDefault(kv => kv.Value.loaded && kv.Value.buildIndex == index).Key);
 
         static string NameOf(int buildIndex) => buildIndex >= 0 && buildIndex < BuildScenes.Count ? BuildScenes[buildIndex] : throw new ArgumentException("Scene index not in build settings: " + buildIndex);
 
         // As in Unity, a load starts on the next frame.
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => pending.Add((sceneName, mode, new AsyncOperation()));
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadScene(NameOf(sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
@@ -102,16 +82,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            var op = new AsyncOperation();
-            if (scene.IsValid()) Unload(scene);
-            op.Complete();
-            return op;
-        }
 
         static void Unload(Scene scene)
         {
@@ -135,7 +105,6 @@ namespace UnityEngine.SceneManagement
                 {
                     var old = active;
                     active = scene;
-                    Engine.levelLoadTime = Time.time;
                     activeSceneChanged?.Invoke(old, scene);
                 }
                 if (SceneBuilders.TryGetValue(p.name, out var build)) BuildInto(scene, build);

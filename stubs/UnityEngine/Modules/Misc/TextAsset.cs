@@ -6,6 +6,7 @@ namespace UnityEngine
         [SerializeField] private string m_Text = "";
 
         public TextAsset() { }
+        public TextAsset(string text) { m_Text = text ?? ""; }
 
         public string text { get { return m_Text; } }
         public override string ToString() { return m_Text; }
