@@ -6,12 +6,9 @@ namespace UnityEngine
 {
     public enum WrapMode
     {
-        Once = 1,
         Loop = 2,
         PingPong = 4,
-        Default = 0,
         ClampForever = 8,
-        Clamp = 1,
     }
 
     [Serializable, JsonObject(MemberSerialization.Fields)]
@@ -92,47 +89,6 @@ namespace UnityEngine
             float s2 = s * s, s3 = s2 * s;
             float m0 = k0.outTangent * dt, m1 = k1.inTangent * dt;
             return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * m0 + (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * m1;
-        }
-
-        // Adds a key; -1 when a key already sits at that time.
-        public int AddKey(Keyframe key)
-        {
-            if (keys == null) keys = new Keyframe[0];
-            for (int i = 0; i < keys.Length; i++) if (keys[i].time == key.time) return -1;
-            Keyframe[] grown = new Keyframe[keys.Length + 1];
-            Array.Copy(keys, grown, keys.Length);
-            grown[keys.Length] = key;
-            keys = grown;
-            SortKeys();
-            return Array.FindIndex(keys, k => k.time == key.time);
-        }
-
-        // Adds a key with smooth tangents (the slope between its neighbours).
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index > 0 && index < keys.Length - 1)
-            {
-                Keyframe prev = keys[index - 1], next = keys[index + 1];
-                float tangent = (next.value - prev.value) / (next.time - prev.time);
-                keys[index].inTangent = tangent;
-                keys[index].outTangent = tangent;
-            }
-            return index;
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            RemoveKey(index);
-            return AddKey(key);
-        }
-
-        public void RemoveKey(int index)
-        {
-            Keyframe[] shrunk = new Keyframe[keys.Length - 1];
-            Array.Copy(keys, 0, shrunk, 0, index);
-            Array.Copy(keys, index + 1, shrunk, index, keys.Length - index - 1);
-            keys = shrunk;
         }
 
         // Stable insertion sort by time (key arrays are short).

@@ -11,13 +11,12 @@ namespace UnityEngine
         internal readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
         internal readonly Dictionary<int, Vector4> vectors = new Dictionary<int, Vector4>();
         internal readonly Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
-        internal readonly Dictionary<int, Matrix4x4> matrices = new Dictionary<int, Matrix4x4>();
         internal readonly Dictionary<int, float[]> floatArrays = new Dictionary<int, float[]>();
         internal readonly Dictionary<int, Vector4[]> vectorArrays = new Dictionary<int, Vector4[]>();
 
         internal void Clear()
         {
-            floats.Clear(); ints.Clear(); colors.Clear(); vectors.Clear(); textures.Clear(); matrices.Clear(); floatArrays.Clear(); vectorArrays.Clear();
+            floats.Clear(); ints.Clear(); colors.Clear(); vectors.Clear(); textures.Clear(); floatArrays.Clear(); vectorArrays.Clear();
         }
 
         internal void CopyFrom(PropertyStore o)
@@ -28,7 +27,6 @@ namespace UnityEngine
             foreach (var kv in o.colors) colors[kv.Key] = kv.Value;
             foreach (var kv in o.vectors) vectors[kv.Key] = kv.Value;
             foreach (var kv in o.textures) textures[kv.Key] = kv.Value;
-            foreach (var kv in o.matrices) matrices[kv.Key] = kv.Value;
             foreach (var kv in o.floatArrays) floatArrays[kv.Key] = (float[])kv.Value.Clone();
             foreach (var kv in o.vectorArrays) vectorArrays[kv.Key] = (Vector4[])kv.Value.Clone();
         }
@@ -55,9 +53,8 @@ namespace UnityEngine
         private static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         private static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
         private static readonly PropertyStore globals = new PropertyStore();
-        private static readonly HashSet<string> globalKeywords = new HashSet<string>();
 
-        static Shader() { ModuleHooks.OnReset(() => { globals.Clear(); globalKeywords.Clear(); found.Clear(); }); }
+        static Shader() { ModuleHooks.OnReset(() => { globals.Clear(); found.Clear(); }); }
 
         public Shader() { }
         public Shader(string name) { this.name = name; }
@@ -99,7 +96,6 @@ namespace UnityEngine
     public class Material : Object
     {
         internal readonly PropertyStore props = new PropertyStore();
-        private readonly HashSet<string> keywords = new HashSet<string>();
 
         [SerializeField] private Shader m_Shader;
 
@@ -113,8 +109,6 @@ namespace UnityEngine
         public void CopyPropertiesFromMaterial(Material mat)
         {
             props.CopyFrom(mat.props);
-            keywords.Clear();
-            foreach (var k in mat.keywords) keywords.Add(k);
         }
     }
 
