@@ -6,15 +6,11 @@ namespace UnityEngine
 
     public class Motion : Object
     {
-        public bool isLooping { get { return IsLoopingCore(); } }
-        internal virtual bool IsLoopingCore() { return false; }
     }
 
     public sealed class AnimationClip : Motion
     {
         [SerializeField] private float m_Length = 1f;
-        [SerializeField] private WrapMode m_WrapMode;
-        [SerializeField] private bool m_Loop;
 
         public AnimationClip() { }
 
@@ -24,8 +20,6 @@ namespace UnityEngine
         // Settable in the stand-in, so a host or test gives a clip its length.
         public float length { get { return m_Length; } set { m_Length = value; } }
         public float averageDuration => m_Length;
-
-        internal override bool IsLoopingCore() { return m_Loop || m_WrapMode == WrapMode.Loop || m_WrapMode == WrapMode.PingPong; }
     }
 
     public class RuntimeAnimatorController : Object

@@ -8,8 +8,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal int m_FullPath, m_Name;
-        internal float m_NormalizedTime, m_Length, m_Speed, m_SpeedMultiplier;
-        internal bool m_Loop;
+        internal float m_NormalizedTime, m_Speed;
         public float normalizedTime { get { return m_NormalizedTime; } }
         public float speed { get { return m_Speed; } }
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_Name || h == m_FullPath; }
@@ -18,7 +17,6 @@ namespace UnityEngine
     public struct AnimatorClipInfo
     {
         internal AnimationClip m_Clip;
-        internal float m_Weight;
         public AnimationClip clip { get { return m_Clip; } }
     }
 
@@ -130,21 +128,19 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            var info = new AnimatorStateInfo { m_Speed = 1f, m_SpeedMultiplier = 1f, m_Length = 1f };
+            var info = new AnimatorStateInfo { m_Speed = 1f };
             if (layers.TryGetValue(layerIndex, out var s))
             {
                 info.m_Name = s.hash;
                 info.m_FullPath = s.name != null ? StringToHash("Base Layer." + s.name) : s.hash;
                 info.m_NormalizedTime = s.normalizedTime;
-                info.m_Length = s.clip != null ? s.clip.length : 1f;
-                info.m_Loop = s.clip != null && s.clip.isLooping;
             }
             return info;
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            if (layers.TryGetValue(layerIndex, out var s) && s.clip != null) return new[] { new AnimatorClipInfo { m_Clip = s.clip, m_Weight = 1f } };
+            if (layers.TryGetValue(layerIndex, out var s) && s.clip != null) return new[] { new AnimatorClipInfo { m_Clip = s.clip } };
             return new AnimatorClipInfo[0];
         }
 

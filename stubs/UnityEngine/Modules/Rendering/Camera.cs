@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum FullScreenMode { FullScreenWindow = 1 }
-    public enum CursorLockMode { None = 0 }
 
     public sealed class Camera : Behaviour
     {
@@ -78,12 +77,10 @@ namespace UnityEngine
     public static class Screen
     {
         private static int s_Width, s_Height;
-        private static FullScreenMode s_Mode;
-        private static int s_Timeout;
 
         static Screen() { Defaults(); ModuleHooks.OnReset(Defaults); }
 
-        private static void Defaults() { s_Width = 1920; s_Height = 1080; s_Mode = FullScreenMode.FullScreenWindow; s_Timeout = SleepTimeout.SystemSetting; }
+        private static void Defaults() { s_Width = 1920; s_Height = 1080; }
 
         public static int width { get { return s_Width; } }
         public static int height { get { return s_Height; } }
@@ -92,21 +89,15 @@ namespace UnityEngine
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
         {
             ModuleHooks.Ensure();
-            s_Width = width; s_Height = height; s_Mode = fullscreenMode;
+            s_Width = width; s_Height = height;
         }
-    }
-
-    public static class SleepTimeout
-    {
-        public const int SystemSetting = -2;
     }
 
     public static class QualitySettings
     {
         private static int s_VSync = 1;
-        private static int s_Level = 0;
 
-        static QualitySettings() { ModuleHooks.OnReset(() => { s_VSync = 1; s_Level = 0; }); }
+        static QualitySettings() { ModuleHooks.OnReset(() => { s_VSync = 1; }); }
 
         public static int vSyncCount { get { return s_VSync; } set { ModuleHooks.Ensure(); s_VSync = Mathf.Clamp(value, 0, 4); } }
     }
@@ -114,9 +105,8 @@ namespace UnityEngine
     public static class Cursor
     {
         private static bool s_Visible = true;
-        private static CursorLockMode s_Lock;
 
-        static Cursor() { ModuleHooks.OnReset(() => { s_Visible = true; s_Lock = CursorLockMode.None; }); }
+        static Cursor() { ModuleHooks.OnReset(() => { s_Visible = true; }); }
 
         public static bool visible { get { return s_Visible; } set { ModuleHooks.Ensure(); s_Visible = value; } }
     }

@@ -24,8 +24,6 @@ namespace Unity.Collections
             return buffer;
         }
 
-        public int Length { get { return buffer == null ? 0 : buffer.Length; } }
-
         public T this[int index]
         {
             get { return Checked()[index]; }

@@ -29,7 +29,6 @@ namespace UnityEngine
 
         // Per-vertex data written through UnityEngine.U2D.SpriteDataAccessExtensions.
         internal readonly Dictionary<Rendering.VertexAttribute, System.Array> attributes = new Dictionary<Rendering.VertexAttribute, System.Array>();
-        internal int vertexCount = 4;
 
         // Stand-in only: a 16x16 pixel sprite at 16 pixels per unit, pivot at its center (a 1x1 unit quad).
         public Sprite() { }

@@ -20,7 +20,6 @@ namespace UnityEngine.U2D
         public static void SetVertexAttribute<T>(this Sprite sprite, VertexAttribute channel, NativeArray<T> src) where T : struct
         {
             sprite.attributes[channel] = src.ToArray();
-            sprite.vertexCount = src.Length;
         }
     }
 }

@@ -1,9 +1,7 @@
 // Plain stand-in of the Unity engine API (Universal Render Pipeline 2D): Light2D and PixelPerfectCamera keep their settings; nothing is lit or drawn.
 namespace UnityEngine.Rendering.Universal
 {
-    public class Light2DBase : MonoBehaviour { }
-
-    public sealed class Light2D : Light2DBase
+    public sealed class Light2D : MonoBehaviour
     {
         [SerializeField] private float m_Intensity = 1f;
         public float intensity { get { return m_Intensity; } set { m_Intensity = value; } }
