@@ -45,7 +45,7 @@ namespace UnityEngine
         [System.Serializable]
         internal sealed class MainData
         {
-            public float duration = 5f; public MinMaxCurve startDelay = 0f;
+            public MinMaxCurve startDelay = 0f;
             public MinMaxCurve startLifetime = 5f;
             public bool playOnAwake = true;
         }
@@ -60,8 +60,7 @@ namespace UnityEngine
         [System.Serializable]
         internal sealed class ShapeData
         {
-            public Vector3 position;
-            public Vector3 scale = Vector3.one; public SpriteRenderer spriteRenderer;
+            public Vector3 scale = Vector3.one;
         }
 
         [System.Serializable]
