@@ -106,7 +106,7 @@ namespace UnityEngine
             return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Mathf.DeltaTime);
         }
 
-        // The critically damped spring of Mathf.SmoothDamp, on both axes together (the speed limit bounds the length).
+        // A critically damped spring (Game Programming Gems 4, ch. 1.10), on both axes together (the speed limit bounds the length).
         public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
             smoothTime = Math.Max(0.0001f, smoothTime);

@@ -88,7 +88,7 @@ namespace UnityEngine
             return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Mathf.DeltaTime);
         }
 
-        // The critically damped spring of Mathf.SmoothDamp, on all axes together (the speed limit bounds the length).
+        // A critically damped spring (Game Programming Gems 4, ch. 1.10), on all axes together (the speed limit bounds the length).
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
             smoothTime = Math.Max(0.0001f, smoothTime);

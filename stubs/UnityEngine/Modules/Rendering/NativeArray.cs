@@ -1,4 +1,4 @@
-// Plain stand-in of the Unity engine API (Unity.Collections): NativeArray<T> and NativeSlice<T> over a managed array, Allocator.
+// Plain stand-in of the Unity engine API (Unity.Collections): NativeArray<T> over a managed array, Allocator.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Plain stand-in of the Unity engine API (rendering): Sprite (rect, pivot, pixels per unit, bounds, a quad mesh, per-vertex attributes kept), Texture, Texture2D and their enums.
+// Plain stand-in of the Unity engine API (rendering): Sprite (rect, pixels per unit, bounds, a quad's vertices, per-vertex attributes kept), Texture and RenderTexture.
 using System.Collections.Generic;
 
 namespace UnityEngine
