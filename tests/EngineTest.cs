@@ -13,6 +13,7 @@ namespace LanraRen.Tests
     public abstract class EngineTest : IDisposable
     {
         protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "lanraren-tests-" + Guid.NewGuid().ToString("N"));
+        static readonly TextWriter ConsoleError = Console.Error;
 
         protected EngineTest()
         {
@@ -26,9 +27,18 @@ namespace LanraRen.Tests
         /// <summary>Runs frames until the given seconds of game time have passed.</summary>
         protected static void Run(float seconds) => Engine.Run(seconds);
 
+        /// <summary>What Debug writes as warnings and errors from now on, until the test ends.</summary>
+        protected static StringWriter CaptureWarningsAndErrors()
+        {
+            var log = new StringWriter();
+            Console.SetError(log);
+            return log;
+        }
+
         public void Dispose()
         {
             Engine.Reset();
+            Console.SetError(ConsoleError);
             if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
         }
     }

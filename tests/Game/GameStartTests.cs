@@ -1,5 +1,6 @@
 using LanraRen.Basics;
 using LanraRen.BloodlessGame;
+using LanraRen.BloodlessGame.Notifications;
 using LanraRen.BloodlessGame.Persistence;
 using LanraRen.BloodlessGame.PlayerItems;
 using LanraRen.Blackboards;
@@ -79,6 +80,35 @@ namespace LanraRen.Tests.Game
             Assert.Equal(0.5f, BloodlessGlobalGameParameters.Instance.GetStat("StaminaCostsModifier").Value);
         }
     
+        [Fact]
+        public void G1_QuitAsksFirst_NoKeepsRunning_YesSendsApplicationQuitAfterWhichNoSingletonIsBuilt()
+        {
+            var log = CaptureWarningsAndErrors();
+            var quit = new GameObject("QuitButton").AddComponent<ApplicationQuitTrigger>();
+            try
+            {
+                quit.Fire();
+                Engine.Step();
+                Object.FindObjectOfType<GenericConfirmationPopup>().Close();
+                Engine.Step();
+                Assert.NotNull(BlackboardManager.Instance);
+
+                quit.Fire();
+                Engine.Step();
+                var confirm = Object.FindObjectOfType<GenericConfirmationPopup>().confirmInput.action;
+                confirm.Enable();
+                confirm.Press();
+                Assert.Null(NotificationManager.Instance);
+                Assert.False(NotificationManager.HasInstance);
+                Assert.Contains("Trying to create a singleton while quitting", log.ToString());
+            }
+            finally
+            {
+                // The process would end here: the next test starts a new run.
+                typeof(MonoSingleton).GetProperty("_isQuitting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+            }
+        }
+
         [Fact]
         public void ContinueRestoresTheLatestSlotAtItsCheckpoint_RoguelikeStartsAtTheHub()
         {

@@ -42,8 +42,8 @@ namespace UnityEngine
         public static string dataPath => Directory.GetCurrentDirectory();
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 
-        // Nothing to end here: the host stops running frames when it is done.
-        public static void Quit() { }
+        /// <summary>As in Unity, every live behaviour gets OnApplicationQuit; the host stops running frames when it is done.</summary>
+        public static void Quit() => Engine.SendToAll("OnApplicationQuit", null);
         /// <summary>Stand-in only: the window gains or loses focus.</summary>
         public static void SetFocus(bool focus)
         {
