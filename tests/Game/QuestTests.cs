@@ -1,9 +1,11 @@
 using System.Linq;
 using LanraRen.BloodlessGame;
+using LanraRen.BloodlessGame.Input;
 using LanraRen.BloodlessGame.Quests;
 using LanraRen.Common.Dialogue;
 using LanraRen.Common.ItemSystem;
 using LanraRen.Common.Quests;
+using LanraRen.Common.Utils;
 using UnityEngine;
 using Xunit;
 using static LanraRen.Tests.Game.GameRig;
@@ -31,6 +33,45 @@ namespace LanraRen.Tests.Game
             Assert.True(Quests.IsQuestStepComplete("lost-lantern", "find"));
             Assert.True(Quests.IsQuestStepActive("lost-lantern", "return"));
             Assert.Equal(new[] { "Village" }, Pins);
+        }
+
+        static string InstructionText => Object.FindObjectOfType<GenericInstructionPopup>()?.text.text;
+
+        [Fact]
+        public void G7_AStepsTutorialMessageShowsItsTextUntilTheStepCompletes_TheInputVariantFollowsTheScheme()
+        {
+            EnterSlot(0, true);
+            IngameScene();
+            var quest = ScriptableObject.CreateInstance<QuestAsset>();
+            quest.Info.Id = "dash-tutorial";
+            var message = quest.AddNode<ShowTutorialMessageBehaviour>();
+            message.localizationId = "tutorial_dash";
+            var inputMessage = quest.AddNode<ShowInputTutorialMessageBehaviour>();
+            inputMessage.message = "Press {0} to dash";
+            inputMessage.replacements = new GenericDictionary<ControlSchemeId, string[]> { [ControlSchemeId.Keyboard] = new[] { "Space" }, [ControlSchemeId.Gamepad] = new[] { "B" } };
+            XNode.NodePort next = quest.Info.GetOutputPort("next");
+            foreach (var (id, behaviour) in new (string, XNode.Node)[] { ("read", message), ("press", inputMessage) })
+            {
+                var step = quest.AddNode<QuestStepNode>();
+                step.id = id;
+                next.Connect(step.GetInputPort("previous"));
+                step.GetOutputPort("behaviours").Connect(behaviour.GetInputPort("step"));
+                next = step.GetOutputPort("next");
+            }
+
+            Quests.OnQuestTriggered(quest);
+            Engine.Step();
+            Assert.Equal("tutorial_dash", InstructionText);
+            Quests.TriggerStepAdvance(quest, "read");
+            Run(1f);
+            Assert.Equal("Press Space to dash", InstructionText);
+            BloodlessInputManager.Instance.ChangeControlScheme("Gamepad");
+            Assert.Equal("Press B to dash", InstructionText);
+
+            Quests.TriggerStepAdvance(quest, "press");
+            Run(1f);
+            Assert.True(Quests.IsQuestComplete(quest));
+            Assert.Null(InstructionText);
         }
 
         [Fact]
