@@ -50,10 +50,16 @@ namespace FMODUnity
             return instance;
         }
 
-        /// <summary>A one-shot starts and is gone at once: no sound, nothing to keep.</summary>
+        /// <summary>A one-shot starts and is gone at once: no sound, nothing to keep. An event that is not found is a warning, and play goes on.</summary>
         public static void PlayOneShot(string path, Vector3 position = default)
         {
-            var instance = CreateInstance(path);
+            EventInstance instance;
+            try { instance = CreateInstance(path); }
+            catch (EventNotFoundException e)
+            {
+                Debug.LogWarning("[FMOD] " + e.Message);
+                return;
+            }
             instance.start();
             instance.stop(STOP_MODE.IMMEDIATE);
             instance.release();

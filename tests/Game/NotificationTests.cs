@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LanraRen.BloodlessGame.Notifications;
 using LanraRen.BloodlessGame.PlayerItems;
+using LanraRen.BloodlessGame.PlayerLogic;
 using LanraRen.Common.ItemSystem;
 using LanraRen.GameStructure;
 using LanraRen.TimeManipulation;
@@ -60,8 +61,9 @@ namespace LanraRen.Tests.Game
         }
     
         [Fact]
-        public void ItemNotificationFollowsTheItemsCollectMode()
+        public void ItemNotificationFollowsTheItemsCollectMode_AShownItemPlaysItsSoundShowsItsNotificationThenGivesControlBack()
         {
+            var log = CaptureWarningsAndErrors();
             EnterSlot(0, true);
             var player = BuildIngameScene();
             var display = new GameObject("PickupDisplay");
@@ -81,6 +83,16 @@ namespace LanraRen.Tests.Game
             Assert.Equal(2, done);
             NotificationManager.Instance.RunItemNotification(Resources.Load<InventoryItemBase>("Items/Keys/Lantern"), () => done++, forceFullAnimation: true);
             Assert.Equal("ShowingItemState", player.ControlState);
+            Engine.Step();
+
+            // The show animation's keyframe event.
+            player.GetComponent<PlayerBody>().idTrigger.FireTrigger("item-collect-keyframe");
+            Engine.Step();
+            Assert.Equal(new[] { "notification_itemPickup" }, ShownTexts());
+            PressSubmit();
+            Assert.Equal(3, done);
+            Assert.True(player.HasControl);
+            Assert.Equal("", log.ToString());
         }
     }
 }
