@@ -16,11 +16,13 @@ namespace LanraRen.Tests.Game
     {
         static RoguelikeChallengesStatus Challenges => RoguelikeRunner.Instance.ChallengesStatus;
 
-        /// <summary>A won run: the result popup shows, and its close takes the run back to the hub.</summary>
+        /// <summary>A won run: the result popup shows, with no retry prompt, and its close takes the run back to the hub.</summary>
         static void WinRun()
         {
             RoguelikeRunner.Instance.OnVictory();
             Run(0.1f);
+            Assert.NotNull(Object.FindObjectOfType<RoguelikeResultPopup>());
+            Assert.Empty(RoguelikeTests.ResultPrompts);
             var submit = MonoSingleton<BloodlessInputManager>.Instance.Input.UI.Submit;
             submit.Press();
             Engine.Step();

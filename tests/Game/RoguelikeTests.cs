@@ -121,12 +121,17 @@ namespace LanraRen.Tests.Game
             Die(Object.FindObjectOfType<PlayerCharacter>());
             Assert.False(Runner.LastResult.WasVictory);
             Assert.Equal(1, Runner.LastResult.Floor);
+            Assert.Equal(new[] { "Backspace", "result-retry" }, ResultPrompts);
             var submit = MonoSingleton<BloodlessInputManager>.Instance.Input.UI.Submit;
             submit.Press();
             Run(1f);
             Assert.Equal("RoguelikeHub", Scene);
             Assert.Equal(-1, Runner.RoguelikeProgressionStatus.LastEnteredFloorIndex);
         }
+
+        /// <summary>The key and result texts of the prompts the result popup shows.</summary>
+        internal static string[] ResultPrompts => Object.FindObjectsOfType<InputInstructionElement>()
+            .SelectMany(e => e.GetComponentsInChildren<TMPro.TextMeshProUGUI>()).Select(t => t.text).ToArray();
 
         [Fact]
         public void ARewardChoiceClosedWithoutAPickGivesNothing_KeepsThePortalHidden_AndOffersTheSameItemsAgain()
