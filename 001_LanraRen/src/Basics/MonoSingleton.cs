@@ -163,8 +163,15 @@ namespace LanraRen.Basics
         private static void BuildInstance() //FALLING BACK TO SCENE SEARCH IF _INSTANCE FAILED (this is now a bad practice)
         {
             //If null, look for instance in scene (only object that does that is non-static singleton)
-            if (_instance == null)
+            //If not null, the instance predates the last reset and its parent is being destroyed, so it is dropped
+            if (_instance != null)
+                _instance = null;
+            else
+            {
                 _instance = GameObject.FindObjectOfType<T>();
+                if (_instance != null)
+                    _instance._resetIndex = GlobalResetIndex;
+            }
 
             //If null, create new instance
             if (_instance == null)
