@@ -133,8 +133,8 @@ namespace LanraRen.BloodlessGame
         public void LoadSaveData(SaveData saveData)
         {
             visitedScenes = new HashSet<string>(saveData.visitedScenes ?? Enumerable.Empty<string>());
-            // Unlike the other fields, a null fast travel array is passed through unchanged.
-            fastTravel.LoadSaveData(saveData.enabledFastTravelScenes);
+            // Like the other fields, a null fast travel array is treated as empty.
+            fastTravel.LoadSaveData(saveData.enabledFastTravelScenes ?? Array.Empty<string>());
             activeQuestPins = saveData.activeQuestPinsInfo?.ToDictionary(
                                   tuple => tuple.Item1,
                                   tuple => tuple.Item2) 
@@ -183,10 +183,13 @@ namespace LanraRen.BloodlessGame
 
             public string[] GetSaveData() => enabledScenes.ToArray();
             /// <summary>
-            /// Loading replaces the start-unlocked set, and the stations variable is not refreshed
-            /// here.
+            /// Loading replaces the start-unlocked set and refreshes the stations variable.
             /// </summary>
-            public void LoadSaveData(string[] enabledScenes) => this.enabledScenes = new HashSet<string>(enabledScenes);
+            public void LoadSaveData(string[] enabledScenes)
+            {
+                this.enabledScenes = new HashSet<string>(enabledScenes);
+                RefreshFastTravelsVar();
+            }
 
             public string ActiveSceneId => SceneManager.GetActiveScene().name;
             public bool IsActiveSceneUnlocked() => IsSceneUnlocked(ActiveSceneId);
