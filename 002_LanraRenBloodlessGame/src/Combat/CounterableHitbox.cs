@@ -56,10 +56,10 @@ namespace LanraRen.BloodlessGame.Combat
         private bool hasHit;
 
         /// <summary>
-        /// Used by jointHitbox partners: once one side is countered, or has hit without multi-hit
+        /// Used by jointHitbox partners: once one side is countered, or has hit with multi-hit
         /// disabled, the other ignores triggers.
         /// </summary>
-        private bool ActionSpent => isActiveAndEnabled && (tookCounter || (hasHit && !disableMultiHit));
+        private bool ActionSpent => isActiveAndEnabled && (tookCounter || (hasHit && disableMultiHit));
 
         public override void OnAwake()
         {
