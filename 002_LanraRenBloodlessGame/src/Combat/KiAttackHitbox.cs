@@ -143,9 +143,9 @@ namespace LanraRen.BloodlessGame.Combat
             if (isSpawnedObject && player != null)
             {
                 // Spawned objects freeze the multiplier at spawn time, and the finisher factor is
-                // always included.
-                storedDamageMod = damageModifier.Value * finisherdamageModifier.Value;
+                // included only for finisher attacks.
                 RefreshFinisherStatus();
+                storedDamageMod = damageModifier.Value * (isFinisher ? finisherdamageModifier.Value : 1f);
             }
         }
 
