@@ -51,6 +51,7 @@ namespace LanraRen.BloodlessGame.Combat
         private Vector2 lockedPosition;
         private PlayerCharacter player;
         private bool lockedAim;
+        private bool throwStarted;
         public Vector2 lockedDirection => (lockedPosition - (Vector2)transform.position).normalized;
 
         private Color colorBase;
@@ -101,6 +102,7 @@ namespace LanraRen.BloodlessGame.Combat
 
         private void OnPrepMovementOver()
         {
+            if (throwStarted) return;
             rb.velocity = Vector2.zero;
         }
 
@@ -131,6 +133,7 @@ namespace LanraRen.BloodlessGame.Combat
         {
             if (stopped) return;
             runningPrep = false;
+            throwStarted = true;
             indicator.gameObject.SetActive(false);
             col.enabled = true;
             sr.color = colorBase;
