@@ -34,9 +34,9 @@ namespace LanraRen.BloodlessGame.Content
         {
             sprite.gameObject.SetActive(true);
             sprite.sprite = item.sprite;
-            // dropper defaults to an empty string in the inspector rather than null, so this
-            // lookup also runs when none is set.
-            if (dropper != null)
+            // dropper defaults to an empty string in the inspector rather than null, so both
+            // count as none set.
+            if (!string.IsNullOrEmpty(dropper))
             {
                 sprite.transform.position = DialogueManager.Instance.GetDialogueObject(dropper).transform.position;
             }
