@@ -7,10 +7,10 @@ public class PositionMoveTrigger : MonoTrigger {
     public Vector3 offset;
 
     /// <summary>
-    /// The ?? operator skips Unity's destroyed-object check, so an override that has been destroyed
-    /// is not replaced by this transform.
+    /// Unity's null check is used, so an override that is unassigned or has been destroyed
+    /// is replaced by this transform.
     /// </summary>
-    private Transform target => targetOverride ?? this.transform;
+    private Transform target => targetOverride != null ? targetOverride : this.transform;
 
     protected override void OnTriggered() {
         // Each trigger adds the offset again, so repeated triggers keep moving the target further.
