@@ -40,6 +40,7 @@ namespace LanraRen.BloodlessGame.Debugging
         private void RefreshToggle(Toggle toggle)
         {
             Debug.Log("Refreshing UI for vSyncCount with value " + QualitySettings.vSyncCount + ".");
+            InitializeInternalVariable();
             toggle.SetIsOnWithoutNotify(isLockedTo30FPS.Value);
         }
 
