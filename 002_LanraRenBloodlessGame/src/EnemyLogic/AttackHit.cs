@@ -123,6 +123,8 @@ public class AttackHitBTNode : Task
         isDashOver = false;
         isAnimationOver = false;
         firedFinished = false;
+        shotProjectile = false;
+        didInstantDash = false;
 
         // Stays true until AttackRecoverBTNode clears it, so anything reading the blackboard sees
         // the whole hit, recover included.
@@ -162,7 +164,7 @@ public class AttackHitBTNode : Task
         me.LockCustomDirection(direction);
 
         // Removed again in Stopped, which every exit path goes through.
-        RootNode.Clock.AddUpdateObserver(Update);
+        if (IsActive) RootNode.Clock.AddUpdateObserver(Update);
     }
 
     private void Update() {
@@ -278,6 +280,7 @@ public class AttackPrepBTNode : Task
         me.KiHitBraced += OnHitBraced;
         aimed = false;
         animationOver = false;
+        didBraceFreeze = false;
         timer = Stopwatch.CreateAndStart();
 
         if (attack.usePrepFx) {
