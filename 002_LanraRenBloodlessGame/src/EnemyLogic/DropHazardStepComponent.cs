@@ -31,9 +31,9 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
                 case DropHazardNode.PositionMode.OnPlayer:
                     return new[] { (target, 0f) };
                 case DropHazardNode.PositionMode.RandomInView: 
-                    // Uses Camera.current, which depends on which camera is rendering at call
+                    // Uses Camera.main, which does not depend on which camera is rendering at call
                     // time.
-                    var inView = (Vector3)Camera.current.RandomPositionInView(2.5f);
+                    var inView = (Vector3)Camera.main.RandomPositionInView(2.5f);
                     return new[] { (inView, 0f) };
                 case DropHazardNode.PositionMode.Pattern:
                     var pivot = step.User.Body.GetPivot("torso").position;

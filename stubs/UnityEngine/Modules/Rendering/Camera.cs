@@ -39,8 +39,6 @@ namespace UnityEngine
             }
         }
 
-        // Outside rendering there is no current camera in Unity; the stand-in gives the main one.
-        public static Camera current { get { return main; } }
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
         public Rect pixelRect { get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, pixelWidth, pixelHeight); } }
         public int pixelWidth { get { return Mathf.Max(1, Mathf.RoundToInt((m_TargetTexture != null ? m_TargetTexture.width : Screen.width) * m_Rect.width)); } }
