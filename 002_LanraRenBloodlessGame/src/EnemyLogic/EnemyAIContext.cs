@@ -97,7 +97,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
                             // we want an override
                             if (user.CurrentStance.asset.movementStyleOverrides.ContainsKey(result.id))
                             {
-                                return user.CurrentStance.asset.movementStyleOverrides[result.id];
+                                moveStyleCache = user.CurrentStance.asset.movementStyleOverrides[result.id];
                             }
                         }
                     }
@@ -130,7 +130,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
                             // we want an override
                             if (user.CurrentStance.asset.actionStyleOverrides.ContainsKey(result.id))
                             {
-                                return user.CurrentStance.asset.actionStyleOverrides[result.id];
+                                actionStyleCache = user.CurrentStance.asset.actionStyleOverrides[result.id];
                             }
                         }
                     }
