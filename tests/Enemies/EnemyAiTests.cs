@@ -14,6 +14,7 @@ namespace LanraRen.Tests.Enemies
         {
             var graph = ScriptableObject.CreateInstance<EnemyAttackGraph>();
             graph.name = "Swipe";
+            graph.start.range = 2;
             var hit = graph.AddNode<HitActionNodeBase>();
             graph.start.GetOutputPort("first").Connect(hit.GetInputPort("previous"));
             var step = graph.AddNode<EmptyHitStepNode>();

@@ -69,6 +69,9 @@ namespace LanraRen.Tests.Enemies
             var config = ScriptableObject.CreateInstance<EnemyConfig>();
             config.stance = stances[0];
             config.extraStances = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(stances, 1));
+            config.shoveAttackGraph = ScriptableObject.CreateInstance<EnemyAttackGraph>();
+            config.shoveAttackGraph.start.GetOutputPort("first").Connect(config.shoveAttackGraph.AddNode<LegacyHitNode>().GetInputPort("previous"));
+            Loaded(config.shoveAttackGraph);
             return config;
         }
 

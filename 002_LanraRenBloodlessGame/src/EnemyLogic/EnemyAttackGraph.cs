@@ -56,7 +56,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
             var firsHit = start.GetOutputPort("first");
             return new NPBehave.Root(user.Blackboard,
                 new NPBehave.Sequence(
-                    EnemyAttackGraphUtils.BuildBTLayer(user, firsHit),
+                    EnemyAttackGraphUtils.BuildBTLayer(user, firsHit, isFirst: true),
                     new FinishAction(user)
                 ));
         }
