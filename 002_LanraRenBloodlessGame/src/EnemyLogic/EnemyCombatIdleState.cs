@@ -121,9 +121,6 @@ namespace LanraRen.BloodlessGame.EnemyLogic
                 Context.ActionQueueActor.SetActionQueue(actionQueue);
             }
 
-            // Set even when no action is found; End reads it to decide whether to keep the turn
-            // request.
-            isPlanned = true;
             if (IsInPlanRange && stance.CanAct)
             {
                 if (stance.WaitsForTurn)
@@ -149,6 +146,10 @@ namespace LanraRen.BloodlessGame.EnemyLogic
                     action = stance.GetPlannedAction();
                 }
             }
+
+            // Set only when a planned action is found; End reads it to decide whether to keep the
+            // turn request.
+            isPlanned = action != null;
         }
 
         private bool IsInPlanRange => Context.Target != null &&
