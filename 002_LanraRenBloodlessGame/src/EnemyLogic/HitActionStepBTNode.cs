@@ -114,6 +114,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
         /// </summary>
         private void Initialize()
         {
+            frozen = false;
             RootNode.Clock.AddUpdateObserver(Update);
             timer = Timer.CreateAndStart(false);
             InitializeTargets();
@@ -143,7 +144,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic
 
             TargetPosition = Blackboard.Get<Vector3>("attack-pos");
             if (TargetPosition == Vector3.zero)
-                TargetPosition = User.LastValidTarget.transform.position;
+                TargetPosition = CalculateInstantTargets().targetPos;
         }
 
         public void ClearDirection()
