@@ -73,6 +73,11 @@ namespace LanraRen.BloodlessGame.Floor
       if (allTypes.Contains(arg1) && !allTypes.Contains(arg2))
       {
         timer.ClearAndStop();
+        // The starting state may have turned the toggle on without the timer.
+        if (!timeChecker.Value)
+        {
+          SetToggle(false);
+        }
       }
     }
   }
