@@ -43,7 +43,7 @@ public static class FloorUtils {
   public static (bool found, bool hasDeepWater) TryFindWater(Rect rect, bool flip=false) {
     // When flipped, the box is moved left by its width so it extends the other way from the same
     // origin.
-    if (flip) rect.position -= rect.size.WithX(0);
+    if (flip) rect.x -= rect.width;
     var filter = default(ContactFilter2D);
     var results = new List<Collider2D>();
     filter.useTriggers = true;
