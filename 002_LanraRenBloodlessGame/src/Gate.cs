@@ -170,12 +170,14 @@ namespace LanraRen.BloodlessGame
 
     public void ForceOpen()
     {
-      Open();
+      if (!state.isOpen)
+        Open();
     }
 
     public void ForceClose()
     {
-      Close();
+      if (state.isOpen)
+        Close();
     }
 
     protected override void OnInspect(Action finished)
