@@ -17,10 +17,10 @@ namespace LanraRen.BloodlessGame.Input
         public GenericDictionary<ControlSchemeId, string> textTable; 
         
         /// <summary>
-        /// A serialized field left unassigned may not compare as null with ??, so an empty override
-        /// could be used in place of the own component.
+        /// A serialized field left unassigned may not compare as null with ??, so the override
+        /// is tested with Unity's null comparison before falling back to the own component.
         /// </summary>
-        TextMeshProUGUI target => targetOverride ?? myComponent;
+        TextMeshProUGUI target => targetOverride != null ? targetOverride : myComponent;
 
         TextMeshProUGUI myComponent;
         BloodlessInputManager inputManager;
