@@ -90,9 +90,9 @@ namespace LanraRen.BloodlessGame.Input
             
             // Batches the value changes so dependent strings update once when the scope ends.
             using var updatedScope = PersistentVariablesSource.UpdateScope();
-            foreach (var key in map.Keys)
+            foreach (var key in variableDict.Keys)
             {
-                // Each key in a scheme map must also be in defaultMap, or the index throws; if the
+                // Only keys from defaultMap are filled in; if the
                 // scheme map lacks a key, defaultMap's text is used in its place.
                 variableDict[key].Value = map.Get(key, defaultMap.Get(key));
             }
