@@ -153,9 +153,10 @@ namespace LanraRen.BloodlessGame.PlayerItems
         
         private void OnSceneStarted(MonoScene scene)
         {
-            // This player is passed on unchecked, so effects get null when the scene has no
-            // PlayerCharacter.
+            // Scenes without a PlayerCharacter have nothing to refresh.
             var player = scene.GetSceneComponent<PlayerCharacter>();
+            if (player == null)
+                return;
             
             foreach (var (effect, count) in effects)
             {
@@ -364,8 +365,9 @@ namespace LanraRen.BloodlessGame.PlayerItems
     }
 
     /// <summary>
-    /// Applies its result effects when activeTrigger fires. They are removed only after every
-    /// cancelSequenceTriggers id has fired in order and then cancelTrigger fires.
+    /// Applies its result effects when activeTrigger fires. They are removed after every
+    /// cancelSequenceTriggers id has fired in order and then cancelTrigger fires, or when the
+    /// effect is removed from the player.
     /// </summary>
     public class TriggerBasedEffect : EffectNode
     {
@@ -422,8 +424,9 @@ namespace LanraRen.BloodlessGame.PlayerItems
 
         public override void RemoveFromPlayer(PlayerCharacter player)
         {
-            // Active results are removed first, but only if the cancel sequence is complete;
-            // otherwise they are left in place.
+            // Active results are removed first, whether or not the cancel sequence is complete.
+            if (isActive)
+                sequenceIndex = cancelSequenceTriggers.Length;
             OnDeactivateTrigger();
             
             player.body.idTrigger.Remove(activeTrigger, OnActivateTrigger);
