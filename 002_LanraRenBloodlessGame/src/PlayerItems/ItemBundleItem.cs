@@ -25,6 +25,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
         }
 
 
+        [System.Serializable]
         public class Entry
         {
             public InventoryItemBase item;
