@@ -37,9 +37,9 @@ namespace LanraRen.BloodlessGame.PlayerItems
 
         private void OnItemChange(InventoryEventArgs args)
         {
-            // Direct cast: any item in this inventory that is not a KeyItem throws here.
-            KeyItem key = (KeyItem)args.item;
-            if (!key.ShowInIndicator)
+            // Items in this inventory that are not KeyItems are ignored.
+            KeyItem key = args.item as KeyItem;
+            if (key == null || !key.ShowInIndicator)
             {
                 return;
             }
