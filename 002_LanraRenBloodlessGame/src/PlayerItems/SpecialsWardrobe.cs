@@ -210,8 +210,8 @@ namespace LanraRen.BloodlessGame.PlayerItems
                 .ToList();
             if (equipedSpecials.Any())
             {
-                // selectedIndex is used unclamped, so a saved index at or past the loaded count
-                // throws.
+                // selectedIndex is clamped to the loaded count before use.
+                selectedIndex = Mathf.Clamp(selectedIndex, 0, equipedSpecials.Count - 1);
                 selection = new TrackedVariable<SpecialAttackItem>(equipedSpecials[selectedIndex], OnSelectionChanged);
                 setup.selectedSpecialVar.Value = SelectedSpecial?.action;
             }
