@@ -208,7 +208,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
             {
                 // Debug slots fill only the first slots, in order; any starting slot past the end
                 // of debugSlots starts empty.
-                var debugValues = setup.debugSlots.Length > i ? setup.debugSlots[i] : null;
+                var debugValues = setup.debugSetupEnabled && setup.debugSlots.Length > i ? setup.debugSlots[i] : null;
 
                 slots.Add(new(this)
                 {
@@ -219,9 +219,11 @@ namespace LanraRen.BloodlessGame.PlayerItems
                 });
             }
 
-            // Debug herbs are picked up every time the slots are set up, Reset included.
-            foreach (var toRefil in setup.debugHerbs)
-                BloodlessUtils.Pickup(toRefil.type.herbItem, toRefil.amount);
+            // With the debug setup enabled, debug herbs are picked up every time the slots are set
+            // up, Reset included.
+            if (setup.debugSetupEnabled)
+                foreach (var toRefil in setup.debugHerbs)
+                    BloodlessUtils.Pickup(toRefil.type.herbItem, toRefil.amount);
             
             // The unlocked-slot count is written to the shared variable after each change to the
             // slot list.
@@ -373,6 +375,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
         private void RemoveSlot(int slotIndex)
         {
             slots.RemoveAt(slotIndex);
+            setup.unlockedSlotsVar.Value = slots.Count;
             // The selection moves to the slot before the removed one, and zero is the lowest it
             // goes.
             activeSlotIndex = Mathf.Max(0, slotIndex - 1);
@@ -425,6 +428,9 @@ namespace LanraRen.BloodlessGame.PlayerItems
             // capacity.
             while (slots.Count < saveData.slots.Length)
                 CreateSlot(1);
+            while (slots.Count > saveData.slots.Length)
+                slots.RemoveAt(slots.Count - 1);
+            setup.unlockedSlotsVar.Value = slots.Count;
             
             for (int i = 0; i < saveData.slots.Length; i++)
                 slots[i].LoadSaveData(saveData.slots[i], itemRefs);
