@@ -15,6 +15,8 @@ namespace LanraRen.BloodlessGame.PlayerItems
 
         [System.NonSerialized] private bool trackedValue;
 
+        [System.NonSerialized] private bool resultsApplied;
+
         [Output]
         public EffectAsset.GraphConnection.Effect result;
 
@@ -56,8 +58,11 @@ namespace LanraRen.BloodlessGame.PlayerItems
                 return;
             }
 
-            this.player = null;
             BlackboardManager.Instance.RemoveListener(trackedVariable, OnVariableChanged);
+            // Results applied by a rise of the flag are taken off, as no later drop can reach them.
+            if (resultsApplied)
+                OnVariableFalse();
+            this.player = null;
         }
 
         private void OnVariableChanged(object obj)
@@ -78,6 +83,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
 
         private void OnVariableTrue()
         {
+            resultsApplied = true;
             foreach (EffectNode outEffect in this.GetOutputsEnumerable<EffectNode>(nameof(result)))
             {
                 // World is applied before the player here. OnVariableFalse undoes it in reverse
@@ -89,6 +95,7 @@ namespace LanraRen.BloodlessGame.PlayerItems
         
         private void OnVariableFalse()
         {
+            resultsApplied = false;
             foreach (EffectNode outEffect in this.GetOutputsEnumerable<EffectNode>(nameof(result)))
             {
                 // Reverse of OnVariableTrue: the player is removed first, then the world.
