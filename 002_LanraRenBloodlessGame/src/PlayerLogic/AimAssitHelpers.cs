@@ -35,8 +35,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 
 		/// <summary>
 		/// Picks the nearest enemy in touch within the configured angle and distance of the input;
-		/// with none, it falls back to the raw stick input, not to the given input, so the
-		/// facing-direction case returns zero.
+		/// with none, it falls back to the given input.
 		/// </summary>
 		private static Vector2 TryToAimFor(ActionContext c, Vector2 input)
 		{
@@ -47,7 +46,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
 				return c.VectorTo(closestTarget).normalized;
 			}
 
-			return c.directionInput;	
+			return input;	
 		}
 
 		private static bool CheckIfValid(this ActionContext c, Enemy e, Vector2 input)
