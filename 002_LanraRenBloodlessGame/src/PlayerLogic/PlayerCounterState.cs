@@ -212,9 +212,9 @@ namespace LanraRen.BloodlessGame.PlayerLogic
             if (!counter.isLoosePart || Context.DashDirection.magnitude == 0) {
                 lookDirection = ((counter.overrideOwnerPivotForAnimation ? counter.transform.position : firstCounter.counteredUnit.Transform.position) - Body.transform.position).normalized;
             }
-            // Vector2.Angle returns at most 180, so this is true unless the two vectors point
-            // exactly opposite.
-            var flipped = (Vector2.Angle(lookDirection, Body.LookVector) < 180);
+            // True when the new look direction points away from the old one (negative dot
+            // product).
+            var flipped = (Vector2.Dot(lookDirection, Body.LookVector) < 0f);
             Body.LookVector = lookDirection;
             Body.UpdateBodyFlip();
             Body.baseRotationPivot.rotationTarget = 0f;
