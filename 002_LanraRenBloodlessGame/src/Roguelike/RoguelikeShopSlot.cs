@@ -42,6 +42,7 @@ namespace LanraRen.BloodlessGame.Roguelike
             public abstract InventoryItemBase GetItem();
         }
 
+        [Serializable]
         private class SingleItem : ItemSource
         {
             public InventoryItemBase item;
@@ -52,6 +53,7 @@ namespace LanraRen.BloodlessGame.Roguelike
             }
         }
 
+        [Serializable]
         private class ItemPool : ItemSource
         {
             public ItemPoolAsset pool;
