@@ -74,7 +74,7 @@ namespace LanraRen.BloodlessGame
       Debug.Log($"Corruption set to {result}, activation index will be {result - 1}");
       activation.SetActiveIndex(result - 1, animate);
       // Sets the FMOD parameter named by fmodParam to this entry's musicLayers value.
-      RuntimeManager.StudioSystem.setParameterByName(fmodParam, entries[result].musicLayers);
+      RuntimeManager.StudioSystem.setParameterByName(fmodParam, entries[Mathf.Clamp(result - 1, 0, entries.Count - 1)].musicLayers);
     }
 
     /// <summary>
