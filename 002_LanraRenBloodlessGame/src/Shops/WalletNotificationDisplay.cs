@@ -58,6 +58,10 @@ namespace LanraRen.BloodlessGame.Shops
             {
             }
 
+            public virtual void OnOwnerDestroyed()
+            {
+            }
+
             public virtual void SetForceShow(bool show)
             {
                 if (show)
@@ -123,6 +127,8 @@ namespace LanraRen.BloodlessGame.Shops
                 // handler.
                 Context.wallet.BalanceChanged -= Refresh;
             }
+
+            public override void OnOwnerDestroyed() => Context.wallet.BalanceChanged -= Refresh;
 
             private void Refresh()
             {
@@ -236,7 +242,10 @@ namespace LanraRen.BloodlessGame.Shops
         {
             // Null when Start never ran, so there is nothing to unsubscribe.
             if (wallet != null)
+            {
                 wallet.GainedBalance -= OnBalanceGained;
+                stateMachine.CurrentState?.OnOwnerDestroyed();
+            }
         }
 
         private void Update() => stateMachine.CurrentState.Update();
