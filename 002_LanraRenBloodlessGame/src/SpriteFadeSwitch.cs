@@ -6,7 +6,7 @@ namespace LanraRen.BloodlessGame
 {
 	public class SpriteFadeSwitch : MonoIndexedSwitch<SpriteFadeSwitch.Entry>
 	{
-		[SerializeField]
+		[System.Serializable]
 		public class Entry
 		{
 			public SpriteRenderer[] sprites;
