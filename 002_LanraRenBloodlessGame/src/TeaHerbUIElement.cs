@@ -41,10 +41,17 @@ namespace LanraRen.BloodlessGame {
             icon.sprite = teaType.herbItem.sprite;
             button.onClick.AddListener(OnClick);
             //Update text when selected locale changes
-            LocalizationSettings.SelectedLocaleChanged += _ => Refresh();
+            LocalizationSettings.SelectedLocaleChanged -= OnLocaleChanged;
+            LocalizationSettings.SelectedLocaleChanged += OnLocaleChanged;
 
             //Prepare initial text
             Refresh();
+        }
+
+        private void OnLocaleChanged(Locale _) => Refresh();
+
+        private void OnDestroy() {
+            LocalizationSettings.SelectedLocaleChanged -= OnLocaleChanged;
         }
 
         private void Refresh() {
