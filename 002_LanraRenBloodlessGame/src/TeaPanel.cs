@@ -108,6 +108,9 @@ namespace LanraRen.BloodlessGame {
                 return;
             }
             teaChangeInput.action.performed -= OnOptionInput;
+            if (slotEls.Count > 0) {
+                slotEls[selectedSlotIndex].Slot.TypeChanged -= RefreshLabel;
+            }
         }
 
         public void SetSlot(int value) {
