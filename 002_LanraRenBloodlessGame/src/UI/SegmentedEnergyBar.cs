@@ -39,6 +39,14 @@ namespace LanraRen.BloodlessGame.UI
 
         private void ClearChildren()
         {
+            if (elementsParent == null)
+            {
+                foreach (SegmentedEnergyBarElement e in elements)
+                {
+                    if (e != null) Destroy(e.gameObject);
+                }
+            }
+
             elements.Clear();
 
             if (elementsParent != null)
