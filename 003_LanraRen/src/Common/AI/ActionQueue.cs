@@ -149,7 +149,7 @@ namespace LanraRen.Common.AI
 
             if (noFreeSlot)
             {
-                entries.OrderBy(e=>setup.GetScore(e.context));
+                entries = entries.OrderByDescending(e=>setup.GetScore(e.context)).ToList();
             }
 
             dirty = true;
