@@ -32,9 +32,8 @@ namespace LanraRen.Common.Dialogue
 
         private void OnStepRefresh(int previous, int nextStepIndex)
         {
-	        // Every earlier step's cleanup runs again on each advance, so continue actions can
-	        // fire more than once.
-	        for (int i = 0; i < nextStepIndex; i++)
+	        // Cleanup runs once for each step passed since the previous index.
+	        for (int i = Mathf.Max(previous, 0); i < nextStepIndex; i++)
 		        steps[i].FireCleanup();
 
 	        if (nextStepIndex < steps.Length)
