@@ -127,7 +127,7 @@ namespace LanraRen.Common.Effects
 		private void LateUpdate()
 		{
 			// Off-screen renderers skip the per-frame property block and vertex updates.
-			if (this.gameObject.isStatic || !_EditorSpriteRendererCache.isVisible)
+			if (sr == null || this.gameObject.isStatic || !_EditorSpriteRendererCache.isVisible)
 				return;
 
 			if (useMaterialPropertyBlock)
