@@ -19,6 +19,7 @@ namespace LanraRen.Common.Interactables
 			get
 			{
 				CleanupDestroyedObjects();
+				globalTargets.RemoveWhere(e => e is UnityEngine.Object u && u == null);
 				// Destroyed or disabled entries are pruned first; an ignore hides a target whether
 				// it came from the trigger or was added as a global target.
 				return inTouch.Union(globalTargets)
@@ -113,6 +114,7 @@ namespace LanraRen.Common.Interactables
 
 		private HashSet<T> inTouch = new HashSet<T>();
 		private HashSet<T> globalTargets = new HashSet<T>();
+		private Dictionary<T, int> colliderCounts = new Dictionary<T, int>();
 		/// <summary>
 		/// Ignore count per target; a key present means the target is hidden.
 		/// </summary>
@@ -152,10 +154,11 @@ namespace LanraRen.Common.Interactables
 			T component = other.GetComponentOrOwner<T>();
 			if (IsValid(component))
 			{
-				inTouch.Add(component);
+				colliderCounts.TryGetValue(component, out int count);
+				colliderCounts[component] = count + 1;
 				// A physical enter is reported only if no global target or ignore already covers
 				// that object.
-				if (!globalTargets.Contains(component) && !globalIgnores.ContainsKey(component))
+				if (inTouch.Add(component) && !globalTargets.Contains(component) && !globalIgnores.ContainsKey(component))
 				{
 					OnAdded(component);
 				}
@@ -167,6 +170,13 @@ namespace LanraRen.Common.Interactables
 			T component = other.GetComponentOrOwner<T>();
 			if (IsValid(component))
 			{
+				colliderCounts.TryGetValue(component, out int count);
+				if (count > 1)
+				{
+					colliderCounts[component] = count - 1;
+					return;
+				}
+				colliderCounts.Remove(component);
 				inTouch.Remove(component);
 				if (!globalTargets.Contains(component) && !globalIgnores.ContainsKey(component))
 				{
