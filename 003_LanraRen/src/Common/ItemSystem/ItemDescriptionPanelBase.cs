@@ -25,8 +25,8 @@ namespace LanraRen.Common.ItemSystem
         {
             // Needs a seller UI among its parents; it is also reachable through Initialize when
             // there is none.
-            owner = GetComponentInParent<ISellerUIBase<TEl, TEntry>>();
-            Initialize(owner);
+            var parentOwner = GetComponentInParent<ISellerUIBase<TEl, TEntry>>();
+            if (parentOwner != null) Initialize(parentOwner);
         }
         
         public void Initialize(ISellerUIBase<TEl, TEntry> owner)
