@@ -109,7 +109,7 @@ namespace LanraRen.Tests.Common
             var entry = new ShopEntry { item = charm, currencyOverride = coin, startingPrice = 10, priceChangeTable = new[] { 15, 25 }, stock = 3, itemRequirements = key };
             var shop = Shop(set, wallets, entry);
 
-            Assert.False(shop.IsPurchaseLocked(entry));
+            Assert.True(shop.IsPurchaseLocked(entry));
             Assert.Equal(10, entry.GetPrice());
             shop.PerformPurchase(entry, 1);
             Assert.Equal(15, entry.GetPrice());
@@ -120,7 +120,7 @@ namespace LanraRen.Tests.Common
             Assert.Equal((true, 100 - 10 - 15 - 25), (shop.IsSoldOut(entry), wallets[coin].Balance));
 
             set.GetInventory("keys").Add(key, 1);
-            Assert.True(shop.IsPurchaseLocked(entry));
+            Assert.False(shop.IsPurchaseLocked(entry));
         }
 
         [Fact]

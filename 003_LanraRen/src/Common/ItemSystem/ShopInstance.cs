@@ -68,8 +68,8 @@ namespace LanraRen.Common.ItemSystem
                 req = InventorySet.GetInventoryFor(entry.itemRequirements);
             }
 
-            // Locked when the required item is present in inventory.
-            return entry.itemRequirements != null && req.HasItem(entry.itemRequirements);
+            // Locked when the required item is missing from inventory.
+            return entry.itemRequirements != null && !req.HasItem(entry.itemRequirements);
         }
 
         public bool IsPurchaseHidden(ShopEntry entry)
