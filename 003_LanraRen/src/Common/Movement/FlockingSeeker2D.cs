@@ -659,6 +659,7 @@ namespace LanraRen.Common.Movement {
 			Timer cornersCheckCooldown;
 			bool foundCorners;
 			Vector2 velocity;
+			Vector2 flockPush;
 			public override Vector2 Velocity => controlledByAgent ? base.Velocity : velocity;
 
 			bool controlledByAgent;
@@ -704,12 +705,14 @@ namespace LanraRen.Common.Movement {
 					Context._navMeshAgent.isStopped = true;
 					Context._navMeshAgent.ResetPath();
 
-					velocity = Vector2.zero;
+					velocity = flockPush;
 					foreach (var d in dashes) {
 						velocity += d.UpdateVelocity();
 					}
 
-					velocity += GetPullAway();
+					if (Time.deltaTime > 0) {
+						velocity += GetPullAway() / Time.deltaTime;
+					}
 
 					Context._navMeshAgent.Move(velocity * Time.deltaTime);
 				}
@@ -754,6 +757,7 @@ namespace LanraRen.Common.Movement {
 			}
 
 			void PushFromFlock() {
+				flockPush = Vector2.zero;
 				foreach (var hit in Context.pushArea.InTouch) {
 					var diff = (Vector2)(Context.transform.position - hit.transform.position);
 
@@ -767,9 +771,10 @@ namespace LanraRen.Common.Movement {
 						diff = Vector2.left;
 					}
 
-					// This state pushes through the agent's velocity, whereas the flocking state
-					// adds to manualMove.
+					// In agent mode the push goes through the agent's velocity; in manual mode through
+					// flockPush.
 					Context._navMeshAgent.velocity += diff * asset.pushForce * Time.deltaTime;
+					flockPush += diff * asset.pushForce;
 				}
 			}
 
