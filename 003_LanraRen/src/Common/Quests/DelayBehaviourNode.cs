@@ -27,6 +27,7 @@ public class DelayBehaviourNode : QuestStepBehaviourNode<DelayBehaviourNode,  De
     public class Instance : QuestStepBehaviourInstance<DelayBehaviourNode, Instance> {
         private QuestStepBehaviourInstance targetInstance;
         private bool delayOver = false;
+        private bool stepCompleted = false;
         public Instance(QuestStepInstance step, DelayBehaviourNode node) : base(step, node) {
             // An unconnected "target" output fails here when the step begins.
             var target = node.GetOutput<QuestStepBehaviourNode>("target");
@@ -34,6 +35,7 @@ public class DelayBehaviourNode : QuestStepBehaviourNode<DelayBehaviourNode,  De
         }
 
         public override void OnStepBegin() {
+            stepCompleted = false;
             switch (node.mode) {
                 case Mode.Time:
                     Wait.ForSecondsThenDo(node.time, OnDelayOver);
@@ -45,6 +47,9 @@ public class DelayBehaviourNode : QuestStepBehaviourNode<DelayBehaviourNode,  De
         }
 
         void OnDelayOver() {
+            if (stepCompleted) {
+                return;
+            }
             this.delayOver = true;
             targetInstance.OnStepBegin();
         }
@@ -56,6 +61,7 @@ public class DelayBehaviourNode : QuestStepBehaviourNode<DelayBehaviourNode,  De
         }
 
         public override void OnStepComplete() {
+            stepCompleted = true;
             targetInstance.OnStepComplete();
         }
     }
