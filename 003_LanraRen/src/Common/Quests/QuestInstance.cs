@@ -98,7 +98,7 @@ public class QuestInstance {
         if (!IsRunning)
             return;
 
-        CurrentStep.ForceFinish();
+        CurrentStep?.ForceFinish();
 
         stepIndex = -1;
         Refreshed?.Invoke();
