@@ -19,6 +19,7 @@ public class PaletteTransitioner {
     PalettePreset activePalette;
     PaletteColorSet previousFrozen;
     float tValue;
+    Tween transitionTween;
 
     public PaletteTransitioner (Setup setup, PalettePreset startingPalette) {
         this.setup = setup;
@@ -63,10 +64,11 @@ public class PaletteTransitioner {
         FreezeOldColors();
 
         FlipIndex();
+        transitionTween?.Kill();
         tValue = 0;
         activePalette = newPalette;
 
-        var tween = DOTransition(1, duration);
+        var tween = transitionTween = DOTransition(1, duration);
 
         if (completeInstantly) {
             // Jumps the tween to its end so the new palette shows at once.
