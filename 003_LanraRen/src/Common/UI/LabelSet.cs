@@ -64,7 +64,7 @@ namespace LanraRen.Common.UI
         private object TryGetDataFromFinders(string id, IDisplayableItem item)
         {
             object data = null;
-            foreach (ItemDataFinderBase dataFinder in dataFinders)
+            foreach (ItemDataFinderBase dataFinder in dataFinders ?? System.Array.Empty<ItemDataFinderBase>())
             {
                 data = dataFinder.TryGetData(item, id);
                 if (data != null)
