@@ -31,7 +31,7 @@ namespace LanraRen.Common.UI
                 string desc = GetEntry(LocalizationId + descSuffix);
                 if (desc == null)
                 {
-                    Debug.LogWarning($"Description Entry {entryKey} missing from table {table.name}, use default text", table);
+                    Debug.LogWarning($"Description Entry {entryKey} missing from table {(table ? table.name : itemTable)}, use default text", table);
                 }
                 return desc == null ? OriginalItem.Description : desc.Split("--");
             }
