@@ -39,6 +39,7 @@ namespace LanraRen.Common.UI
         {
             foreach (Transform child in transform)
                 Destroy(child.gameObject);
+            elements.Clear();
         }
 
         public void SetValue(int value, int projection)
