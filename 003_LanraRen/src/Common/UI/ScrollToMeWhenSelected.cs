@@ -54,8 +54,8 @@ namespace LanraRen.Common.UI
 
         private void ScrollToMe()
         {
-            // Equals is used instead of the overloaded == here.
-            if (!Equals(centerer, null))
+            // The overloaded == is used so destroyed or missing components count as null.
+            if (centerer != null)
             {
                 centerer.CenterOnItem(rectTransform);
                 return;
@@ -88,7 +88,7 @@ namespace LanraRen.Common.UI
             // on that axis. The other coordinate is pinned to the view center so each axis is
             // tested on its own.
             if (scrollRect.horizontal && !(viewRect.Contains(itemUp.WithY(viewRect.center.y)) && viewRect.Contains(itemDown.WithY(viewRect.center.y))))
-                contentPosition.x = itemCenterPosition.x < 0 ? offsetXEnd.x : offsetX.x;
+                contentPosition.x = itemCenterPosition.x < viewRect.center.x ? contentPosition.x + viewRect.xMin - itemDown.x : contentPosition.x + viewRect.xMax - itemUp.x;
             if (scrollRect.vertical && !(viewRect.Contains(itemUp.WithX(viewRect.center.x)) && viewRect.Contains(itemDown.WithX(viewRect.center.x))))
                 contentPosition.y = itemCenterPosition.y < 0 ? offsetXEnd.y : offsetX.y;
             content.anchoredPosition = contentPosition;
