@@ -71,6 +71,10 @@ namespace LanraRen.Common.UI
                 // by the source.
                 targetPropagator.findChildren = true;
                 targetPropagator.mode = Mode.Manual;
+                var created = targetPropagator;
+                created.autoTargets = created.GetComponentsInChildren<SelectionEffect>()
+                    .Where(e => e != created && e.mode == Mode.Manual)
+                    .Except(created.manualTargets).ToArray();
             }
 
             return targetPropagator;
