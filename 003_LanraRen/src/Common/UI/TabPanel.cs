@@ -107,7 +107,7 @@ namespace LanraRen.Common.UI
 			SpawnTabEls();
 			UpdateTabSwitchIndicators();
 			// Must follow filtering so the index points into the filtered array; with no flag
-			// raised the previous activeTabIndex stays.
+			// raised the previous activeTabIndex stays while it is still in range.
 			CalculateStartingTab();
 			RefreshContent();
 			SetupInput();
@@ -133,10 +133,12 @@ namespace LanraRen.Common.UI
 			if (inputPrev != null)
 			{
 				inputPrev.action.Enable();
+				inputPrev.action.performed -= OnMenuInput;
 				inputPrev.action.performed += OnMenuInput;
 			}
 			if (inputNext != null)
 			{
+				inputNext.action.performed -= OnMenuInput;
 				inputNext.action.performed += OnMenuInput;
 				inputNext.action.Enable();
 			}
@@ -144,6 +146,8 @@ namespace LanraRen.Common.UI
 
 		private void CalculateStartingTab()
 		{
+			if (activeTabIndex >= tabs.Length)
+				activeTabIndex = 0;
 			for (int i = 0; i < tabs.Length; i++)
 			{
 				var tab = tabs[i];
@@ -179,6 +183,9 @@ namespace LanraRen.Common.UI
 
 		private void SpawnTabEls()
 		{
+			if (tabEls != null)
+				foreach (var oldTabEl in tabEls)
+					Destroy(oldTabEl.gameObject);
 			tabEls = new List<TabElement>();
 			// Tab elements are inserted after the first tabElsSkip children of the root, so fixed
 			// siblings keep their place.
@@ -206,7 +213,7 @@ namespace LanraRen.Common.UI
 		private void RefreshContent()
 		{
 			if (title != null && title.isActiveAndEnabled)
-				title.text = tabs[activeTabIndex].localizedTitle.GetLocalizedString();
+				title.text = useLocalizedTitles ? tabs[activeTabIndex].localizedTitle.GetLocalizedString() : tabs[activeTabIndex].title;
 
 			for (int i = 0; i < tabs.Length; i++)
 				tabs[i].content.gameObject.SetActive(activeTabIndex == i);
@@ -227,9 +234,9 @@ namespace LanraRen.Common.UI
 			if (tabs.Length <= 1)
 				return;
 
-			if (obj.action == inputPrev.action)
+			if (inputPrev != null && obj.action == inputPrev.action)
 				ChangeTabBy(-1);
-			else if (obj.action == inputNext.action)
+			else if (inputNext != null && obj.action == inputNext.action)
 				ChangeTabBy(1);
 		}
 	}
