@@ -42,9 +42,12 @@ namespace LanraRen.Common.Utils {
         public void OnStarted() {
             started = true;
             RefreshAvailable();
-            // Runs the queued callbacks even when disables are still held, in addition to those
-            // run on becoming available.
-            callbacks?.Invoke();
+            // Runs any queued callbacks only when available; while disables are held they stay
+            // queued until becoming available.
+            if (Available) {
+                callbacks?.Invoke();
+                callbacks = () => { };
+            }
         }
 
         public void AddDisable() {
