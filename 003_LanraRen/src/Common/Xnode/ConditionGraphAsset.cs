@@ -13,13 +13,15 @@ namespace LanraRen.Common.Xnode
         public bool Evaluate()
         {
             // Passes no context, so nodes that need one cannot resolve it from this call.
+            if (startNode == null)
+                startNode = nodes.OfType<ConditionGraphStartNode>().FirstOrDefault();
             return startNode.Evaluate(null);
         }
 
         private void OnEnable()
         {
             // Cached when the asset loads.
-            startNode = nodes.OfType<ConditionGraphStartNode>().First();
+            startNode = nodes.OfType<ConditionGraphStartNode>().FirstOrDefault();
         }
     }
 }
