@@ -55,7 +55,7 @@ namespace LanraRen.TimeManipulation
         {
             // Releases the pause this component holds so it is not left counted after the scene
             // unloads.
-            if (controller != null && controller.IsPaused)
+            if (controller != null && pauseUp)
             {
                 Unpause();
             }
