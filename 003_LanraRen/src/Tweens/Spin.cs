@@ -17,7 +17,7 @@ namespace LanraRen.Tweens
         {
             // The timer restarts on each enable, so the spin begins again from the rotation
             // captured there.
-            transform.localRotation = Quaternion.AngleAxis(360f * timer.ElapsedSeconds/period, Vector3.forward) * startRotation;
+            transform.localRotation = Quaternion.AngleAxis(360f * timer.ElapsedSeconds/period, axis) * startRotation;
         }
 
         private void OnEnable()
