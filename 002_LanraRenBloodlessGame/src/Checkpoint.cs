@@ -28,7 +28,7 @@ namespace LanraRen.BloodlessGame
     /// <summary>
     /// Falls back to the checkpoint's own position when no player spot is set.
     /// </summary>
-    public Vector3 PlayerSpot => (playerSpot ?? transform).position;
+    public Vector3 PlayerSpot => (playerSpot != null ? playerSpot : transform).position;
 
     public bool IsActiveCheckpoint => this == MonoSceneManager.Instance.CheckpointInstance;
 

@@ -22,7 +22,7 @@ namespace LanraRen.BloodlessGame.Encounters
 		{
 			// An assigned override wins; otherwise the nearest Encounter up the hierarchy is used,
 			// and one must exist.
-			encounter = encounterOverride ?? GetComponentInParent<Encounter>();
+			encounter = encounterOverride != null ? encounterOverride : GetComponentInParent<Encounter>();
 			encounter.WaveStarted += OnWaveStart;
 			encounter.WaveFinished += OnWaveEnd;
 		}

@@ -32,7 +32,7 @@ namespace LanraRen.BloodlessGame.UI
             // The max is truncated, so a max of 4.5 yields 4 segments.
             for (int i = 0; i < (int)energy.Max; i++)
             {
-                SegmentedEnergyBarElement e = Instantiate(elementPrefab, elementsParent ?? transform);
+                SegmentedEnergyBarElement e = Instantiate(elementPrefab, elementsParent != null ? elementsParent : transform);
                 elements.Add(e);
             }
         }
