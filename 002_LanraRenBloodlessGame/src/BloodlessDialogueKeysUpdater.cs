@@ -36,9 +36,9 @@ namespace LanraRen.BloodlessGame
 
 		private void OnKeyChangedEvent(InventoryEventArgs args)
 		{
-			// Assumes every item in the keys inventory is a KeyItem; any other item type makes
-			// this cast throw.
-			RefreshKeyVariable((KeyItem) args.item, args.finalBalance);
+			// Items in the keys inventory that are not KeyItems are ignored.
+			if (args.item is KeyItem key)
+				RefreshKeyVariable(key, args.finalBalance);
 		}
 
 		private void RefreshKeyVariable(KeyItem key, int count)
