@@ -97,6 +97,8 @@ namespace LanraRen.BloodlessGame.Content
                 yield break;
             }
 
+            if (gate.IsOpen) yield break;
+
             var finished = false;
             // The first argument is false in both gate commands; the command waits for the
             // completion callback.
@@ -120,6 +122,8 @@ namespace LanraRen.BloodlessGame.Content
                 Debug.LogError($"Dialogue Object '{target}' is not a gate");
                 yield break;
             }
+
+            if (!gate.IsOpen) yield break;
 
             var finished = false;
             gate.Close(false, () => finished = true);
