@@ -97,11 +97,13 @@ namespace LanraRen.BloodlessGame.Input
             
             // Placeholder strings carry localized text, so a locale switch has to rebuild them for
             // the active scheme.
-            LocalizationSettings.Instance.OnSelectedLocaleChanged += _ =>
-            {
-                config.controlSchemePlaceholderProvider?.RefreshStrings(ActiveControlScheme);
-            };
+            LocalizationSettings.Instance.OnSelectedLocaleChanged += OnLocaleChanged;
             RefreshInputStrings();
+        }
+
+        private void OnLocaleChanged(UnityEngine.Localization.Locale _)
+        {
+            config.controlSchemePlaceholderProvider?.RefreshStrings(ActiveControlScheme);
         }
 
         void OnInputUserChange(InputUser user, InputUserChange change, InputDevice device)
@@ -164,6 +166,7 @@ namespace LanraRen.BloodlessGame.Input
         {
             InputUser.onChange -= OnInputUserChange;
             InputSystem.onDeviceChange -= OnDeviceChange;
+            LocalizationSettings.Instance.OnSelectedLocaleChanged -= OnLocaleChanged;
             config.inputActionAsset.actionMaps[0].Disable();
 
             // Lowers the disconnect variable if it was raised, so it doesn't stay set past this
