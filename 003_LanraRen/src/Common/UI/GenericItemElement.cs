@@ -203,7 +203,7 @@ namespace LanraRen.Common.UI
         private object TryGetDataFromFinders(string id)
         {
             object data = null;
-            foreach (ItemDataFinderBase dataFinder in dataFinders)
+            foreach (ItemDataFinderBase dataFinder in dataFinders ?? System.Array.Empty<ItemDataFinderBase>())
             {
                 data = dataFinder.TryGetData(LocalizedItem, id);
                 if (data != null)
