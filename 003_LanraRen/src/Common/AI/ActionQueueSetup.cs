@@ -33,7 +33,9 @@ namespace LanraRen.Common.AI
 
         private void OnEnable()
         {
-            SetupNode = nodes.OfType<ActionQueueSetupNode>().First();
+            SetupNode = nodes.OfType<ActionQueueSetupNode>().FirstOrDefault();
+            if (SetupNode == null)
+                return;
             ContextGetterNode = SetupNode.GetOutput<ContextGetterNode>("contextGetter");
             ScoreNode = SetupNode.GetOutput<FloatNodeBase>("scoreFunction");
             BlockNode = SetupNode.GetOutput<BooleanNode>("blockCondition");
