@@ -62,13 +62,21 @@ namespace LanraRen.Tests.Common
         public void C8_VisitedStepTogglesItsObjectAfterTheChat()
         {
             var door = Hidden("Door");
+            var lamp = Hidden("Lamp");
             Graph(DialogueContinuityStartNode.Mode.OneByOne);
             Step("yuki_intro", door);
+            Step("yuki_outro", lamp);
             Director();
             Assert.False(door.activeSelf);
 
             Chat("yuki_intro");
             Assert.True(door.activeSelf);
+
+            // The next step's chat runs its own continue actions, not the earlier step's again.
+            door.SetActive(false);
+            Chat("yuki_outro");
+            Assert.True(lamp.activeSelf);
+            Assert.False(door.activeSelf);
         }
 
         [Fact]

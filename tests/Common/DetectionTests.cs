@@ -77,6 +77,12 @@ namespace LanraRen.Tests.Common
             var far = Inspectable("Far", 0.7f, new ManualCallbackTrigger(() => { }));
             Run(0.03f);
             Assert.Same(near, inspector.Target);
+            // A second collider of the same object leaving keeps it in touch through the first.
+            var second = near.gameObject.AddComponent<BoxCollider2D>();
+            Run(0.03f);
+            second.enabled = false;
+            Engine.Step();
+            Assert.Same(near, inspector.Target);
 
             inspector.AddGlobalIgnore(near);
             inspector.AddGlobalIgnore(near);

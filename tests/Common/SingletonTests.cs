@@ -35,6 +35,14 @@ namespace LanraRen.Tests.Common
             Assert.False(rebuilt.IsFrozen);
             Assert.Equal("[SINGLETONS - GAME]", rebuilt.transform.parent.name);
             Assert.Same(steam, SteamIntegrationManager.Instance);
+
+            // Asked for in the frame of a reset, before the old one is destroyed, a new one is built.
+            MonoSingleton.ResetsSession();
+            var fresh = TimeManipulationController.Instance;
+            Engine.Step();
+            Assert.True(rebuilt == null);
+            Assert.False(fresh == null);
+            Assert.Same(fresh, TimeManipulationController.Instance);
         }
 
         [Fact]

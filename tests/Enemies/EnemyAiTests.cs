@@ -64,6 +64,22 @@ namespace LanraRen.Tests.Enemies
         }
 
         [Fact]
+        public void AnOpeningHitFirstGetsInItsRange()
+        {
+            Rig.SceneRoot();
+            Rig.Player();
+            var enemy = Rig.Enemy(Rig.Config(StanceWith(Attack(0.5f), interval: 5)), new Vector3(1, 0, 0));
+            enemy.gameObject.SetActive(true);
+
+            Run(0.1f);
+            Assert.Equal("EnemyCombatActionState", enemy._currentStateDebug);
+            Assert.False(enemy.Impl.IsAnimationLocked);
+            Run(0.3f);
+            Assert.True(enemy.Impl.IsAnimationLocked);
+            Assert.Equal(2f, enemy.transform.position.x, 1);
+        }
+
+        [Fact]
         public void CloseRangeResponseBeatsThePlanThenCoolsDown_CounterMidAttackCancelsIt()
         {
             Rig.SceneRoot();

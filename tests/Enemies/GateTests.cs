@@ -93,6 +93,11 @@ namespace LanraRen.Tests.Enemies
             Engine.Step();
             Assert.True(again.IsOpen);
             Assert.Equal(-1f, again.left.transform.localPosition.x, 2);
+
+            // Forcing an open gate open leaves its doors where they are.
+            again.ForceOpen();
+            Run(1f);
+            Assert.Equal(-1f, again.left.transform.localPosition.x, 2);
         }
     }
 }

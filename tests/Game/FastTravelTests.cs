@@ -51,6 +51,10 @@ namespace LanraRen.Tests.Game
             Assert.Equal("Forest", SceneManager.GetActiveScene().name);
             Assert.Equal("fast_travel", MonoSceneManager.Instance.PortalEntrance);
             Assert.Equal(MonoSceneManager.SceneTransitionMode.Portal, MonoSceneManager.Instance.LatestSceneTransition);
+
+            // A save made before any station was stored loads with none unlocked.
+            State.MapProgress.LoadSaveData(new BloodlessMapProgress.SaveData());
+            Assert.False(FastTravel.HasTarget);
         }
     
         [Fact]

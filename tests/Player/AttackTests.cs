@@ -127,6 +127,8 @@ namespace LanraRen.Tests.Player
             Run(0.1f);
             var stats = player.body.stats;
             stats.AddModifier("KiAttackDamageModifier", "buff", StatModifier.Multiplicative(2));
+            // No finisher attack is running, so the finisher factor stays out of the spawn multiplier.
+            stats.AddModifier("KiAttackFinisherDamageModifier", "finisher", StatModifier.Multiplicative(5));
             var projectile = Object.Instantiate(Resources.Load<KiAttackHitbox>("Player/Projectiles/KiProjectile"));
             projectile.SetPlayer(player);
             Engine.Step();

@@ -82,6 +82,12 @@ namespace LanraRen.Tests.Player
             Assert.Equal(0, slot.Amount);
             Assert.Same(Resources.Load<TeaItem>("Items/Tea/EmptyTea"), slot.TeaType);
             Assert.False(player.impl.CanUseItem);
+
+            // A save with fewer slots than the wardrobe holds loads that many.
+            var save = wardrobe.GetSaveData();
+            wardrobe.UnlockSlot(1);
+            wardrobe.LoadSaveData(save, Resources.Load<TeaItemRefs>("Refs/TeaItems"));
+            Assert.Equal(save.slots.Length, wardrobe.UnlockedSlotsAmount);
         }
     }
 }
