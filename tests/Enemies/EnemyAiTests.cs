@@ -14,6 +14,7 @@ namespace LanraRen.Tests.Enemies
         {
             var graph = ScriptableObject.CreateInstance<EnemyAttackGraph>();
             graph.name = "Swipe";
+            graph.start.range = 2;
             var hit = graph.AddNode<HitActionNodeBase>();
             graph.start.GetOutputPort("first").Connect(hit.GetInputPort("previous"));
             var step = graph.AddNode<EmptyHitStepNode>();
@@ -60,6 +61,22 @@ namespace LanraRen.Tests.Enemies
             Assert.Equal(new[] { "EnemyCombatIdleState" }, States(enemy, 1f));
             Assert.Equal(1, enemy.Impl.CurrentStance.ActionId);
             Assert.False(enemy.Impl.IsAnimationLocked);
+        }
+
+        [Fact]
+        public void AnOpeningHitFirstGetsInItsRange()
+        {
+            Rig.SceneRoot();
+            Rig.Player();
+            var enemy = Rig.Enemy(Rig.Config(StanceWith(Attack(0.5f), interval: 5)), new Vector3(1, 0, 0));
+            enemy.gameObject.SetActive(true);
+
+            Run(0.1f);
+            Assert.Equal("EnemyCombatActionState", enemy._currentStateDebug);
+            Assert.False(enemy.Impl.IsAnimationLocked);
+            Run(0.3f);
+            Assert.True(enemy.Impl.IsAnimationLocked);
+            Assert.Equal(2f, enemy.transform.position.x, 1);
         }
 
         [Fact]

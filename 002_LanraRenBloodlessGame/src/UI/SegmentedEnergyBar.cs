@@ -32,13 +32,21 @@ namespace LanraRen.BloodlessGame.UI
             // The max is truncated, so a max of 4.5 yields 4 segments.
             for (int i = 0; i < (int)energy.Max; i++)
             {
-                SegmentedEnergyBarElement e = Instantiate(elementPrefab, elementsParent ?? transform);
+                SegmentedEnergyBarElement e = Instantiate(elementPrefab, elementsParent != null ? elementsParent : transform);
                 elements.Add(e);
             }
         }
 
         private void ClearChildren()
         {
+            if (elementsParent == null)
+            {
+                foreach (SegmentedEnergyBarElement e in elements)
+                {
+                    if (e != null) Destroy(e.gameObject);
+                }
+            }
+
             elements.Clear();
 
             if (elementsParent != null)
