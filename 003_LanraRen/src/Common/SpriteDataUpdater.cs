@@ -35,11 +35,11 @@ namespace LanraRen.Common
             var vertices = sprite.vertices;
             var n = vertices.Length;
 
-            var basePositions = (Vector2)pivot.position;
+            var pivotPosition = (Vector2)pivot.position;
             
             var output = new NativeArray<Vector2>(n, Allocator.TempJob);
             for (var i = 0; i < n; i++)
-                output[i] = basePositions - (Vector2)origin.TransformPoint(vertices[i]) + yOffset * Vector2.up;
+                output[i] = pivotPosition - (Vector2)origin.TransformPoint(vertices[i]) + yOffset * Vector2.up;
 
             // The offset is written into the tangent channel.
             sprite.SetVertexAttribute(VertexAttribute.Tangent, output);

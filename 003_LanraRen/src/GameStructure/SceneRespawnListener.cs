@@ -9,23 +9,23 @@ namespace LanraRen.GameStructure
     public class SceneRespawnListener : MonoBehaviour, ITriggerProvider
     {
         public UnityEvent WillRespawnEvent;
-        private MonoSceneManager gameStateManager;
+        private MonoSceneManager sceneManager;
 
         public UnityEvent Trigger => WillRespawnEvent;
 
         void Start()
         {
-            gameStateManager = MonoSingleton<MonoSceneManager>.Instance;
+            sceneManager = MonoSingleton<MonoSceneManager>.Instance;
             // The same Invoke delegate is removed in OnDestroy, so the manager, which persists
             // across scenes, does not keep calling a destroyed listener.
-            gameStateManager.WillRespawn += WillRespawnEvent.Invoke;
+            sceneManager.WillRespawn += WillRespawnEvent.Invoke;
         }
 
         private void OnDestroy()
         {
-            if (gameStateManager != null)
+            if (sceneManager != null)
             {
-                gameStateManager.WillRespawn -= WillRespawnEvent.Invoke;
+                sceneManager.WillRespawn -= WillRespawnEvent.Invoke;
             }
         }
     }

@@ -30,18 +30,18 @@ namespace LanraRen.Tweens
 
             // Rotations are built once in Start, so changing angle or direction later has no
             // effect until the component is recreated.
-            var a = Quaternion.AngleAxis(angle, direction);
-            var a1 = Quaternion.AngleAxis(-angle, direction);
+            var rotationPlus = Quaternion.AngleAxis(angle, direction);
+            var rotationMinus = Quaternion.AngleAxis(-angle, direction);
             
             // Each swing is four legs of a quarter period, e.g. period 1 gives four 0.25 s legs.
             float periodFraction = period*0.25f;
             for (int i = 0; i < periodRepeats; i++)
             {
                 var seq = DOTween.Sequence();
-                seq.Append(transform.DORotateQuaternion(a, periodFraction).SetEase(Ease.Linear));
-                seq.Append(transform.DORotateQuaternion(a1, periodFraction).SetEase(Ease.Linear));
-                seq.Append(transform.DORotateQuaternion(a1, periodFraction).SetEase(Ease.Linear));
-                seq.Append(transform.DORotateQuaternion(a, periodFraction).SetEase(Ease.Linear));
+                seq.Append(transform.DORotateQuaternion(rotationPlus, periodFraction).SetEase(Ease.Linear));
+                seq.Append(transform.DORotateQuaternion(rotationMinus, periodFraction).SetEase(Ease.Linear));
+                seq.Append(transform.DORotateQuaternion(rotationMinus, periodFraction).SetEase(Ease.Linear));
+                seq.Append(transform.DORotateQuaternion(rotationPlus, periodFraction).SetEase(Ease.Linear));
                 seq.SetEase(shakeEase);
                 
                 tween.Append(seq);

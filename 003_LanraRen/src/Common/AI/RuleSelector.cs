@@ -125,9 +125,9 @@ namespace LanraRen.Common.AI
         /// </summary>
         private void ApplyRuleChanges()
         {
-            foreach (var (result, newResult) in changes)
+            foreach (var (oldResult, newResult) in changes)
             {
-                result?.OnDeselected();
+                oldResult?.OnDeselected();
                 newResult?.OnSelected();
             }
         }

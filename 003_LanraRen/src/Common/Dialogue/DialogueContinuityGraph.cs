@@ -24,12 +24,12 @@ namespace LanraRen.Common.Dialogue {
         {
             // Start nodes are ordered by their vertical position in the graph editor, so moving a
             // node changes the order in which paths refresh.
-            return nodes.OfType<DialogueContinuityStartNode>().OrderBy(n => n.position.y).Select(n => (n, gr(n))).ToArray();
+            return nodes.OfType<DialogueContinuityStartNode>().OrderBy(n => n.position.y).Select(n => (n, GetStepPath(n))).ToArray();
         }
         /// <summary>
         /// Follows the step chain from the start node's firstNode output through each nextNode
         /// link.
         /// </summary>
-        internal static ContinuityStepNodeBase[] gr(DialogueContinuityStartNode node) => node.GetPath<ContinuityStepNodeBase>("nextNode", "firstNode");
+        internal static ContinuityStepNodeBase[] GetStepPath(DialogueContinuityStartNode node) => node.GetPath<ContinuityStepNodeBase>("nextNode", "firstNode");
     }
 }

@@ -185,8 +185,8 @@ namespace LanraRen.Common.Dialogue {
         protected override void Fire()
         {
             // The object must carry an IdTriggerContext on the same GameObject.
-            var character = MonoSingleton<DialogueManager>.Instance.GetDialogueObject(objectId);
-            var triggerContext = character.GetComponent<IdTriggers.IdTriggerContext>();
+            var dialogueObject = MonoSingleton<DialogueManager>.Instance.GetDialogueObject(objectId);
+            var triggerContext = dialogueObject.GetComponent<IdTriggers.IdTriggerContext>();
             triggerContext.FireTrigger(triggerId);
         }
     }

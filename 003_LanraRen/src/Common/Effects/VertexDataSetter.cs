@@ -37,7 +37,7 @@ namespace LanraRen.Common.Effects
 			if (sprite == null)
 				return;
 			
-			var defaultTan = new NativeArray<Vector2>(sprite.vertices.Length, Allocator.Temp);
+			var heights = new NativeArray<Vector2>(sprite.vertices.Length, Allocator.Temp);
 
 			// This is expensive. Cache this if you can.
 			var verts = sprite.vertices;
@@ -55,12 +55,12 @@ namespace LanraRen.Common.Effects
 				
 				// X is always 0; Y is the vertex height within the renderer's bounds, from 0 at
 				// the bottom to 1 at the top. Example: 0.5 above min with size 2 gives 0.25.
-				defaultTan[i] = new Vector2(0, boundsDist.y / boundsSize.y);
+				heights[i] = new Vector2(0, boundsDist.y / boundsSize.y);
 			}
 			
 			// This writes to the shared sprite asset, so every renderer that uses the sprite is
 			// affected.
-			sr.sprite.SetVertexAttribute(VertexAttribute.TexCoord3, defaultTan);
+			sr.sprite.SetVertexAttribute(VertexAttribute.TexCoord3, heights);
 		}
 	}
 }

@@ -39,18 +39,18 @@ namespace LanraRen.Common.Movement
         private float prevDirection;
         void UpdateDirection()
         {
-            var vel = _char.LookVector.x;
+            var lookX = _char.LookVector.x;
 
             // Flips only when the x sign reverses or motion starts from zero x. Example: prev 2,
             // now -1 gives -2 < 0, so it flips. Zero x keeps the current facing.
-            if (vel * prevDirection < 0 || (prevDirection == 0 && vel != 0))
+            if (lookX * prevDirection < 0 || (prevDirection == 0 && lookX != 0))
             {
                 flipVar.Value = _char.LookVector.x < 0;
 
             }
 
             // Stores the raw x, so a stop (0) leads to a fresh flip check on the next move.
-            prevDirection = vel;
+            prevDirection = lookX;
         }
 
         void OnFlip(bool old, bool flip)

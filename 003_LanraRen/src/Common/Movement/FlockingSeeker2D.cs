@@ -570,11 +570,11 @@ namespace LanraRen.Common.Movement {
                 oscilationTimer = Timer.CreateWithCountdown(Mathf.Lerp(asset.oscillationPauseMin, asset.oscillationPauseMax, UnityEngine.Random.value), false);
                 // The sway angle is within plus or minus the range around the sideways direction,
                 // and is flipped 180 degrees half the time.
-                float angleRange = UnityEngine.Random.Range(-asset.oscillationAngleRange, asset.oscillationAngleRange);
+                float angle = UnityEngine.Random.Range(-asset.oscillationAngleRange, asset.oscillationAngleRange);
                 if(UnityEngine.Random.value > 0.5) {
-                    angleRange += 180;
+                    angle += 180;
                 }
-                Quaternion rotation = Quaternion.AngleAxis(angleRange, Vector3.forward);
+                Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.forward);
                 oscillationDirection = rotation * Context.ToTarget.Rot90(true).normalized;
             }
 

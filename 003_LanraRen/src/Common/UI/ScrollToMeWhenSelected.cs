@@ -81,8 +81,8 @@ namespace LanraRen.Common.UI
             Vector2 viewCenterPosition = (Vector2) scrollRect.transform.InverseTransformPoint(content.position);
             var itemUp = itemCenterPosition + (size * 0.5f + ExtraPaddingUp);
             var itemDown = itemCenterPosition - (size * 0.5f + ExtraPaddingDown);
-            var offsetX = viewCenterPosition - itemCenterPosition - (size * 0.5f + ExtraPaddingUp);
-            var offsetXEnd = viewCenterPosition - (itemCenterPosition + viewRect.size) + (size * 0.5f + ExtraPaddingDown);
+            var offsetUp = viewCenterPosition - itemCenterPosition - (size * 0.5f + ExtraPaddingUp);
+            var offsetDown = viewCenterPosition - (itemCenterPosition + viewRect.size) + (size * 0.5f + ExtraPaddingDown);
             var contentPosition = content.anchoredPosition;
             // The content moves on an axis only when the padded item edges fall outside the view
             // on that axis. The other coordinate is pinned to the view center so each axis is
@@ -90,7 +90,7 @@ namespace LanraRen.Common.UI
             if (scrollRect.horizontal && !(viewRect.Contains(itemUp.WithY(viewRect.center.y)) && viewRect.Contains(itemDown.WithY(viewRect.center.y))))
                 contentPosition.x = itemCenterPosition.x < viewRect.center.x ? contentPosition.x + viewRect.xMin - itemDown.x : contentPosition.x + viewRect.xMax - itemUp.x;
             if (scrollRect.vertical && !(viewRect.Contains(itemUp.WithX(viewRect.center.x)) && viewRect.Contains(itemDown.WithX(viewRect.center.x))))
-                contentPosition.y = itemCenterPosition.y < 0 ? offsetXEnd.y : offsetX.y;
+                contentPosition.y = itemCenterPosition.y < 0 ? offsetDown.y : offsetUp.y;
             content.anchoredPosition = contentPosition;
         }
     }

@@ -43,11 +43,11 @@ namespace LanraRen.Common.UI.Effects
 			// The first run skips the fade in so the icon is visible immediately.
 			if (!startingTween)
 				seq.Append(img.DOFade(1, fadeTime));
-			var yToMoveBy = UnityEngine.Random.value - 0.5f * xSpawnT;
+			var distanceT = UnityEngine.Random.value - 0.5f * xSpawnT;
 
 			// Distance scales with parent width: Lerp(0.4, 0.8, 0.5) on a 1000 wide parent moves
 			// 600 units.
-			var amountToMove = Mathf.Lerp(minDistance, maxDistance, yToMoveBy) * parentRect.width;
+			var amountToMove = Mathf.Lerp(minDistance, maxDistance, distanceT) * parentRect.width;
 			var moveSpeed = Mathf.Lerp(minSpeed, maxSpeed, UnityEngine.Random.value);
 			// At speed 150 that 600 unit move takes 4 seconds.
 			var duration = amountToMove / moveSpeed;
