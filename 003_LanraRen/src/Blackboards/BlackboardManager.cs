@@ -193,9 +193,7 @@ namespace LanraRen.Blackboards
 
             if (b[id] is JObject jObject)
             {
-                var deserialized = jObject.ToObject<T>();
-                
-                b[id] = deserialized;
+                b[id] = jObject.ToObject<T>();
             }
         }
 

@@ -12,10 +12,9 @@ namespace LanraRen.GameStructure
         /// </summary>
         public T GetOrCreateDefault<T>(string guid, T defaultValue)
         {
-            var value = defaultValue;
             if (!stateTable.ContainsKey(guid))
             {
-                stateTable[guid] = value;
+                stateTable[guid] = defaultValue;
             }
 
             return (T) stateTable[guid];

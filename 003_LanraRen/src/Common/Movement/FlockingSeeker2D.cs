@@ -642,9 +642,7 @@ namespace LanraRen.Common.Movement {
 				// The destination is offset against the wind by 1.5 times its vector. For example,
 				// wind (2,0) moves the aim by (-3,0).
 				var windShift = -Context.windChecker.GetWindVector();
-				var totalShift = target + windShift * WindCorrection;
-
-                return totalShift;
+                return target + windShift * WindCorrection;
 			}
 		}
 

@@ -71,10 +71,9 @@ namespace LanraRen.Common.UI
                 // by the source.
                 targetPropagator.findChildren = true;
                 targetPropagator.mode = Mode.Manual;
-                var created = targetPropagator;
-                created.autoTargets = created.GetComponentsInChildren<SelectionEffect>()
-                    .Where(e => e != created && e.mode == Mode.Manual)
-                    .Except(created.manualTargets).ToArray();
+                targetPropagator.autoTargets = targetPropagator.GetComponentsInChildren<SelectionEffect>()
+                    .Where(e => e != targetPropagator && e.mode == Mode.Manual)
+                    .Except(targetPropagator.manualTargets).ToArray();
             }
 
             return targetPropagator;
