@@ -98,6 +98,6 @@ namespace LanraRen.BloodlessGame
             ConfirmAction.action.performed -= OnConfirmInput;
         }
 
-        private void ResetTier() => challengesStatus.TrySetActiveChallengeIndex(-1);
+        private void ResetTier() => challengesStatus.TrySetActiveChallengeIndex(RoguelikeChallengesStatus.NoChallengesTier);
     }
 }

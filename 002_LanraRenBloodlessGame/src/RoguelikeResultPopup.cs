@@ -68,7 +68,7 @@ namespace LanraRen.BloodlessGame
             floorText.text = floorTextContent.GetLocalizedString(result.Floor.ToString());
 
             // A level of -1 means the run had no trial, so the trial line is hidden.
-            if (result.ChallengeLevel == -1)
+            if (result.ChallengeLevel == RoguelikeChallengesStatus.NoChallengesTier)
             {
                 trialText.gameObject.SetActive(false);
             }

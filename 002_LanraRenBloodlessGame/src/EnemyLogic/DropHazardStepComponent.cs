@@ -33,7 +33,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
                 case DropHazardNode.PositionMode.RandomInView: 
                     // Uses Camera.main, which does not depend on which camera is rendering at call
                     // time.
-                    var inView = (Vector3)Camera.main.RandomPositionInView(2.5f);
+                    var inView = (Vector3)Camera.main.RandomPositionInView(DropHazardNode.viewportPadding);
                     return new[] { (inView, 0f) };
                 case DropHazardNode.PositionMode.Pattern:
                     var pivot = step.User.Body.GetPivot("torso").position;

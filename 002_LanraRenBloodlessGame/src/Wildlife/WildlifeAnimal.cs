@@ -345,13 +345,13 @@ namespace LanraRen.BloodlessGame.Wildlife
 
                 var duration = seq.Duration();
 
-                TalsaVikDebugging.AssertWarning(duration > .5f, "Issue in Wildlife Disappear behaviour. It might fade in an odd way", Context.transform.gameObject);
+                TalsaVikDebugging.AssertWarning(duration > FadeTime, "Issue in Wildlife Disappear behaviour. It might fade in an odd way", Context.transform.gameObject);
 
                 // The fade is meant to end with the move. With 0.8 s it starts at 0.3 s and lasts
                 // 0.5 s.
-                var appearStart = duration - .5f;
+                var appearStart = duration - FadeTime;
                 // Fade length is capped by the move length.
-                var fadeTime = Mathf.Min(duration, .5f);
+                var fadeTime = Mathf.Min(duration, FadeTime);
                 Debug.Log($"Fade Time: {fadeTime}");
                 if (fadeTime < .3f)
                 {
