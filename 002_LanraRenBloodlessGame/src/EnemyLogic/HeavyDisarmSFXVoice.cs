@@ -1,5 +1,5 @@
 using UnityEngine;
-using FMUOD = FMODUnity;
+using FMODUnity;
 
 namespace LanraRen.BloodlessGame.EnemyLogic
 {
@@ -9,8 +9,8 @@ namespace LanraRen.BloodlessGame.EnemyLogic
     /// </summary>
     public class HeavyDisarmSFXVoice : MonoBehaviour
     {
-        public FMUOD.StudioEventEmitter baseSFX;
-        public FMUOD.StudioEventEmitter voiceSFX;
+        public StudioEventEmitter baseSFX;
+        public StudioEventEmitter voiceSFX;
         
         private Enemy enemy;
         private bool waitingBall;
