@@ -215,7 +215,7 @@ namespace LanraRen.BloodlessGame
 		{
 			// A Z change over 0.1 is only logged when applyZ is false; the current Z is kept, e.g.
 			// a target Z of 5 against a current Z of 0 warns and stays at 0.
-			if (!applyZ && (float)Math.Abs(position.z - transform.position.z) > 0.1f)
+			if (!applyZ && Math.Abs(position.z - transform.position.z) > 0.1f)
 			{
 				TalsaVikDebugging.LogWarning("Did you intend to warp Tomoe's Z Position?", gameObject);
 			}

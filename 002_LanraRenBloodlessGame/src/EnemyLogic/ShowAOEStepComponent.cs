@@ -103,8 +103,7 @@ namespace LanraRen.BloodlessGame.EnemyLogic {
         private Vector3 CalculateStoredPos() {
             switch (node.parameters.mode) {
                 case ShowAOEStepComponent.Parameters.Mode.TargetPosition: {
-                    Vector3 targetPosCache = step.Blackboard.Get<Vector3>("attack-pos");
-                    return targetPosCache;
+                    return step.Blackboard.Get<Vector3>("attack-pos");
                 }
                 case ShowAOEStepComponent.Parameters.Mode.DashResult: {
                     Vector2 dir = step.Blackboard.Get<Vector2>("attack-dir");

@@ -79,10 +79,9 @@ namespace LanraRen.BloodlessGame.PlayerLogic
             SFXHelper.PlaySound(string.IsNullOrEmpty(sfxOverride) ? configs.defaultSfx : sfxOverride);
             var notification = MonoSingleton<NotificationManager>.Instance;
             LocalizedString localizedName = new LocalizedString("GameStrings", "notification_itemPickup") { Arguments = new object[] { name }};
-            var source = localizedName;
             // The extra message, if there is one, is shown only after the first notification is
             // dismissed.
-            notification.AddTextNotification(source.GetLocalizedString(), () =>
+            notification.AddTextNotification(localizedName.GetLocalizedString(), () =>
             {
                 if (string.IsNullOrEmpty(extraMessage))
                     ConcludeItemShow();

@@ -117,13 +117,10 @@ namespace LanraRen.BloodlessGame.Combat.Traps
 
     private void ShootProjectile(Vector3 dir, Transform transformCache, PlayerCharacter player)
     {
-      Vector3 position = dir;
 			// Without a player, the target point is one unit along the direction from the pivot.
-			Vector3 playerPos = (player?.transform?.position ?? (transformCache.position + position));
+			Vector3 playerPos = (player?.transform?.position ?? (transformCache.position + dir));
 
-			Transform self = transformCache; 
-
-      UnityEngine.Object.Instantiate(this.parameters.projectile, self.position, Quaternion.identity).GetComponent<ProjectileBase>().Shoot(playerPos, position);
+      UnityEngine.Object.Instantiate(this.parameters.projectile, transformCache.position, Quaternion.identity).GetComponent<ProjectileBase>().Shoot(playerPos, dir);
     }
 
     private ProjectileIndicator.Parameters BuildIndicatorParameters()
