@@ -170,8 +170,8 @@ namespace LanraRen.BloodlessGame
 			}
 			catch (Exception error)
 			{
-				var save = MonoSingleton<BloodlessGlobalVarRefs>.Instance.GetVar<BoolVariable>("debug-enabled");
-				if (save.Value)
+				var debugEnabled = MonoSingleton<BloodlessGlobalVarRefs>.Instance.GetVar<BoolVariable>("debug-enabled");
+				if (debugEnabled.Value)
 				{
 					TalsaVikDebugging.ShowErrorPopup(error, null, allowRestart: true);
 				}

@@ -31,17 +31,17 @@ namespace LanraRen.BloodlessGame
                 return false;
 			}
 			
-			IWardrobe wrdb = owner.Wardrobe;
+			IWardrobe wardrobe = owner.Wardrobe;
             
-			if (wrdb != null)
+			if (wardrobe != null)
 			{
 				// Toggles the item: equipped items are removed, others are equipped only when the
 				// wardrobe allows it.
-				if (!wrdb.IsEquipped(Item))
+				if (!wardrobe.IsEquipped(Item))
 				{
-					if (wrdb.CanEquip(Item))
+					if (wardrobe.CanEquip(Item))
 					{
-						wrdb.Equip(Item);
+						wardrobe.Equip(Item);
 						
 						equippedEvent.Invoke();
 
@@ -54,7 +54,7 @@ namespace LanraRen.BloodlessGame
 				}
 				else
 				{
-					wrdb.Unequip(Item);
+					wardrobe.Unequip(Item);
 					
 					unequippedEvent.Invoke();
 

@@ -51,7 +51,7 @@ namespace LanraRen.BloodlessGame
                
                 if (persistenceManager.ActiveGameMode == BloodlessGameMode.Regular)
                 {
-                    ChooseGameMode(ExitAndStartGame);
+                    ChooseDifficulty(ExitAndStartGame);
                     return;
                 }
             }
@@ -155,7 +155,7 @@ namespace LanraRen.BloodlessGame
             MonoSingleton<MonoSceneManager>.Instance.SpawnAt(MonoSingleton<BloodlessGameStateManager>.Instance.DebugStartingScene);
         }
         
-        private void ChooseGameMode(Action callback)
+        private void ChooseDifficulty(Action callback)
         {
             Popup.Spawn<DifficultySettingSelectPopup>().Choose(difficulty =>
             {

@@ -13,7 +13,7 @@ namespace LanraRen.BloodlessGame
 		{
 			InventorySet set = MonoSingleton<BloodlessGameStateManager>.Instance.InventorySet;
 
-			var bonusSlots = inventoryIds.SelectMany(id =>
+			var items = inventoryIds.SelectMany(id =>
 			{
 				var inventory = set.GetInventory(id);
 				
@@ -22,7 +22,7 @@ namespace LanraRen.BloodlessGame
 
 			}).ToArray();
 
-			return bonusSlots;
+			return items;
 		}
 	}
 }

@@ -189,8 +189,8 @@ namespace LanraRen.BloodlessGame
 		void ICountererUnit.OnHitCounter(CounterContext result) 
 			=> impl.OnCountered(result);
 
-		void ICountererUnit.OnShovedBy(IShover shover, KnockbackPreset shoveDistance) 
-			=> impl.OnShovedBy(shover, shoveDistance);
+		void ICountererUnit.OnShovedBy(IShover shover, KnockbackPreset knockback) 
+			=> impl.OnShovedBy(shover, knockback);
 
 		void ICountererUnit.OnHitBy(CounterableHitbox hitbox, ICounterableUnit unit, bool tookDamage) 
 			=> impl.OnHitBy(hitbox, unit, tookDamage);

@@ -27,9 +27,9 @@ namespace LanraRen.BloodlessGame
             Debug.Log($"Applying checkmarks up to {upTo}");
             // The bar's first child is put before the elements to act as the slot for no
             // challenge.
-            var asd = bar.Elements.Select(e => e.gameObject).Prepend(bar.transform.GetChild(0).gameObject);
+            var slotObjects = bar.Elements.Select(e => e.gameObject).Prepend(bar.transform.GetChild(0).gameObject);
             var index = 0;
-            foreach (var item in asd)
+            foreach (var item in slotObjects)
             {
                 // Marks indices 0 through upTo inclusive, one past the highest tier defeated.
                 if (index > upTo)

@@ -29,10 +29,10 @@ namespace LanraRen.BloodlessGame.Audio
             PLAYBACK_STATE playbackState;
             _music.getPlaybackState(out playbackState);
 
-            EventDescription _;
-            _music.getDescription(out _);
+            EventDescription description;
+            _music.getDescription(out description);
             string path;
-            _.getPath(out path);
+            description.getPath(out path);
 
             // Matches either the key given to PlayMusic or the FMOD event path, but only while the
             // instance is actually PLAYING.

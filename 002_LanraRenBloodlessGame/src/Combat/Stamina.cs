@@ -100,9 +100,9 @@ namespace LanraRen.BloodlessGame.Combat
             }
         }
 
-        public void ResetTo(float special)
+        public void ResetTo(float value)
         {
-            _current = Mathf.Clamp(special, 0f, max);
+            _current = Mathf.Clamp(value, 0f, max);
             if (IsStunned)
             {
                 if (IsFixedTimeStun) Unstun();

@@ -132,9 +132,9 @@ namespace LanraRen.BloodlessGame.Combat
             //Dash toward player
             if (prepDash > 0.01)
             {
-                Vector3 targetPos = player.transform.position - transform.position;
-                targetPos.Normalize();
-                var adjustedTarget = transform.position + targetPos * prepDash;
+                Vector3 toPlayerDir = player.transform.position - transform.position;
+                toPlayerDir.Normalize();
+                var adjustedTarget = transform.position + toPlayerDir * prepDash;
                 // The lunge moves the clone, so the locked direction is measured from its new
                 // position.
                 transform.DOMove(adjustedTarget, prepDash / prepDashSpeed);

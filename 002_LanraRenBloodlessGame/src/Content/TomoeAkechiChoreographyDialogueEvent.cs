@@ -208,8 +208,8 @@ namespace LanraRen.BloodlessGame.Content
 			// Distance to travel so Akechi stops killHitDistance short of Tomoe; with 10 units
 			// apart and 2.5, he moves 7.5. If they are already closer, the result is negative and
 			// he steps back.
-			var sqrDistToStayAt = Vector3.Distance(tomoePos, akechiPos) - killHitDistance; // hit tomoe at this distance
-			return akechiPos + dir * sqrDistToStayAt;
+			var distToStayAt = Vector3.Distance(tomoePos, akechiPos) - killHitDistance; // hit tomoe at this distance
+			return akechiPos + dir * distToStayAt;
 		}
 
 		private Vector3 FindGrabPosition()

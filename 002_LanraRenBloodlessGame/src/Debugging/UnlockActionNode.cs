@@ -41,7 +41,7 @@ namespace LanraRen.BloodlessGame.Debugging
         public override void Fire()
         {
             var wardrobe = BloodlessGameStateManager.Instance.TrinketWardrobe;
-            var herbs = BloodlessGameStateManager.Instance.TeaWardrobe;
+            var teaWardrobe = BloodlessGameStateManager.Instance.TeaWardrobe;
 
             if (allTrinkets)
                 wardrobe.UnlockAll();
@@ -50,21 +50,21 @@ namespace LanraRen.BloodlessGame.Debugging
                 wardrobe.SetMaxSlots(15);
             if (unlockTeaSlots)
             {
-                for (int i = herbs.UnlockedSlotsAmount; i < teaSlotsToUnlock.Length; ++i)
-                    herbs.UnlockSlot(teaSlotsToUnlock[i]);
+                for (int i = teaWardrobe.UnlockedSlotsAmount; i < teaSlotsToUnlock.Length; ++i)
+                    teaWardrobe.UnlockSlot(teaSlotsToUnlock[i]);
             }
 
             foreach (var herb in teaHerbs)
                 BloodlessUtils.Pickup(herb.herbItem, 99);
             // Fills slots in order with the matching teasToPrepare entry and stops when there are
             // more slots than entries.
-            foreach (var slot in herbs.Slots)
+            foreach (var slot in teaWardrobe.Slots)
             {
                 if (slot.Index >= teasToPrepare.Length)
                     break;
-                herbs.ChangeSlotType(slot.Index, teasToPrepare[slot.Index]);
+                teaWardrobe.ChangeSlotType(slot.Index, teasToPrepare[slot.Index]);
                 // Filled to full capacity without spending herbs.
-                herbs.FillSlotWithoutSpending(slot.Index, slot.Capacity);
+                teaWardrobe.FillSlotWithoutSpending(slot.Index, slot.Capacity);
             }
 
             foreach (var item in specials)

@@ -81,16 +81,16 @@ namespace LanraRen.BloodlessGame.Effects
             }
 
             Vector3 pos = DropPositionOverride == null ? transform.position : DropPositionOverride.Value;
-            GameObject lootPrefab = Instantiate(loot, pos, Quaternion.identity);
+            GameObject lootInstance = Instantiate(loot, pos, Quaternion.identity);
             // Reparenting keeps the world position, so the local-space tweens below act in the
             // parent's space.
-            lootPrefab.transform.parent = dropItemParent;
+            lootInstance.transform.parent = dropItemParent;
 
 
-            var pickupInstance = lootPrefab.GetComponent<ItemPickup>();
+            var pickupInstance = lootInstance.GetComponent<ItemPickup>();
             RunSetup(pickupInstance);
 
-            var col = lootPrefab.GetComponent<Collider2D>();
+            var col = lootInstance.GetComponent<Collider2D>();
             // The pickup stays uncollectable until the launch finishes. OnComplete turns the
             // collider back on.
             col.enabled = false;
@@ -99,13 +99,13 @@ namespace LanraRen.BloodlessGame.Effects
             Sequence launch = DOTween.Sequence();
             var dir = ((fixateDirection ? fixedDirection : UnityEngine.Random.value > 0.5f ? 1 : -1) * dropDistance) *
                       Vector2.right;
-            launch.Join(lootPrefab.transform.DOBlendableLocalMoveBy(dir, 0.5f));
+            launch.Join(lootInstance.transform.DOBlendableLocalMoveBy(dir, 0.5f));
             // A yoyo with two loops moves up and back down over 0.5 s, matching the sideways move,
             // so the loot lands level.
-            launch.Join(lootPrefab.transform.DOBlendableLocalMoveBy(Vector2.up * dropDistance, 0.25f).SetLoops(2,
+            launch.Join(lootInstance.transform.DOBlendableLocalMoveBy(Vector2.up * dropDistance, 0.25f).SetLoops(2,
                 loopType: LoopType.Yoyo));
             // From() makes the item grow from zero scale up to its prefab scale.
-            launch.Join(lootPrefab.transform.DOScale(Vector3.zero, 0.25f).From());
+            launch.Join(lootInstance.transform.DOScale(Vector3.zero, 0.25f).From());
             launch.OnComplete(() => col.enabled = true);
         }
 

@@ -224,11 +224,11 @@ public class AttackHitBTNode : Task
     private void CheckEnd() {
         if (firedFinished) return;
 
-        // The animation only has to finish as well when neither waitForHitAnimation is set nor
-        // dashDistance is at or below zero.
-        var ignoreAnimation = attack.waitForHitAnimation || attack.dashDistance <= 0;
+        // The animation has to finish as well when waitForHitAnimation is set or dashDistance is
+        // at or below zero.
+        var waitForAnimation = attack.waitForHitAnimation || attack.dashDistance <= 0;
 
-        if (isDashOver && (!ignoreAnimation || isAnimationOver)) {
+        if (isDashOver && (!waitForAnimation || isAnimationOver)) {
             firedFinished = true;
             Stopped(true);
         }
@@ -289,11 +289,9 @@ public class AttackPrepBTNode : Task
 
         FireAnimation();
 
-        // Despite its name, this holds the prep dash duration in seconds, distance divided by
-        // speed.
-        var dashDistance = attack.prepDash ? attack.dashDistance / attack.dashSpeed : 0;
+        var prepDashDuration = attack.prepDash ? attack.dashDistance / attack.dashSpeed : 0;
         var prepAnimationLength = attack.prepAnimation.Length > 0 ? me.Body.animationPlayer.GetDuration(attack.prepAnimation) : 0;
-        duration = Mathf.Max(prepAnimationLength, dashDistance);
+        duration = Mathf.Max(prepAnimationLength, prepDashDuration);
 
         me.Body.seeker.SetTarget(null);
 

@@ -60,9 +60,9 @@ namespace LanraRen.BloodlessGame.Floor
 
     protected abstract void OnSetToggle(bool value);
 
-    private void OnTypeChanged(FloorType arg1, FloorType arg2)
+    private void OnTypeChanged(FloorType leaving, FloorType entering)
     {
-      if (allTypes.Contains(arg2) && !allTypes.Contains(arg1))
+      if (allTypes.Contains(entering) && !allTypes.Contains(leaving))
       {
         timer.StartCountdown(requiredTime);
         return;
@@ -70,7 +70,7 @@ namespace LanraRen.BloodlessGame.Floor
 
       // A move between two matching types, or between two non-matching ones, leaves the timer as
       // it is.
-      if (allTypes.Contains(arg1) && !allTypes.Contains(arg2))
+      if (allTypes.Contains(leaving) && !allTypes.Contains(entering))
       {
         timer.ClearAndStop();
         // The starting state may have turned the toggle on without the timer.

@@ -35,10 +35,10 @@ namespace LanraRen.BloodlessGame.PlayerItems
                 {
                     // The new slot is selected, typed and filled for free, then empty slots are
                     // cleared.
-                    var slot = wardrobe.UnlockSlot(gourdCapacity).Index;
-                    wardrobe.SetSlot(slot);
-                    wardrobe.ChangeSlotType(slot, tea);
-                    wardrobe.FillSlotWithoutSpending(slot, fillAmount);
+                    var slotIndex = wardrobe.UnlockSlot(gourdCapacity).Index;
+                    wardrobe.SetSlot(slotIndex);
+                    wardrobe.ChangeSlotType(slotIndex, tea);
+                    wardrobe.FillSlotWithoutSpending(slotIndex, fillAmount);
                     wardrobe.ClearEmptySlots();
                 }
 

@@ -194,9 +194,9 @@ namespace LanraRen.BloodlessGame.PlayerLogic
                     return;
             }
 
-            foreach (var pair in holdCommands.Values)
+            foreach (var holdInput in holdCommands.Values)
             {
-                player.TryReceiveComboInput(pair);
+                player.TryReceiveComboInput(holdInput);
                 if (consumedAny)
                     return;
             }

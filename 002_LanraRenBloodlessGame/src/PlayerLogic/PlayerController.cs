@@ -314,8 +314,8 @@ namespace LanraRen.BloodlessGame.PlayerLogic {
             currentControlState.OnItemAnimationRequest(sprite, name, callback, sfxOverride, extraTextLine);
         }
 
-        public void OnShovedBy(IShover enemy, KnockbackPreset shoveDistance) {
-            actionStateMachine.CurrentState.OnShovedBy(enemy, shoveDistance);
+        public void OnShovedBy(IShover enemy, KnockbackPreset knockback) {
+            actionStateMachine.CurrentState.OnShovedBy(enemy, knockback);
             Body.triggers.Shoved.Invoke();
         }
 

@@ -148,10 +148,10 @@ namespace LanraRen.BloodlessGame.PlayerLogic
                 Body.animator.SetTrigger("dash_still_stop");
         }
 
-        public override void OnShovedBy(IShover enemy, KnockbackPreset shoveDistance)
+        public override void OnShovedBy(IShover enemy, KnockbackPreset knockback)
         {
             exit = ExitMode.Shove;
-            base.OnShovedBy(enemy, shoveDistance);
+            base.OnShovedBy(enemy, knockback);
         }
 
         public override void OnCountered(CounterContext result)

@@ -25,7 +25,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
             Context.Body.animator.Play(IdleAnimation);
         }        
 
-        public override void OnShovedBy(IShover shover, KnockbackPreset shoveDistance)
+        public override void OnShovedBy(IShover shover, KnockbackPreset knockback)
         {
         }
 

@@ -49,7 +49,7 @@ namespace LanraRen.BloodlessGame.PlayerLogic
         {            
         }
 
-        public override void OnShovedBy(IShover shover, KnockbackPreset shoveDistance)
+        public override void OnShovedBy(IShover shover, KnockbackPreset knockback)
         {
         }
     }

@@ -47,17 +47,17 @@ namespace LanraRen.BloodlessGame.Quests
 
             {
 
-                foreach (var items in this.node.items)
+                foreach (var item in this.node.items)
 
                 {
 
-                    var inventory = BloodlessUtils.GetInventory(items);
+                    var inventory = BloodlessUtils.GetInventory(item);
 
                     // Each listed item is added at most once; an item already held is not stacked
                     // to a count of two.
-                    if (!inventory.HasItem(items))
+                    if (!inventory.HasItem(item))
 
-                        inventory.Add(items, 1);
+                        inventory.Add(item, 1);
 
                 }
 

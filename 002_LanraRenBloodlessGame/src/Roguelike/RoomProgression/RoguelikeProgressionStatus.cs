@@ -70,14 +70,14 @@ namespace LanraRen.BloodlessGame.Roguelike.RoomProgression
 
         public void GoToNextRoomScene(Action action)
         {
-            string path = MoveStateToNextRoom();
-            MonoSingleton<MonoSceneManager>.Instance.ExitToByPortal(path, action);
+            string roomScene = MoveStateToNextRoom();
+            MonoSingleton<MonoSceneManager>.Instance.ExitToByPortal(roomScene, action);
         }
 
         public void DoRetryRespawn()
         {
-            string path = MoveStateToNextRoom();
-            MonoSingleton<MonoSceneManager>.Instance.RespawnToScene(path);
+            string roomScene = MoveStateToNextRoom();
+            MonoSingleton<MonoSceneManager>.Instance.RespawnToScene(roomScene);
         }
 
         public string MoveStateToNextRoom()
