@@ -23,8 +23,6 @@ namespace LanraRen.BloodlessGame.Debugging
 
         protected override void SetupElement(Toggle instance, ActionMenu menu, RectTransform panel)
         {
-            InitializeInternalVariable();
-
             RefreshToggle(instance);
             instance.onValueChanged.AddListener(ToggleVSyncCount);
 
