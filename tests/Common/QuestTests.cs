@@ -103,6 +103,8 @@ namespace LanraRen.Tests.Common
             again.Info.repeatable = true;
             runner.OnQuestTriggered(again);
             knock.Fire();
+            runner.RegisterRefreshListener(again, () => { });
+            Assert.True(runner.IsQuestComplete(again));
             runner.OnQuestTriggered(again);
             Assert.True(runner.IsQuestActive(again));
         }

@@ -277,9 +277,9 @@ namespace LanraRen.Common.Quests
 
         public void RegisterRefreshListener(QuestAsset quest, System.Action callback)
         {
-            // Completed non-repeatable quests get no listener, since their state can no longer
-            // change.
-            if(!IsQuestActive(quest) && !IsQuestAvailableToRun(quest)) return;
+            // Completed quests get no listener: an instance made here would replace the completion
+            // marker of a repeatable one.
+            if(IsQuestComplete(quest)) return;
             // This may create an instance for a quest that has not started yet, so listeners
             // attach before it runs.
             QuestInstance instance = GetOrCreateInstance(quest);
