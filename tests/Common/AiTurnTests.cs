@@ -67,6 +67,7 @@ namespace LanraRen.Tests.Common
         public void C13_OneSlotPassesToTheNextActorAfterActionAndInterval_RulesPickByLayer()
         {
             var (queue, actors) = Queue(3, QueueSetup(1));
+            Engine.Step();
             Assert.Equal(new[] { true, false, false }, Turns(actors));
 
             actors[0].OnActionStart();

@@ -192,7 +192,8 @@ namespace LanraRen.Common.AI
         {
             RefreshBlocked();
 
-            if (dirty) RefreshSlots();
+            // A free slot whose cooldown is over is filled without waiting for a change of actors.
+            if (dirty || Slots.Any(s => s.entry == null && s.intervalTimer.CountdownOver)) RefreshSlots();
         }
 
         public bool IsBlocked => _isBlocked;
@@ -215,6 +216,7 @@ namespace LanraRen.Common.AI
 
         private void RefreshSlots()
         {
+            dirty = false;
             foreach (Slot slot in Slots)
             {
                 // if the slot is locked, or still on cooldown
