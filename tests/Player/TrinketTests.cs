@@ -43,6 +43,29 @@ namespace LanraRen.Tests.Player
         }
 
         [Fact]
+        public void AFlagBasedEffectAppliesAtOnceWhileItsFlagIsUp()
+        {
+            var (player, _) = SceneWithBuffsPanel();
+            var flag = ScriptableObject.CreateInstance<LanraRen.Blackboards.FlagVariable>();
+            JsonUtility.FromJsonOverwrite("{\"_id\":\"in-combat\"}", flag);
+            flag.Raise();
+            var effect = ScriptableObject.CreateInstance<EffectAsset>();
+            var whileUp = effect.AddNode<VarBasedEffect>();
+            whileUp.trackedVariable = flag;
+            var addBuff = effect.AddNode<AddBuffEffect>();
+            addBuff.buff = Resources.Load<StatBuffAsset>("Buffs/HealingCharm");
+            effect.nodes.OfType<EffectBaseNode>().Single().GetOutputPort("effects").Connect(whileUp.GetInputPort("parent"));
+            whileUp.GetOutputPort("result").Connect(addBuff.GetInputPort("parent"));
+            Engine.LoadAsAssets(effect.nodes.Cast<ScriptableObject>().Append(effect).ToArray());
+            var recovery = player.impl.Body.stats["RecoveryModifier"];
+
+            BloodlessGameStateManager.Instance.EffectRunner.Activate(effect);
+            Assert.Equal(1.5f, recovery.Value);
+            flag.Lower();
+            Assert.Equal(1f, recovery.Value);
+        }
+
+        [Fact]
         public void TrinketNeedsOwnershipAndFreeSlots_PickupRaisesFlags_AndItsBuffFollowsIntoTheNextScene()
         {
             SceneWithBuffsPanel();

@@ -45,9 +45,10 @@ namespace LanraRen.BloodlessGame.PlayerItems
             }
 
             this.player = player;
-            // Records the state at apply time, so only a later change fires; a flag already up
-            // here does not apply the outputs.
+            // Records the state at apply time; a flag already up applies the outputs now, unless
+            // they are applied already, and later changes fire through the listener.
             this.trackedValue = trackedVariable.IsUp;
+            if (trackedValue && !resultsApplied) OnVariableTrue();
             BlackboardManager.Instance.AddListener(trackedVariable, OnVariableChanged);
         }
 
