@@ -1,4 +1,6 @@
 using System.Reflection;
+using LanraRen.Blackboards;
+using LanraRen.Common.Floors2D;
 using LanraRen.Common.Movement;
 using UnityEngine;
 using Xunit;
@@ -73,6 +75,31 @@ namespace LanraRen.Tests.Common
             Assert.Equal("FlockingFollowState", State(seeker));
             Run(0.2f);
             Assert.True(seeker.transform.position.y > end.Value.y);
+        }
+
+        [Fact]
+        public void ABridgeOnThePlayersFloorTurnsOffTheChildCollidersUnderIt_StairsWriteTheSpaceTheirFlagNames()
+        {
+            var floor = Resources.Load<IntegerVariable>("Variables/Player/Floor");
+            floor.Value = 2;
+            var bridge = new GameObject("Bridge").AddComponent<FloorBridge>();
+            (bridge.playerFloorVariable, bridge.floor) = (floor, 2);
+            bridge.bridgeColliders = new Collider2D[] { bridge.gameObject.AddComponent<BoxCollider2D>() };
+            var under = new GameObject("Cliff").AddComponent<BoxCollider2D>();
+            var ledge = new GameObject("Ledge").AddComponent<BoxCollider2D>();
+            ledge.transform.SetParent(under.transform);
+            bridge.collidersUnderBridge = new Collider2D[] { under };
+
+            var level = new GameObject("Level").transform;
+            level.position = new Vector3(0, 0, 5);
+            var walker = new GameObject("Walker");
+            walker.transform.SetParent(level);
+            var stairs = walker.AddComponent<StairsWalker>();
+            (stairs.owner, stairs.floorVariable, stairs.startingFloor, stairs.useGlobalPosition) = (walker.transform, floor, 2, true);
+            Engine.Step();
+
+            Assert.False(under.enabled || ledge.enabled);
+            Assert.Equal(1f, walker.transform.position.z);
         }
 
         [Fact]

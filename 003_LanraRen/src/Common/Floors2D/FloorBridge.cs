@@ -28,6 +28,10 @@ namespace LanraRen.Common.Floors2D
             blackboardManager.AddListener(playerFloorVariable, OnPlayerFloorChanged);
 
             startPos = transform.position;
+            // Child colliders are found before the setup and the first toggle, so they are set with
+            // the rest.
+            if (findExtraColliders)
+                collidersUnderBridge = collidersUnderBridge.SelectMany(c => c.gameObject.GetComponentsInChildren<Collider2D>()).ToArray();
             SetupColliders();
             // The tracker starts at true and is then set to false, so the change callback fires
             // once and every collider starts in the non-walkable state.
@@ -36,11 +40,6 @@ namespace LanraRen.Common.Floors2D
 
             // Applies the current floor right away, since the listener only reports later changes.
             OnPlayerFloorChanged(playerFloorVariable.Value);
-            
-            // The expansion runs after the first toggle, so child colliders found here are not
-            // disabled until the next floor change.
-            if (findExtraColliders)
-                collidersUnderBridge = collidersUnderBridge.SelectMany(c => c.gameObject.GetComponentsInChildren<Collider2D>()).ToArray();
         }
 
         private void OnDestroy()

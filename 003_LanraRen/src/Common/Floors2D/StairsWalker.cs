@@ -102,11 +102,10 @@ namespace LanraRen.Common.Floors2D
 			var zValue = currFloor * floorHeight;
 			zValue += activeBumpAreas.Sum(b => b.bump);
 			
-			// The flag is inverted: when true, the local position is written.
 			if(useGlobalPosition)
-				owner.transform.localPosition = owner.transform.localPosition.WithZ(zValue);
-			else
 				owner.transform.position = owner.transform.position.WithZ(zValue);
+			else
+				owner.transform.localPosition = owner.transform.localPosition.WithZ(zValue);
 			
 			Debug.Log($"StairWalker {gameObject.name} - Set {owner.name} position to {owner.transform.position}");
 		}
