@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using LanraRen.BloodlessGame;
 using LanraRen.BloodlessGame.Input;
 using LanraRen.BloodlessGame.PlayerLogic;
+using LanraRen.Common.Movement;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +57,18 @@ namespace LanraRen.Tests.Player
             Assert.Equal("FreeMoveState", player.ActionState);
         }
     
+        [Fact]
+        public void TheSprintBlendTakesTheTargetsSwitchesPastTheMidpoint()
+        {
+            var start = ScriptableObject.CreateInstance<CharMovementPresetAsset>();
+            var target = ScriptableObject.CreateInstance<CharMovementPresetAsset>();
+            start.frictionSettings = target.frictionSettings = new CharacterMovement.FrictionSettings();
+            target.useBraking = true;
+
+            Assert.False(CharacterMovement.FromLerp(start, target, 0.1f).useBraking);
+            Assert.True(CharacterMovement.FromLerp(start, target, 0.9f).useBraking);
+        }
+
         [Fact]
         public void StunnedStaminaRefusesTheDash_AndAStillDashCostsLess()
         {
