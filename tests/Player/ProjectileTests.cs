@@ -70,6 +70,7 @@ namespace LanraRen.Tests.Player
             Run(0.5f);
             Assert.Equal(8f, go.transform.position.x, 1);
             Assert.False(go.GetComponent<Collider2D>().enabled);
+            Assert.Equal(3.5f, curve.preset.GenerateTrajectory(Vector2.zero, new Vector2(10, 0)).GetSubPath(3.5f)[^1].x, 1);
         }
     
         [Fact]

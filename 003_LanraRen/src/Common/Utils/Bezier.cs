@@ -110,8 +110,7 @@ namespace LanraRen.Common.Utils {
 
             Vector2 dirToPointInSegment = (Vector2) (lookupPath[i] - lookupPath[i - 1]);
 
-            // Measured from the segment's end point rather than its start.
-            Vector2 resultBeforeLast = (Vector2) lookupPath[i] + dirToPointInSegment.normalized * (distance - accum);
+            Vector2 resultBeforeLast = (Vector2) lookupPath[i - 1] + dirToPointInSegment.normalized * (distance - accum);
             result.Add(resultBeforeLast);
             
             return result.ToArray();
