@@ -1,5 +1,6 @@
 using System.Linq;
 using LanraRen.Blackboards;
+using LanraRen.BloodlessGame.EnemyLogic;
 using LanraRen.Common.Xnode;
 using UnityEngine;
 using Xunit;
@@ -51,6 +52,26 @@ namespace LanraRen.Tests.Common
             Assert.False(Evaluate(graph));
             key.Raise();
             Assert.True(Evaluate(graph));
+        }
+
+        [Fact]
+        public void GetterNodesReadTheContextGivenToTheStartNode()
+        {
+            var graph = ScriptableObject.CreateInstance<ConditionGraphAsset>();
+            var start = graph.AddNode<ConditionGraphStartNode>();
+            var same = graph.AddNode<FloatCompareNode>();
+            same.operation = FloatCompareNode.Comparison.Equal;
+            start.GetOutputPort("condition").Connect(same.GetInputPort("value"));
+            foreach (var side in new[] { "a", "b" })
+            {
+                var rank = graph.AddNode<EnemyRankNode>();
+                rank.value = EnemyRankNode.Value.MaxActiveRank;
+                same.GetOutputPort(side).Connect(rank.GetInputPort("owner"));
+            }
+            Engine.LoadAsAssets(graph.nodes.Cast<ScriptableObject>().Append(graph).ToArray());
+
+            Assert.True(start.Evaluate(new EnemyImpl(null, null, null)));
+            Assert.Throws<System.ArgumentException>(() => graph.Evaluate());
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using XNode;
 using IContextProvider = LanraRen.Common.Xnode.IContextProvider;
 
@@ -20,9 +21,9 @@ namespace LanraRen.Common.Xnode
         public static T GetFromContext<T>(this Node me)
         {
             // for now, we will have the Owner class in charge of the Context itself. We prevent the graph from having to support it directly.
-            var graph = me.graph as IContextProvider;
-            // An IContext<T> wrapper is checked before a bare T. If the graph is not an
-            // IContextProvider, graph is null and this line throws.
+            // A graph that is no IContextProvider, such as a condition graph, holds the context on
+            // its start node. An IContext<T> wrapper is checked before a bare T.
+            var graph = me.graph as IContextProvider ?? me.graph.nodes.OfType<ConditionGraphStartNode>().FirstOrDefault();
             if (graph.Context is IContext<T> context)
             {
                 return context.item;
