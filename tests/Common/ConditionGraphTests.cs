@@ -68,10 +68,9 @@ namespace LanraRen.Tests.Common
                 rank.value = EnemyRankNode.Value.MaxActiveRank;
                 same.GetOutputPort(side).Connect(rank.GetInputPort("owner"));
             }
-            Engine.LoadAsAssets(graph.nodes.Cast<ScriptableObject>().Append(graph).ToArray());
 
+            Assert.Throws<System.ArgumentException>(() => Evaluate(graph));
             Assert.True(start.Evaluate(new EnemyImpl(null, null, null)));
-            Assert.Throws<System.ArgumentException>(() => graph.Evaluate());
         }
 
         [Fact]
